@@ -1,0 +1,228 @@
+using Ixbenix.Dankort;
+using Ixbenix.Helper;
+using Ixbenix.View;
+using Verifone.Vim.Api.Common;
+using Verifone.Vim.Api.Parameters;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+
+namespace Ixbenix.Pages
+{
+    /// <summary>
+    /// Interaktionslogik for OpenClose.xaml
+    /// </summary>
+    public partial class OpenClose : Window
+    {
+        public OpenClose()
+        {
+            InitializeComponent();
+            messageName = Language.GetUserLanguage(this, "OpenClose");
+            WindowStartupLocation = WindowStartupLocation.Manual;
+            
+            txtBoxusername.Focus();
+
+            textBoxStartBelob.KeyDown += textBoxStartB_keyDown;
+            textBoxStartBelob.PreviewTextInput += textBoxStartB_Textinput;
+
+            Closing += gf.Window_Closing;
+            ClosOpenTabel();
+        }
+
+        #region Declaration and Globale varheabnler
+
+        readonly Dictionary<string, string> messageName = new();
+        readonly GlobalFunctions gf = new();
+
+        #endregion
+
+        #region Methods
+        private bool CheckUser()
+        {
+            return true;
+        }
+        private void ClosOpenTabel()
+        {
+        }
+
+        #endregion
+
+        #region Events
+        private void txtBoxusername_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                txtBoxPassword.Focus();
+            }
+        }
+
+        private void txtBoxPassword_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                if (!CheckUser())
+                {
+                    txtBoxusername.Text = "";
+                    txtBoxPassword.Password = "";
+                    return;
+                }
+                else
+                {
+                    if (btnClose.Visibility == Visibility.Visible)
+                    {
+                        buttonClose_Click(sender, e);
+                        return;
+                    }
+                    if (btnClose.Visibility == Visibility.Hidden)
+                    {
+                        textBoxStartBelob.Focus();
+                    }
+                }
+            }
+        }
+
+        private void buttonOpen_Click(object sender, RoutedEventArgs e)
+        {
+            if (CheckUser())
+            { 
+                if (textBoxStartBelob.Text != "")
+                {
+                    try
+                    {
+                        textBoxStartBelob.IsReadOnly = true;
+                        btnOpen.IsEnabled = false;
+                        Close();
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.ToString());
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("Du skal angiv start beløb for at du kan åben kassen");
+                }
+            }
+        }
+
+        private void buttonClose_Click(object sender, RoutedEventArgs e)
+        {
+            if (CheckUser())
+            {
+                if ((GlobalInfo.CompanyInfo.TerminalId == 2) && (GlobalInfo.CompanyInfo.IsDankortIntegrated)) // PointWar
+                {
+                    var pointWareEkspedient = new PointWareEkspedient();
+                    var errorMessage = pointWareEkspedient.AdministrationCommand("endofday", GlobalInfo.CompanyInfo.DanPassword);
+                    if (errorMessage != "")
+                    {
+                        MessageBox.Show(errorMessage);
+                    }
+                }
+
+
+                if ((GlobalInfo.CompanyInfo.TerminalId == 1) && (GlobalInfo.CompanyInfo.IsDankortIntegrated))//Verifone
+                {
+                    try
+                    {
+                        AdminParameters adminParameters = new AdminParameters.Builder().EcrId(GlobalInfo.EcrId).ServiceIdentification(ServiceIdentificationType.ENDOFDAY).Build();
+                        Messenger.Send<AdminParameters>(adminParameters, null);
+                    }
+                    catch (ArgumentException ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
+                }
+
+                try
+                {
+
+                    btnClose.IsEnabled = false;
+                    Close();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.ToString());
+                }
+                
+            }
+        }
+
+
+        /// <summary>
+        /// Only lets digits through to the start amount
+        /// </summary>
+        void textBoxStartB_Textinput(object sender, TextCompositionEventArgs e)
+        {
+            e.Handled = !AreAllValidNumericCharsAndSymbol(e.Text);
+            base.OnPreviewTextInput(e);
+        }
+
+        /// <summary>
+        /// Events handler for the Keydown event that is used to watch the Enter Key
+        /// </summary>
+        void textBoxStartB_keyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                buttonOpen_Click(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// This will test every textinput
+        /// </summary>
+        static bool AreAllValidNumericCharsAndSymbol(string str)
+        {
+            bool ret = true;
+
+            if (str == NumberFormatInfo.CurrentInfo.PercentDecimalSeparator)
+                return ret;
+
+            int len = str.Length;
+
+            for (int i = 0; i < len; ++i)
+            {
+                char c = str[i];
+                ret &= Char.IsDigit(c);
+            }
+
+            return ret;
+        }
+        /// <summary>
+        /// Check if a window of type T with an optional name into the System.Windows.Application.Current.Windows collection
+        /// </summary>
+        /// <typeparam name="T">Type of window</typeparam>
+        /// <param name="name">optional name</param>
+        /// <returns>true if a window was found</returns>
+        public static bool IsWindowOpen<T>(string name = "") where T : Window
+        {
+            return string.IsNullOrEmpty(name)
+               ? Application.Current.Windows.OfType<T>().Any()            
+               : Application.Current.Windows.OfType<T>().Any(w => w.Name.Equals(name));
+        }
+
+        private void mainGrid_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
+            {
+                if (e.Key == Key.L)
+                {
+                    LanguageView langView = new LanguageView("OpenClose", "OpenClose");
+                    langView.Show();
+
+                }
+            }
+        }
+
+        private void textBoxStartBelob_GotFocus(object sender, RoutedEventArgs e)
+        {
+            textBoxStartBelob.SelectAll();
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,488 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Ixbenix.Helper;
+using Ixbenix.Models;
+using ListBox = System.Windows.Controls.ListBox;
+using Timer = System.Timers.Timer;
+using UserControl = System.Windows.Controls.UserControl;
+
+namespace Ixbenix.Pages
+{
+    /// <summary>
+    ///     Interaction logic for Tilbud.xaml
+    /// </summary>
+    public partial class Tilbud : UserControl, Helper.ISwitchable
+    {
+        /// <summary>
+        /// This is the upper bound for the offer id fields, and only GetLastOferId assigns it.
+        /// </summary>
+        private int glubaleOfferId;
+        private readonly List<VarePris> varePrisList = new List<VarePris>();
+        private readonly GlobalFunctions gf = new GlobalFunctions();
+        private Dictionary<string, string> messageName = new Dictionary<string, string>();
+
+        public Tilbud()
+        {
+            InitializeComponent();
+
+            // The language dictionary loads through the dispatcher from a separate thread, so the
+            // constructor returns before messageName is filled, and it stays empty until the
+            // awaited call completes.
+            var thread = new Thread(() =>
+            {
+                Dispatcher.Invoke(async () =>
+                {
+                    messageName = await Language.GetUserLanguage(this, "Tilbud", "");
+                });
+            });
+
+            thread.Start();
+
+            // The discount column header gets the currency from the country settings appended.
+            vcRabatIKr.Header = "Rabat i" + GlobalInfo.CountryLanguage["Currency"];
+            // The default validity runs from today to seven days ahead.
+            tbDateFrom.Text = DateTime.Today.ToString();
+            tbDateTo.Text = DateTime.Today.AddDays(7).ToString();
+
+            textBoxTotalpris.KeyDown += TextBox_KeyDown;
+            textBoxAntal.KeyDown += TextBox_KeyDown;
+
+            listViewItems.KeyDown += ListViewItems_KeyDown;
+
+            btnMenu.Click += ButtonMenu_Click;
+            ButtonSletLinje.Click += ButtonSletLinje_Click;
+            btnUdfore.Click += ButtonUdfore_Click;
+
+            textBoxAntal.Focus();
+
+            textBoxAntal.PreviewTextInput += PreviewTextInput;
+            textBoxTotalpris.PreviewTextInput += PreviewTextInput;
+
+            textBoxStregkode.KeyDown += TextBoxStregKode_KeyDown;
+            textBoxStregkode.PreviewKeyDown += TextBoxStregVarenr_PreviewKeyDown;
+            textBoxStregkode.TextChanged += TextBoxStregVarenr_TextChanged;
+
+            tbOfferId.Text = GetLastOferId().ToString();
+        }
+
+        /// <summary>
+        /// This always yields 0 and also sets glubaleOfferId to 0, which is the ceiling
+        /// TbOfferId_TextChanged enforces.
+        /// </summary>
+        private int GetLastOferId()
+        {
+            var quotationId = 0;
+            glubaleOfferId = quotationId;
+            return quotationId;
+        }
+
+        private void Item_GotFocus(object sender, RoutedEventArgs e)
+        {
+            var row = sender as ListViewItem;
+            // Focusing a row's content selects that row, so keyboard actions apply to the row the
+            // user is on.
+            listViewItems.SelectedItem = row.DataContext;
+        }
+
+        #region Validation
+
+        private static bool AreAllValidNumericCharsAndSymbol(string str)
+        {
+            var result = true;
+            // A lone decimal separator is let through so one can be typed. Any other text passes
+            // only if every character is a digit, and an empty string passes.
+            if (str == NumberFormatInfo.CurrentInfo.PercentDecimalSeparator) return true;
+            for (int i = 0, n = str.Length; i < n; i++)
+            {
+                var c = str[i];
+                result &= char.IsDigit(c);
+            }
+
+            return result;
+        }
+
+        private void PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            // Setting Handled to true drops the typed text, so only digits and the separator reach
+            // the box.
+            e.Handled = !AreAllValidNumericCharsAndSymbol(e.Text);
+            base.OnPreviewTextInput(e);
+        }
+
+        #endregion
+
+        /// <summary>
+        ///     Beregner efter varenummeret
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void TextBoxStregKode_KeyDown(object sender, KeyEventArgs e)
+        {
+            var control = sender as Control;
+
+            if (e.Key == Key.Return)
+            {
+                InsertLine();
+            }
+            else if (e.Key == Key.F1)
+            {
+                control.MoveFocus(new TraversalRequest(FocusNavigationDirection.Previous));
+            }
+        }
+
+        private void InsertLine()
+        {
+            try
+            {
+                var allredyExist = false;
+                // check if line exist
+                if (varePrisList.Count > 0)
+                    foreach (var vp in varePrisList)
+                        if (vp.Stregkode == textBoxStregkode.Text
+                            || vp.Modelnr == textBoxStregkode.Text
+                            || vp.Varenr == TryParse.ReturnIntFromText(textBoxStregkode.Text))
+                        {
+                            allredyExist = true;
+                            MessageBox.Show(
+                                "Du har allered tilføjet varen, hvis du skal indre tilbud skal du slet linjen og tilføje den igen!"
+                            );
+                            // Stop at the first match so the warning appears only once.
+                            break;
+                        }
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
+        ///     Giver flyt rundt i inputfelter
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void TextBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            var control = sender as Control;
+            var tb = sender as TextBox;
+
+            // Typing "d" and pressing Return in a date box fills in today's short date instead of
+            // moving focus.
+            if (tb.Name == "tbDateFrom" || tb.Name == "tbDateTo")
+                if (e.Key == Key.Return && tb.Text == "d")
+                {
+                    tb.Text = DateTime.Now.ToShortDateString();
+                    return;
+                }
+
+            // F1 and F2 are ignored while the barcode box has focus, because that box handles F1
+            // in its own handler.
+            if (e.Key == Key.Return || (e.Key == Key.F2 && !textBoxStregkode.IsFocused))
+            {
+                control.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
+            }
+            else if (e.Key == Key.F1 && !textBoxStregkode.IsFocused)
+            {
+                control.MoveFocus(new TraversalRequest(FocusNavigationDirection.Previous));
+            }
+        }
+
+        private void ButtonMenu_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void TextBoxSlutDate_KeyDown(object sender, KeyEventArgs e)
+        {
+            var control = sender as Control;
+            if (e.Key == Key.Return)
+                control.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
+        }
+
+        private void DeleteLine()
+        {
+            if (varePrisList.Count > 0)
+            {
+                // This removes every line, not only the selected one. Clearing DataContext empties
+                // listViewItems, because its ItemsSource binds to the DataContext.
+                varePrisList.Clear();
+                DataContext = null;
+            }
+        }
+
+        private void ListViewItems_KeyDown(object sender, KeyEventArgs e)
+        {
+            switch (e.Key)
+            {
+                case Key.Delete:
+                    if (varePrisList.Count > 0)
+                    {
+                        DeleteLine();
+                        textBoxStregkode.Focus();
+                    }
+
+                    break;
+
+                case Key.Return:
+                    if (varePrisList.Count > 0) btnUdfore.Focus();
+                    break;
+                case Key.F1:
+                    textBoxStregkode.Focus();
+                    break;
+            }
+        }
+
+        private void ButtonSletLinje_Click(object sender, RoutedEventArgs e)
+        {
+            DeleteLine();
+        }
+
+        private void ButtonUdfore_Click(object sender, RoutedEventArgs e)
+        {
+            if (varePrisList.Count > 0)
+            {
+                var count = 0;
+                foreach (var s in varePrisList)
+                {
+                    count++;
+                    // The offer id is fetched only on the first pass, so it happens once per
+                    // confirmation regardless of the number of lines.
+                    if (count == 1)
+                        try
+                        {
+                            tbOfferId.Text = GetLastOferId().ToString();
+                        }
+                        catch (Exception exception)
+                        {
+                            MessageBox.Show(exception.Message);
+                        }
+                }
+
+                MessageBox.Show("Tilbud blev registreret");
+                // The list and the view are reset after the confirmation message, ready for a new
+                // offer.
+                varePrisList.Clear();
+                DataContext = null;
+                textBoxStregkode.Focus();
+            }
+        }
+
+        /// <summary>
+        ///     Handle short-cut
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void MainGrid_KeyDown(object sender, KeyEventArgs e)
+        {
+            // Escape hides the calendar pop-ups on both tabs and ends handling, so no other
+            // shortcut fires on the same key.
+            if (e.Key == Key.Escape)
+            {
+                gbDateFrom.Visibility = Visibility.Collapsed;
+                gbDateTo.Visibility = Visibility.Collapsed;
+
+                gbDateFrom2.Visibility = Visibility.Collapsed;
+                gbDateTo2.Visibility = Visibility.Collapsed;
+                return;
+            }
+
+            // Ctrl+L, with either Ctrl key, opens the language editor for this page.
+            if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
+                if (e.Key == Key.L)
+                {
+                    var languageView = new View.LanguageView("Tilbud", "Tilbud");
+                    languageView.Show();
+                }
+        }
+
+        private void ListboxAuto_KeyDown(object sender, KeyEventArgs e)
+        {
+            try
+            {
+                var listbox = sender as ListBox;
+                if (e.OriginalSource is ListBoxItem)
+                {
+                    var element = e.OriginalSource as ListBoxItem;
+                    var txt = element.Content as string;
+
+                    if (listbox.Name == "listboxItemAuto")
+                    {
+                        if (e.Key == Key.Return)
+                        {
+                            // Suggestions are "number|name". Only the text before the first '|'
+                            // goes into the barcode box; with no '|' the whole entry is used.
+                            var splitChar = '|'; // varenummer and varenavn is combine with one char
+                            var splitText = txt.Split(splitChar);
+                            textBoxStregkode.Text = splitText[0];
+                            textBoxStregkode.Focus();
+                            listboxItemAuto.Visibility = Visibility.Hidden;
+                            // Clearing ItemsSource along with hiding keeps stale suggestions from
+                            // showing the next time the list appears.
+                            listboxItemAuto.ItemsSource = null;
+                        }
+                        else if (e.Key == Key.Escape)
+                        {
+                            listboxItemAuto.Visibility = Visibility.Hidden;
+                            listboxItemAuto.ItemsSource = null;
+                            listboxItemAuto.Focus();
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        ///     Check if key is a char or a number
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void TextBoxStregVarenr_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            // The helper returns the list box it worked on, and the field is reassigned from that
+            // result.
+            listboxItemAuto = gf.TxtBox_PreviewKeyDown(sender, e, listboxItemAuto);
+        }
+
+        /// <summary>
+        ///     Check if key is a signe
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void TextBoxStregVarenr_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            var len = 0;
+            var txtBox = sender as TextBox;
+
+            // With an "s " prefix, this counts the characters after it, e.g. "s abc" gives 3.
+            if (txtBox.Text.StartsWith("s "))
+                len = txtBox.Text.Substring(2, txtBox.Text.Length - 2).Length;
+        }
+
+        /// <summary>
+        /// Both tbOfferId and tbId raise this handler, but it only reads and resets tbOfferId.
+        /// Writing the ceiling back raises TextChanged again, but that value is not above the
+        /// ceiling, so it does not loop.
+        /// </summary>
+        private void TbOfferId_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            // Text that does not parse goes through TryParse.ReturnIntFromText, and any result
+            // above the ceiling is replaced with the ceiling.
+            if (TryParse.ReturnIntFromText(tbOfferId.Text) > glubaleOfferId)
+            {
+                tbOfferId.Text = glubaleOfferId.ToString();
+                MessageBox.Show("Tilbud id må være > " + glubaleOfferId.ToString());
+            }
+        }
+
+        private void BtSearch_Click(object sender, RoutedEventArgs e)
+        {
+            Search();
+        }
+
+        private void TbSearch_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return) Search();
+        }
+
+        private void Search()
+        {
+            // Selecting the search text lets the next typing replace it.
+            tbSearch.SelectAll();
+        }
+
+        private void DeleteAll()
+        {
+            tbAntal.Text = "";
+            tbId.Text = "";
+            tbPris.Text = "";
+            // This blanks all inputs on the adjustment tab, including both date pickers.
+            tbDateFrom2.Text = "";
+            tbDateTo2.Text = "";
+        }
+
+        private void UpdateOffer()
+        {
+        }
+
+        private void Update_Click(object sender, RoutedEventArgs e)
+        {
+            UpdateOffer();
+        }
+
+        private void TiludRegulering_Loaded(object sender, RoutedEventArgs e)
+        {
+            tbSearch.Focus();
+        }
+
+        private void BtDateFrom_Click(object sender, RoutedEventArgs e)
+        {
+            gbDateFrom.Visibility = Visibility.Visible;
+        }
+
+        private void BtDateFrom2_Click(object sender, RoutedEventArgs e)
+        {
+            gbDateFrom2.Visibility = Visibility.Visible;
+        }
+
+        private void CalendarFrom_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Keeps the first 10 characters of the selected date's text, which is the date part
+            // only when the current culture prints a 10-character date first, e.g. dd-MM-yyyy.
+            tbDateFrom.Text = calendarFrom.SelectedDate.ToString().Substring(0, 10);
+            // The pop-up closes and focus returns to the picker so keyboard entry can continue.
+            gbDateFrom.Visibility = Visibility.Collapsed;
+            tbDateFrom.Focus();
+        }
+
+        private void BtDateTo_Click(object sender, RoutedEventArgs e)
+        {
+            gbDateTo.Visibility = Visibility.Visible;
+        }
+
+        private void CalendarTo_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
+        {
+            tbDateTo.Text = calendarTo.SelectedDate.ToString().Substring(0, 10);
+            gbDateTo.Visibility = Visibility.Collapsed;
+            tbDateTo.Focus();
+        }
+
+        private void CalendarFrom2_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
+        {
+            tbDateFrom2.Text = calendarFrom2.SelectedDate.ToString().Substring(0, 10);
+            gbDateFrom2.Visibility = Visibility.Collapsed;
+            tbDateFrom2.Focus();
+        }
+
+        private void BtDateTo2_Click(object sender, RoutedEventArgs e)
+        {
+            gbDateTo2.Visibility = Visibility.Visible;
+        }
+
+        private void CalendarTo2_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
+        {
+            tbDateTo2.Text = calendarTo2.SelectedDate.ToString().Substring(0, 10);
+            gbDateTo2.Visibility = Visibility.Collapsed;
+            tbDateTo2.Focus();
+        }
+
+        private void ButtonIndseat_Click(object sender, RoutedEventArgs e)
+        {
+            InsertLine();
+        }
+
+        #region ISwitchable Members
+
+        public void UtilizeState(object state)
+        {
+        }
+
+        #endregion
+    }
+}
