@@ -1,7 +1,5 @@
 using Ixbenix;
 using Ixbenix.Helper;
-using Ixbenix.ViewModel;
-using Ixbenix.Views;
 using System.Data.SqlClient;
 using System.Windows;
 using System.Windows.Controls;
@@ -13,10 +11,10 @@ namespace Ixbenix.Helper
     /// Must be assigned before Switch or SigOut is called; both dereference it without a null
     /// check.
     /// </summary>
-    public static Master pageSwitcher;
+    public static MainWindow pageSwitcher;
 
     /// <summary>
-    /// Forwards the address unchanged to the Master's Navigate.
+    /// Forwards the address unchanged to the MainWindow's Navigate.
     /// </summary>
     public static void Switch(string pageUri)
     {
