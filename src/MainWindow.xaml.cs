@@ -25,6 +25,7 @@ namespace Ixbenix
             PageContent.Content = pageUri switch
             {
                 nameof(Welcome) => new Welcome(),
+                nameof(BackUpAndRest) => new BackUpAndRest(),
                 _ => throw new ArgumentOutOfRangeException(nameof(pageUri), pageUri, null)
             };
         }

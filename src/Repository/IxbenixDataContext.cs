@@ -63,7 +63,7 @@ namespace Ixbenix.Repository
                 using (var connection = new SqlConnection(GlobalInfo.ConnectionString))
                 {
                     await connection.OpenAsync().ConfigureAwait(false);
-                    var result = await connection.QueryAsync<T>(query, parameters: parameters,
+                    var result = await connection.QueryAsync<T>(query, param: parameters,
                         commandType: CommandType.StoredProcedure);
                     return result.ToList().ToList();
                 }

@@ -1,4 +1,4 @@
-using Ixbenix.Annotations;
+using Ixbenix.DBModels;
 using Ixbenix.Helper;
 using Ixbenix.Models;
 using Ixbenix.Models.FlatPay;
@@ -458,20 +458,20 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<WP_DB_WebServiceModel> WpWebServiceAsync(int id, string link)
+        public async Task<WebServiceDBModel> WpWebServiceAsync(int id, string link)
         {
             try
             {
                 string query = $@"EXEC WP_WebService_Update  @Id={id}, @Link='{EscapeSql(link)}'";
-                var s = await _context.ExecuteQueryAsync<WP_DB_WebServiceModel>(query).ConfigureAwait(false);
+                var s = await _context.ExecuteQueryAsync<WebServiceDBModel>(query).ConfigureAwait(false);
                 var r = s?.FirstOrDefault();
                 if (r == null)
-                    r = new WP_DB_WebServiceModel();
+                    r = new WebServiceDBModel();
                 return r;
             }
             catch (Exception e)
             {
-                return new WP_DB_WebServiceModel();
+                return new WebServiceDBModel();
             }
         }
 

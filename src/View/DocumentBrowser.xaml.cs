@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.IO;
 using Ixbenix.Helper;
-using Ixbenix.Model;
 using System.Windows.Navigation;
 
 namespace Ixbenix.View

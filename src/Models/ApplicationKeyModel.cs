@@ -1,0 +1,9 @@
+namespace Ixbenix.Models
+{
+    /// <summary>
+    /// The licence key of this installation.
+    /// </summary>
+    public class ApplicationKeyModel
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ixbenix.Models
+{
+    public class CategoryModel
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,46 @@
+namespace Ixbenix.Models
+{
+    /// <summary>
+    /// The company the till sells for, with this computer's settings copied in at start-up.
+    /// </summary>
+    public class CompanyModel
+    {
+        public int Id { get; set; }
+        public string Navn { get; set; }
+        public string Adresse { get; set; }
+        public string City { get; set; }
+        public string Postnr { get; set; }
+        public string PhoneNumber { get; set; }
+        public string Email { get; set; }
+        public string Hjemmeside { get; set; }
+        public string CVR { get; set; }
+        public string Pnr { get; set; }
+        public string Ean { get; set; }
+        public string Banknavn { get; set; }
+        public string Kontonr { get; set; }
+        public byte[] ByteImage { get; set; }
+        public string WeightUnit { get; set; }
+        public string VarenrStegkodeModelnr { get; set; }
+        public bool KasseAfstemningMedKredit { get; set; }
+        public bool KasseAfstemningMedBetalGlaeld { get; set; }
+        public int CountryId { get; set; }
+        public int DecimalPlace { get; set; }
+        public string EmailPassword { get; set; }
+        public string BackUpFolder { get; set; }
+        public int EmailPort { get; set; }
+        public string SmtpClient { get; set; }
+        public string EmailBody { get; set; }
+        public string FlatPayPortalUserName { get; set; }
+        public string FlatPayPortalPassword { get; set; }
+        public string Number { get; set; }
+        public string Building { get; set; }
+        public string AdditionalAddressDetails { get; set; }
+        public string Region { get; set; }
+        public string CertificatePassword { get; set; }
+        public string CertificateFileName { get; set; }
+        public string AccountantEmail { get; set; }
+        public string PurchaseFolder { get; set; }
+        public int BackupTimerInMinutes { get; set; }
+        public bool Tax { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixbenix.Models.Fiskaly
+{
+    /// <summary>
+    /// The Fiskaly authentication answer.
+    /// </summary>
+    public class Response
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ixbenix.Models
+{
+    public class GroupModel
+    {
+        public string Name { get; set; }
+    }
+}

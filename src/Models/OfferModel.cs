@@ -1,0 +1,12 @@
+using System;
+
+namespace Ixbenix.Models
+{
+    public class OfferModel
+    {
+        public int Quantity { get; set; }
+        public string OfferPrice { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime? EndDate { get; set; }
+    }
+}

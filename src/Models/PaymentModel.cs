@@ -1,0 +1,7 @@
+namespace Ixbenix.Models
+{
+    public class PaymentModel
+    {
+        public int Id { get; set; }
+    }
+}

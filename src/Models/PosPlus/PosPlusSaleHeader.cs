@@ -1,0 +1,10 @@
+namespace Ixbenix.Models.PosPlus
+{
+    /// <summary>
+    /// The PosPlus receipt number given to a sale.
+    /// </summary>
+    public class PosPlusSaleHeader
+    {
+        public int ReceiptNumber { get; set; }
+    }
+}

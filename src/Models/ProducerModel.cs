@@ -1,0 +1,7 @@
+namespace Ixbenix.Models
+{
+    public class ProducerModel
+    {
+        public string Name { get; set; }
+    }
+}
