@@ -10,6 +10,13 @@ namespace Ixbenix
     /// </summary>
     public partial class MainWindow : Window
     {
+        /// <summary>
+        /// Item numbers (Varenr) of the template items the sale screen loads: the free-price item
+        /// and the offer line.
+        /// </summary>
+        public const int Divers = 100;
+        public const int Offer = 101;
+
         public MainWindow()
         {
             InitializeComponent();

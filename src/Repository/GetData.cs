@@ -1,0 +1,807 @@
+using Ixbenix.DBModels;
+using Ixbenix.Helper;
+using Ixbenix.Models;
+using Ixbenix.Models.Fiskaly;
+using Ixbenix.Models.FlatPay;
+using Ixbenix.Models.Mobilepay;
+using Ixbenix.Models.PosPlus;
+using Ixbenix.Models.SAFT;
+using Ixbenix.Models.VexelPay;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Ixbenix.Repository
+{
+    /// <summary>
+    /// Reads from the database through stored procedures. A lookup whose result some caller uses
+    /// without a null check gives an empty model or list when nothing is found or the call fails;
+    /// the others give null.
+    /// </summary>
+    public class GetData
+    {
+        private readonly IxbenixDataContext _context = IxbenixDataContextSingleton.Instance.GetContext();
+
+        /// <summary>
+        /// Accounting lines of the sales between start and end, one voucher per day.
+        /// </summary>
+        public async Task<List<AccountCSVModel>> AccountSalesAsIssync(DateTime start, DateTime end)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<AccountCSVModel>("Account_GetSalesAsIs", new Dictionary<string, object>
+                {
+                    { "@Start", start },
+                    { "@End", end }
+                }).ConfigureAwait(false);
+                return list ?? new List<AccountCSVModel>();
+            }
+            catch (Exception)
+            {
+                return new List<AccountCSVModel>();
+            }
+        }
+
+        /// <summary>
+        /// Accounting lines of the daily reports closed between start and end, with the counted
+        /// money and its difference, one voucher per report.
+        /// </summary>
+        public async Task<List<AccountCSVModel>> AccountSalesWithReconciliationAsync(DateTime start, DateTime end)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<AccountCSVModel>("Account_GetSalesWithReconciliation", new Dictionary<string, object>
+                {
+                    { "@Start", start },
+                    { "@End", end }
+                }).ConfigureAwait(false);
+                return list ?? new List<AccountCSVModel>();
+            }
+            catch (Exception)
+            {
+                return new List<AccountCSVModel>();
+            }
+        }
+
+        public async Task<AccountantSentEmailModel> AccountantSentEmailLastRowAsync(DateTime start, DateTime end)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<AccountantSentEmailModel>("AccountantSentEmail_GetLastRow", new Dictionary<string, object>
+                {
+                    { "@QuarterStart", start },
+                    { "@QuarterEnd", end }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new AccountantSentEmailModel();
+            }
+            catch (Exception)
+            {
+                return new AccountantSentEmailModel();
+            }
+        }
+
+        /// <summary>
+        /// The company with this computer's receipt footer, tax and Bluetooth port.
+        /// </summary>
+        public async Task<CompanyModel> CompanyByIdAsync(int id)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CompanyModel>("CompanyInformation_GetById", new Dictionary<string, object>
+                {
+                    { "@Id", id },
+                    { "@ComputerId", GlobalInfo.ComputerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new CompanyModel();
+            }
+            catch (Exception)
+            {
+                return new CompanyModel();
+            }
+        }
+
+        public async Task<CompanyModel> CompanyLastRowAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CompanyModel>("CompanyInformation_GetLastRow").ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new CompanyModel();
+            }
+            catch (Exception)
+            {
+                return new CompanyModel();
+            }
+        }
+
+        /// <summary>
+        /// This computer's row, found by its machine name and added when it is missing.
+        /// </summary>
+        public async Task<ComputerModel> ComputerByNameAsync()
+        {
+            try
+            {
+                var parameters = new Dictionary<string, object>
+                {
+                    { "@ComputerName", Environment.MachineName }
+                };
+                var computer = (await _context.ExecuteStoredProcedureAsync<ComputerModel>("Computer_GetByName", parameters).ConfigureAwait(false))?.FirstOrDefault();
+                if (computer == null)
+                {
+                    computer = (await _context.ExecuteStoredProcedureAsync<ComputerModel>("Computer_Add", parameters).ConfigureAwait(false))?.FirstOrDefault();
+                }
+                return computer ?? new ComputerModel();
+            }
+            catch (Exception)
+            {
+                return new ComputerModel();
+            }
+        }
+
+        public async Task<List<CountryModel>> CountriesAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CountryModel>("Country_Get").ConfigureAwait(false);
+                return list ?? new List<CountryModel>();
+            }
+            catch (Exception)
+            {
+                return new List<CountryModel>();
+            }
+        }
+
+        /// <summary>
+        /// The receipt texts of the newest company's country.
+        /// </summary>
+        public async Task<List<CountryLanguageModel>> CountryLanguageAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CountryLanguageModel>("CountryLanguage_Get").ConfigureAwait(false);
+                return list ?? new List<CountryLanguageModel>();
+            }
+            catch (Exception)
+            {
+                return new List<CountryLanguageModel>();
+            }
+        }
+
+        public async Task<CustomerModel> CustomerByIdAsync(int id)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CustomerModel>("Customer_GetById", new Dictionary<string, object>
+                {
+                    { "@Id", id }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The customer that stands for a restaurant table; null when there is no such table.
+        /// </summary>
+        public async Task<CustomerModel> CustomerByTableNameAsync(string tableName)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CustomerModel>("Customer_GetByTableName", new Dictionary<string, object>
+                {
+                    { "@TableName", tableName }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<DailyReportModel> DailyReportAsync(int kasseAfstemningId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<DailyReportModel>("DailyReport_Get", new Dictionary<string, object>
+                {
+                    { "@KasseAfstemningId", kasseAfstemningId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// This computer's licence row; it is added from the given values when there is none yet.
+        /// </summary>
+        public async Task<DalModel> DalAsync(DalModel dal)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<DalModel>("Dal_Get", new Dictionary<string, object>
+                {
+                    { "@ComputerId", GlobalInfo.ComputerId },
+                    { "@MotherboardId", dal.MotherboardId },
+                    { "@SerialNumber", dal.SerialNumber },
+                    { "@Date", dal.Date },
+                    { "@ApplicationIdName", dal.ApplicationIdName },
+                    { "@ApplicationKey", dal.ApplicationKey },
+                    { "@ApplicationId", dal.ApplicationId },
+                    { "@ActivationTypeId", dal.ActivationTypeId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new DalModel();
+            }
+            catch (Exception)
+            {
+                return new DalModel();
+            }
+        }
+
+        public async Task<DankortModel> DankortInfoAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<DankortModel>("DankortInfo_Get", new Dictionary<string, object>
+                {
+                    { "@ComputerId", GlobalInfo.ComputerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The signature of the newest cash transaction, which the next one is signed against;
+        /// "" when there is none.
+        /// </summary>
+        public async Task<string> EventCashTransactionLastSignatureAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<string>("EventCashTransaction_GetLastSignature").ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? "";
+            }
+            catch (Exception)
+            {
+                return "";
+            }
+        }
+
+        public async Task<List<EventTypeModel>> EventTypesAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<EventTypeModel>("EventType_Get").ConfigureAwait(false);
+                return list ?? new List<EventTypeModel>();
+            }
+            catch (Exception)
+            {
+                return new List<EventTypeModel>();
+            }
+        }
+
+        /// <summary>
+        /// The computer's Fiskaly transaction that is still open and linked to no receipt.
+        /// </summary>
+        public async Task<FiskalyModel> FiskalySaleHeaderAsync(int computerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<FiskalyModel>("Fiskaly_SaleHeader_GetOpen", new Dictionary<string, object>
+                {
+                    { "@PcId", computerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<FiskalySettingModel> FiskalySettingAsync(int computerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<FiskalySettingModel>("FiskalySetting_Get", new Dictionary<string, object>
+                {
+                    { "@ComputerId", computerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new FiskalySettingModel();
+            }
+            catch (Exception)
+            {
+                return new FiskalySettingModel();
+            }
+        }
+
+        public async Task<FlatPayModel> FlatPayAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<FlatPayModel>("FlatPay_Get", new Dictionary<string, object>
+                {
+                    { "@ComputerId", GlobalInfo.ComputerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new FlatPayModel();
+            }
+            catch (Exception)
+            {
+                return new FlatPayModel();
+            }
+        }
+
+        public async Task<FlatPaySaleHeaderModel> FlatPaySaleHeaderAsync(int saleHeaderId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<FlatPaySaleHeaderModel>("FlatPay_SaleHeader_GetBySaleHeaderId", new Dictionary<string, object>
+                {
+                    { "@SaleHeaderId", saleHeaderId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<List<FunctionLineModel>> FunctionLineAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<FunctionLineModel>("FunctionLine_Get").ConfigureAwait(false);
+                return list ?? new List<FunctionLineModel>();
+            }
+            catch (Exception)
+            {
+                return new List<FunctionLineModel>();
+            }
+        }
+
+        /// <summary>
+        /// The receipt or order saved last on the computer.
+        /// </summary>
+        public async Task<SaleHeaderModel> HeaderLastSavedAsync(int computerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<SaleHeaderModel>("Header_GetLastSaved", new Dictionary<string, object>
+                {
+                    { "@ComputerId", computerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<SaleHeaderModel> ImmediateBilagHeaderAsync(int id)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<SaleHeaderModel>("ImmediateBilagHeader_GetById", new Dictionary<string, object>
+                {
+                    { "@Id", id }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<List<SaleLineModel>> ImmediateBilagLinesAsync(int headerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<SaleLineModel>("ImmediateBilagLines_Get", new Dictionary<string, object>
+                {
+                    { "@HeaderId", headerId }
+                }).ConfigureAwait(false);
+                return list ?? new List<SaleLineModel>();
+            }
+            catch (Exception)
+            {
+                return new List<SaleLineModel>();
+            }
+        }
+
+        public async Task<ItemModel> ItemByIdAsync(int id)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<ItemModel>("Item_GetById", new Dictionary<string, object>
+                {
+                    { "@Id", id }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new ItemModel();
+            }
+            catch (Exception)
+            {
+                return new ItemModel();
+            }
+        }
+
+        /// <summary>
+        /// The item with this item number (Varenr), given as text.
+        /// </summary>
+        public async Task<ItemModel> ItemByIdentityAsync(string identity)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<ItemModel>("Item_GetByIdentity", new Dictionary<string, object>
+                {
+                    { "@Identity", identity }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new ItemModel();
+            }
+            catch (Exception)
+            {
+                return new ItemModel();
+            }
+        }
+
+        /// <summary>
+        /// The amount per payment taken on the computer during the daily report.
+        /// </summary>
+        public async Task<List<KasseAfstemningPaymentModel>> KasseAfstemningPaymentAsync(int kasseAfstemningId, int computerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<KasseAfstemningPaymentModel>("KasseAfstemning_GetPayments", new Dictionary<string, object>
+                {
+                    { "@KasseAfstemningId", kasseAfstemningId },
+                    { "@ComputerId", computerId }
+                }).ConfigureAwait(false);
+                return list ?? new List<KasseAfstemningPaymentModel>();
+            }
+            catch (Exception)
+            {
+                return new List<KasseAfstemningPaymentModel>();
+            }
+        }
+
+        /// <summary>
+        /// The daily reports opened on the given day.
+        /// </summary>
+        public async Task<List<KasseAfstemningSearchModel>> KasseAfstemningSearchAsync(DateTime date)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<KasseAfstemningSearchModel>("KasseAfstemning_Search", new Dictionary<string, object>
+                {
+                    { "@Date", date }
+                }).ConfigureAwait(false);
+                return list ?? new List<KasseAfstemningSearchModel>();
+            }
+            catch (Exception)
+            {
+                return new List<KasseAfstemningSearchModel>();
+            }
+        }
+
+        /// <summary>
+        /// True while this computer has an open daily report.
+        /// </summary>
+        public async Task<bool> KasseAfstemningStatusAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<KasseAfstemningTableModel>("KasseAfstemning_GetOpen", new Dictionary<string, object>
+                {
+                    { "@ComputerId", GlobalInfo.ComputerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault()?.KasserapportId > 0;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// This computer's open daily report.
+        /// </summary>
+        public async Task<KasseAfstemningTableModel> KasseAfstemningTableAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<KasseAfstemningTableModel>("KasseAfstemning_GetOpen", new Dictionary<string, object>
+                {
+                    { "@ComputerId", GlobalInfo.ComputerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new KasseAfstemningTableModel();
+            }
+            catch (Exception)
+            {
+                return new KasseAfstemningTableModel();
+            }
+        }
+
+        public async Task<KasseAfstemningTableModel> KasseAfstemningTableByIdAsync(int id)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<KasseAfstemningTableModel>("KasseAfstemning_GetById", new Dictionary<string, object>
+                {
+                    { "@Id", id }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new KasseAfstemningTableModel();
+            }
+            catch (Exception)
+            {
+                return new KasseAfstemningTableModel();
+            }
+        }
+
+        /// <summary>
+        /// The Z-report JSON stored with the daily report, or null.
+        /// </summary>
+        public async Task<string> KasseAfstemningZReportAsync(int kasseAfstemningId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<string>("KasseAfstemning_GetZReport", new Dictionary<string, object>
+                {
+                    { "@KasseAfstemningId", kasseAfstemningId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public async Task<MobilePayBasInfo_Model> MobilePayAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<MobilePayBasInfo_Model>("MobilePay_Get").ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new MobilePayBasInfo_Model();
+            }
+            catch (Exception)
+            {
+                return new MobilePayBasInfo_Model();
+            }
+        }
+
+        /// <summary>
+        /// The coins and bank notes of the company's country.
+        /// </summary>
+        public async Task<List<MoneyModel>> MoneyByCountryIdAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<MoneyModel>("Money_GetByCountryId", new Dictionary<string, object>
+                {
+                    { "@CountryId", GlobalInfo.CompanyInfo.CountryId }
+                }).ConfigureAwait(false);
+                return list ?? new List<MoneyModel>();
+            }
+            catch (Exception)
+            {
+                return new List<MoneyModel>();
+            }
+        }
+
+        /// <summary>
+        /// What the computer took in between openDate and closeDate.
+        /// </summary>
+        public async Task<MoneyInBoxModel> MoneyInBoxAsync(DateTime openDate, DateTime closeDate, int computerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<MoneyInBoxModel>("KasseAfstemning_GetMoneyInBox", new Dictionary<string, object>
+                {
+                    { "@OpenDate", openDate },
+                    { "@CloseDate", closeDate },
+                    { "@ComputerId", computerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new MoneyInBoxModel();
+            }
+            catch (Exception)
+            {
+                return new MoneyInBoxModel();
+            }
+        }
+
+        /// <summary>
+        /// The offer while it runs; an empty model otherwise.
+        /// </summary>
+        public async Task<OfferModel> OfferByIdAsync(int offerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<OfferModel>("Offer_GetById", new Dictionary<string, object>
+                {
+                    { "@Id", offerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new OfferModel();
+            }
+            catch (Exception)
+            {
+                return new OfferModel();
+            }
+        }
+
+        public async Task<List<PaymentModel>> PaymentAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<PaymentModel>("Payment_Get").ConfigureAwait(false);
+                return list ?? new List<PaymentModel>();
+            }
+            catch (Exception)
+            {
+                return new List<PaymentModel>();
+            }
+        }
+
+        public async Task<List<PengOptalingMoneyModel>> PengOptalingMoneyAsync(int pengOptalingId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<PengOptalingMoneyModel>("PengOptalingMoney_GetByPengOptalingId", new Dictionary<string, object>
+                {
+                    { "@PengOptalingId", pengOptalingId }
+                }).ConfigureAwait(false);
+                return list ?? new List<PengOptalingMoneyModel>();
+            }
+            catch (Exception)
+            {
+                return new List<PengOptalingMoneyModel>();
+            }
+        }
+
+        public async Task<PosPlusBaseModel> PosPlusBaseAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<PosPlusBaseModel>("Sweden_PosPlusBase_Get", new Dictionary<string, object>
+                {
+                    { "@ComputerId", GlobalInfo.ComputerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new PosPlusBaseModel();
+            }
+            catch (Exception)
+            {
+                return new PosPlusBaseModel();
+            }
+        }
+
+        public async Task<PosPlusSaleHeader> PosPlusSaleHeaderByHeaderIdAsync(int saleHeaderId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<PosPlusSaleHeader>("Sweden_PosPlus_SaleHeader_GetBySaleHeaderId", new Dictionary<string, object>
+                {
+                    { "@SaleHeaderId", saleHeaderId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new PosPlusSaleHeader();
+            }
+            catch (Exception)
+            {
+                return new PosPlusSaleHeader();
+            }
+        }
+
+        public async Task<SaleHeaderModel> SaleHeaderAsync(int id)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<SaleHeaderModel>("SaleHeader_GetById", new Dictionary<string, object>
+                {
+                    { "@Id", id }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The receipt's lines; each Id is the line's own id.
+        /// </summary>
+        public async Task<List<SaleLineModel>> SaleLinesAsync(int headerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<SaleLineModel>("SaleLines_Get", new Dictionary<string, object>
+                {
+                    { "@HeaderId", headerId }
+                }).ConfigureAwait(false);
+                return list ?? new List<SaleLineModel>();
+            }
+            catch (Exception)
+            {
+                return new List<SaleLineModel>();
+            }
+        }
+
+        public async Task<List<TaxModel>> TaxsAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<TaxModel>("Tax_Get").ConfigureAwait(false);
+                return list ?? new List<TaxModel>();
+            }
+            catch (Exception)
+            {
+                return new List<TaxModel>();
+            }
+        }
+
+        public async Task<List<TerminalModel>> TerminalsAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<TerminalModel>("Terminal_Get").ConfigureAwait(false);
+                return list ?? new List<TerminalModel>();
+            }
+            catch (Exception)
+            {
+                return new List<TerminalModel>();
+            }
+        }
+
+        public async Task<List<VerifoneP400AdminFunctionModel>> VerifoneP400AdminFunctionAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<VerifoneP400AdminFunctionModel>("VerifoneP400AdminFunction_Get").ConfigureAwait(false);
+                return list ?? new List<VerifoneP400AdminFunctionModel>();
+            }
+            catch (Exception)
+            {
+                return new List<VerifoneP400AdminFunctionModel>();
+            }
+        }
+
+        public async Task<VexelPayModel> VexelPayAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<VexelPayModel>("VexelPay_Get", new Dictionary<string, object>
+                {
+                    { "@ComputerId", GlobalInfo.ComputerId }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new VexelPayModel();
+            }
+            catch (Exception)
+            {
+                return new VexelPayModel();
+            }
+        }
+
+        public async Task<List<WebServiceDBModel>> WordPress_WebServiceAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<WebServiceDBModel>("WP_WebService_Get").ConfigureAwait(false);
+                return list ?? new List<WebServiceDBModel>();
+            }
+            catch (Exception)
+            {
+                return new List<WebServiceDBModel>();
+            }
+        }
+    }
+}
