@@ -13,7 +13,10 @@ INSERT INTO dbo.Country (Id, Name, IsRounding, IsTss, CountryCode, CountryCurren
     (6, N'Kuwait', 0, 0, N'KW', N'KWD', 3),
     (7, N'Norway', 0, 0, N'NO', N'NOK', 2),
     (8, N'France', 0, 0, N'FR', N'EUR', 2),
-    (9, N'Iraq', 0, 0, N'IQ', N'IQD', 3);
+    (9, N'Iraq', 0, 0, N'IQ', N'IQD', 3),
+    -- countries with cash rounding of their own (Enums.SupportedCountry)
+    (10, N'Latvia', 1, 0, N'LV', N'EUR', 2),
+    (11, N'United States', 1, 0, N'US', N'USD', 2);
 
 -- Danish coins and notes for the cash count (names must stay unique without spaces and dots)
 INSERT INTO dbo.Money (CountryId, Name, Value, IsCoin) VALUES
@@ -239,4 +242,11 @@ INSERT INTO dbo.WP_WebService (Name, Link) VALUES
     ('FtpPassword', NULL),
     ('FTP_Image_Url', NULL),
     ('Http_Image_Url', NULL);
+GO
+
+-- Kinds of PosPlus log rows (Services/PosPlus/PosPlusApi.cs).
+INSERT INTO dbo.Sweden_PosPlusEventType (Id, Name) VALUES
+    (1, 'Request'),
+    (2, 'Response'),
+    (3, 'Error');
 GO

@@ -1,6 +1,7 @@
 using System.Configuration;
 using System.Windows;
 using Ixbenix.Helper;
+using PdfSharp.Fonts;
 
 namespace Ixbenix
 {
@@ -13,6 +14,8 @@ namespace Ixbenix
         {
             // The repository and the backup page both use the connection string ConnectionString1.
             GlobalInfo.ConnectionString = ConfigurationManager.ConnectionStrings["ConnectionString1"].ConnectionString;
+            // PDFsharp 6 draws the PDF invoices with the fonts installed in Windows.
+            GlobalFontSettings.UseWindowsFontsUnderWindows = true;
             base.OnStartup(e);
         }
     }

@@ -3,7 +3,6 @@ using Ixbenix.Enums;
 using Ixbenix.Models;
 using Ixbenix.Models.Fiskaly;
 using Ixbenix.Repository;
-using Ixbenix.Services.Print;
 using Ixbenix.View;
 using System;
 using System.Collections.Generic;
@@ -48,7 +47,6 @@ namespace Ixbenix.Helper
     {
         private GetData _getData;
         private UpdateData _updateData;
-        private PrintServices _printServices;
         private bool invalid;
         public int MinimumQtySame;
         public int MinimumQtyDiff;
@@ -553,11 +551,6 @@ namespace Ixbenix.Helper
                     _getData = new GetData();
                 }
 
-                if (_printServices == null)
-                {
-                    _printServices = new PrintServices();
-                }
-
                 var companyEmail = GlobalInfo.CompanyInfo.Email;
                 if (!IsValidEmail(companyEmail))
                 {
@@ -588,7 +581,7 @@ namespace Ixbenix.Helper
                     return;
                 }
 
-                var fileName = await _printServices.CreateSaleInvoicePDF(invoiceNo, SupportedPrint.Invoice);
+                var fileName = await PrintFunctions.CreateSaleInvoicePDF(invoiceNo, SupportedPrint.Invoice);
                 List<string> files = new List<string>();
                 files.Add(fileName);
                 await Email_send(customerEmail, files);
@@ -946,7 +939,7 @@ namespace Ixbenix.Helper
             enc.Frames.Add(BitmapFrame.Create(imageSource));
             enc.Save(ms);
 
-            return ms.GetBuffer();
+            return ms.ToArray();
         }
 
         /// <summary>
@@ -1599,7 +1592,7 @@ namespace Ixbenix.Helper
                 {
                     datatable = await _getData.AccountSalesAsIssync(start, end);
                 }
-                int numLine = 1;
+                int numLine = datatable.FirstOrDefault()?.Id ?? 1;
                 int foerCtr = datatable.Count;
                 foreach (AccountCSVModel line in datatable)
                 {
@@ -1614,6 +1607,7 @@ namespace Ixbenix.Helper
                     }
                     // Only the first 10 characters of the date text are parsed, so the time part
                     // is dropped.
+                    bugforingClass.Id = line.Id;
                     bugforingClass.Date = TryParse.ReturnDateTimeFromText(line.Date.Substring(0, 10));
                     bugforingClass.Description = line.Description;
                     if (line.TaxId > 0) //Afledte Moms 25 konto,(Sales, Purchase)

@@ -179,7 +179,7 @@ namespace Ixbenix.Helper
                 // the footer of a single-page document.
                 foreach (var taxId in SalesLinesList.GroupBy(x => x.TaxId).Select(x => x.Key))
                 {
-                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.VatValue));
+                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.TotalTaxValue));
                 }
             }
             // Only invoices can carry a FlatPay card receipt. Orders leave flatPay null, so no
@@ -910,7 +910,7 @@ namespace Ixbenix.Helper
                 Taxs.Clear();
                 foreach (var taxId in SalesLinesList.GroupBy(x => x.TaxId).Select(x => x.Key))
                 {
-                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.VatValue));
+                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.TotalTaxValue));
                 }
             }
 
@@ -1095,7 +1095,7 @@ namespace Ixbenix.Helper
                     XStringFormat right = new XStringFormat();
                     right.Alignment = XStringAlignment.Far;
 
-                    fonnt = new XFont(fontFamily, fontSize, XFontStyle.Bold);
+                    fonnt = new XFont(fontFamily, fontSize, XFontStyleEx.Bold);
                     if (!string.IsNullOrEmpty(companyInfo.VarenrStegkodeModelnr) && GlobalInfo.CountryLanguage.ContainsKey("VarenrStegkodeModelnr_" + companyInfo.VarenrStegkodeModelnr))
                         e.DrawString(GlobalInfo.CountryLanguage["VarenrStegkodeModelnr_" + companyInfo.VarenrStegkodeModelnr],
                             fonnt, XBrushes.Black, headerItemPointQuantity, left);
@@ -1594,7 +1594,7 @@ namespace Ixbenix.Helper
                 Taxs.Clear();
                 foreach (var taxId in SalesLinesList.GroupBy(x => x.TaxId).Select(x => x.Key))
                 {
-                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.VatValue));
+                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.TotalTaxValue));
                 }
             }
             FlatPaySaleHeaderModel flatpay = new FlatPaySaleHeaderModel();
@@ -2313,7 +2313,7 @@ namespace Ixbenix.Helper
                 Taxs.Clear();
                 foreach (var taxId in SalesLinesList.GroupBy(x => x.TaxId).Select(x => x.Key))
                 {
-                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.VatValue));
+                    Taxs.Add(taxId, SalesLinesList.Where(x => x.TaxId == taxId).Sum(x => x.TotalTaxValue));
                 }
             }
 
@@ -2490,9 +2490,11 @@ namespace Ixbenix.Helper
                         fonnt, Brushes.Black, pooint);
                     }
 
-                    // Marks the lines of this order as printed once the page has been drawn. A
-                    // failure goes to the catch and shows a message.
-                    await _updateData.ImmediateBilagLineIsPrintedAsync(SalesHeader.Id);
+                    // Marks the lines of an order as printed once the page has been drawn; a
+                    // receipt's lines are not kept as printed. A failure goes to the catch and
+                    // shows a message.
+                    if (SalesHeader.InvoiceOrOrder != SupportedPrint.Invoice.ToString())
+                        await _updateData.ImmediateBilagLineIsPrintedAsync(SalesHeader.Id);
                 }
                 catch (Exception ex)
                 {
@@ -2632,16 +2634,18 @@ namespace Ixbenix.Helper
                         {
                             ContentText text1 = content.Text;
                             string t = text1.PlainText;
-                            pd.PrintPage += delegate (object sender1, PrintPageEventArgs e)
+                            // Each receipt prints as its own print job on a document of its own,
+                            // named with a running number.
+                            PrintDocument receiptDocument = new PrintDocument();
+                            receiptDocument.PrinterSettings.PrinterName = pd.PrinterSettings.PrinterName;
+                            receiptDocument.PrintPage += delegate (object sender1, PrintPageEventArgs e)
                             {
-                                // Each receipt prints as its own print job, one per pd.Print call,
-                                // named with a running number.
                                 curPoint = new PointF(8, 60);
                                 e.Graphics.DrawString(t, font, Brushes.Black, curPoint);
                             };
                             merchantReceiptNumber++;
-                            pd.DocumentName = "Dankort_" + merchantReceiptNumber.ToString();
-                            pd.Print();
+                            receiptDocument.DocumentName = "Dankort_" + merchantReceiptNumber.ToString();
+                            receiptDocument.Print();
                         }
                     }
                 }

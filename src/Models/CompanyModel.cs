@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace Ixbenix.Models
 {
     /// <summary>
@@ -42,5 +44,17 @@ namespace Ixbenix.Models
         public string PurchaseFolder { get; set; }
         public int BackupTimerInMinutes { get; set; }
         public bool Tax { get; set; }
+        public string CombinationAdresse { get; set; }
+        public string Regnr { get; set; }
+        public MemoryStream Image { get; set; }
+        public bool IsRounding { get; set; }
+        public string CountryCurrency { get; set; }
+        public string EvmeBexPosId { get; set; }
+        public string PrintKitchen { get; set; }
+        public string PrinterNameA4 { get; set; }
+        public string PrinterNameSmall { get; set; }
+        public string ReceiptFoder { get; set; }
+        public string SerialPortOfBlueTooth { get; set; }
+        public int TerminalId { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace Ixbenix.Models
     public class PaymentModel
     {
         public int Id { get; set; }
+        public string Name { get; set; }
     }
 }

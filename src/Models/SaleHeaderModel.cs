@@ -22,5 +22,17 @@ namespace Ixbenix.Models
         public bool Export { get; set; }
         public string Kommentar { get; set; }
         public string Kommentar2 { get; set; }
+        public int CustomerLineId { get; set; }
+        public int CompanyInformationId { get; set; }
+        public string SalerName { get; set; }
+        public double Discount { get; set; }
+        public double DiscountPercent { get; set; }
+        public double CreditAmount { get; set; }
+        public string InvoiceOrOrder { get; set; }
+        public bool IsOrderPayedInWPBoolean { get; set; }
+        public bool IsPrinted { get; set; }
+        public bool IsTss { get; set; }
+        public string FiskalySaleHeaderQR { get; set; }
+        public int PaymentId { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using Ixbenix.Enums;
 using Ixbenix.Helper;
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,7 @@ namespace Ixbenix.Models
         private decimal _totalPriceWithTax;
         private int _taxId;
         private bool _isOffer;
+        private bool _isPrinted;
         private int _varenrStegkodeModelnr;
         private DateTime? _tilbudStartDato;
         private DateTime? _tilbudSlutDato;
@@ -89,7 +91,12 @@ namespace Ixbenix.Models
         public decimal TotalTaxValue { get => _totalTaxValue; set => Set(ref _totalTaxValue, value); }
         public decimal TotalPriceWithTax { get => _totalPriceWithTax; set => Set(ref _totalPriceWithTax, value); }
         public int TaxId { get => _taxId; set => Set(ref _taxId, value); }
+        /// <summary>
+        /// Read-only in effect: the number of units the line counts as; a weighed line is one.
+        /// </summary>
+        public int UnitQuantity { get => UnitId == (int)UnitMainModel.Weight ? 1 : Quantity; set { } }
         public bool IsOffer { get => _isOffer; set => Set(ref _isOffer, value); }
+        public bool IsPrinted { get => _isPrinted; set => Set(ref _isPrinted, value); }
         /// <summary>
         /// Which item number the receipt shows: 1 item number, 2 model number, 3 barcode.
         /// </summary>

@@ -7,6 +7,12 @@ namespace Ixbenix.Models
     {
         public int UserId { get; set; }
         public string MenuName { get; set; }
+        public string DisplayName { get; set; }
+        public string Icon { get; set; }
+        public bool IsEnableTab1 { get; set; }
+        public bool IsEnableTab2 { get; set; }
+        public bool IsEnableTab3 { get; set; }
+        public bool IsEnableTab4 { get; set; }
         public bool Tab1 { get; set; }
         public bool Tab2 { get; set; }
         public bool Tab3 { get; set; }

@@ -22,7 +22,7 @@ namespace Ixbenix.Helper.ViewHelper
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
             // string formating for decimals
-            var decFormatString = "#.0.";
+            var decFormatString = "#,0.";
             for (var i = 0; i < IntDecimalPlaces; i++)
             {
                 decFormatString += "0";
