@@ -90,6 +90,7 @@ AS
 BEGIN
     SET NOCOUNT ON;
     UPDATE dbo.Varelager SET
+        WordPressIsSent = 0,
         OfferId = @OfferId,
         VaegtIGram = @VaegtIGram,
         TaxId = @TaxId,
@@ -131,7 +132,7 @@ CREATE PROCEDURE dbo.Item_UpdatePrice
 AS
 BEGIN
     SET NOCOUNT ON;
-    UPDATE dbo.Varelager SET Udsalgspris = @Price WHERE Id = @Id;
+    UPDATE dbo.Varelager SET Udsalgspris = @Price, WordPressIsSent = 0 WHERE Id = @Id;
     SELECT @@ROWCOUNT;
 END
 GO
@@ -278,6 +279,7 @@ AS
 BEGIN
     SET NOCOUNT ON;
     UPDATE dbo.VareGruppe SET
+        WordPressIsSent = 0,
         Navn = ISNULL(@Name, Navn),
         Description = ISNULL(@Description, Description),
         IsActive = ISNULL(@IsActive, IsActive),

@@ -738,3 +738,51 @@ BEGIN
     ORDER BY Id, l.Sort;
 END
 GO
+
+-- Web shop (Services/WordPress_3_0) -----------------------------------------------------------
+
+-- Groups shown in the shop and changed since they were last sent.
+CREATE PROCEDURE dbo.WordPress_VareGruppe_GetNotSent
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT Id, Navn AS Name, Description, Image, ISNULL(WordPressId, 0) AS WordPressId
+    FROM dbo.VareGruppe
+    WHERE IsActive = 1 AND WordPressIsSent = 0;
+END
+GO
+
+-- Items shown in the shop and changed since they were last sent, with their group's shop
+-- category; weighed items are priced per kilo there.
+CREATE PROCEDURE dbo.WordPress_Item_GetNotSent
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT v.Id, v.Varenr, v.Beskrivelse, v.Kommentar AS Kommontar, v.UnitId,
+           CAST(CASE WHEN v.UnitId = 2 THEN v.Udsalgspris * 1000 ELSE v.Udsalgspris END AS nvarchar(40)) AS Price,
+           ISNULL(v.WordPressId, 0) AS WordPressId, ISNULL(g.WordPressId, 0) AS GroupWordPressId
+    FROM dbo.Varelager v
+    LEFT JOIN dbo.VareGruppe g ON g.Navn = v.Varegruppe
+    WHERE v.IsActive = 1 AND v.WordPressIsSent = 0 AND v.IsDefault = 0;
+END
+GO
+
+CREATE PROCEDURE dbo.Item_Image_GetByItemId
+    @ItemId int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT ImageName, Image FROM dbo.Item_Image WHERE ItemId = @ItemId ORDER BY Id;
+END
+GO
+
+-- Shop order numbers already taken: an online order keeps "number|note" in its Comment.
+CREATE PROCEDURE dbo.WordPress_Order_GetNumbers
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT LEFT(Comment, CHARINDEX('|', Comment + '|') - 1)
+    FROM dbo.ImmediateBilagHeader
+    WHERE Comment2 = N'Online order';
+END
+GO

@@ -38,5 +38,10 @@ namespace Ixbenix.Models
         public BarcodeTypeModel SelectedBarcodeType { get; set; }
         public ProducerModel SelectedProducer { get; set; }
         public GroupModel SelectedGroup { get; set; }
+        /// <summary>
+        /// The item's product id in the web shop, and the category id of its group there.
+        /// </summary>
+        public int WordPressId { get; set; }
+        public int GroupWordPressId { get; set; }
     }
 }

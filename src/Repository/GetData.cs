@@ -803,5 +803,68 @@ namespace Ixbenix.Repository
                 return new List<WebServiceDBModel>();
             }
         }
+
+        /// <summary>
+        /// Item groups shown in the web shop that are not sent to it since they last changed.
+        /// </summary>
+        public async Task<List<GroupModel>> WordPressGroupsNotSentAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<GroupModel>("WordPress_VareGruppe_GetNotSent").ConfigureAwait(false);
+                return list ?? new List<GroupModel>();
+            }
+            catch (Exception)
+            {
+                return new List<GroupModel>();
+            }
+        }
+
+        /// <summary>
+        /// Items shown in the web shop that are not sent to it since they last changed.
+        /// </summary>
+        public async Task<List<ItemModel>> WordPressItemsNotSentAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<ItemModel>("WordPress_Item_GetNotSent").ConfigureAwait(false);
+                return list ?? new List<ItemModel>();
+            }
+            catch (Exception)
+            {
+                return new List<ItemModel>();
+            }
+        }
+
+        public async Task<List<ItemImageModel>> ItemImagesAsync(int itemId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<ItemImageModel>("Item_Image_GetByItemId", new Dictionary<string, object>
+                {
+                    { "@ItemId", itemId }
+                }).ConfigureAwait(false);
+                return list ?? new List<ItemImageModel>();
+            }
+            catch (Exception)
+            {
+                return new List<ItemImageModel>();
+            }
+        }
+
+        /// <summary>
+        /// The web-shop order numbers already taken into the till; null when they cannot be read.
+        /// </summary>
+        public async Task<List<string>> WordPressOrderNumbersAsync()
+        {
+            try
+            {
+                return await _context.ExecuteStoredProcedureAsync<string>("WordPress_Order_GetNumbers").ConfigureAwait(false);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
     }
 }
