@@ -1058,7 +1058,7 @@ CREATE PROCEDURE dbo.Language_Get
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT Name,
+    SELECT Id, Name,
         CASE @UserLanguage
             WHEN N'Danish' THEN Danish
             WHEN N'English' THEN English

@@ -21,6 +21,7 @@ namespace Ixbenix
         {
             InitializeComponent();
             Switcher.pageSwitcher = this;
+            CashDrawerHelper.Start();
             Navigate(nameof(Welcome));
         }
 

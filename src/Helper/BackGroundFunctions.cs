@@ -1,12 +1,9 @@
-using AutoMapper.Execution;
 using Ixbenix.DBModels;
 using Ixbenix.Models;
 using Ixbenix.Models.SAFT;
-using Ixbenix.Models.VexelPayment;
 using Ixbenix.Models.WordPress;
 using Ixbenix.Repository;
 using Ixbenix.Services;
-using Ixbenix.Services.Mail;
 using Ixbenix.Services.WordPress_3_0;
 using System;
 using System.Collections.Generic;

@@ -22,6 +22,17 @@ namespace Ixbenix.Helper
 
       private static readonly object syncLock = new object();
       private static bool isCashDrawerStatusStarted = false;
+
+      /// <summary>
+      /// Starts watching the drawer: every 10 seconds until the settings are loaded, then once
+      /// when a drawer port is set.
+      /// </summary>
+      public static void Start()
+      {
+         timer.Elapsed += CashDrawerStatusTimedEvent;
+         timer.Start();
+      }
+
       public static void CashDrawerStatusTimedEvent(Object sender, ElapsedEventArgs e)
       {
          // Settings are not loaded yet, so the timer keeps firing and tries again.

@@ -6,12 +6,9 @@ using Ixbenix.Enums;
 using Ixbenix.Repository;
 using Ixbenix.Models;
 using System.Threading.Tasks;
-using Ixbenix.ViewModels;
-using Ixbenix.Models.Shifts;
 using Ixbenix.Models.SAFT;
 using Ixbenix.SAFT;
 using System.Collections.ObjectModel;
-using Ixbenix.Tools;
 
 namespace Ixbenix.Helper
 {

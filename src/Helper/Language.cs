@@ -1,5 +1,3 @@
-using App.BLL.Model;
-using App.BLL.Model.Utility;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -596,7 +594,7 @@ namespace Ixbenix.Helper
                         cmd.Parameters.Add(new SqlParameter("@Window", ucName));
                         if (string.IsNullOrEmpty(GlobalInfo.Userlanguage))
                         {
-                            cmd.Parameters.Add(new SqlParameter("@UserLanguage", "Arabic"));
+                            cmd.Parameters.Add(new SqlParameter("@UserLanguage", "Danish"));
                         }
                         else
                         {

@@ -56,5 +56,38 @@ namespace Ixbenix.Models
         public string ReceiptFoder { get; set; }
         public string SerialPortOfBlueTooth { get; set; }
         public int TerminalId { get; set; }
+        public bool AutoOpenCashDrowerForCash { get; set; }
+        public bool AutoOpenCashDrowerForDankort { get; set; }
+        public bool AutoWeight { get; set; }
+        public bool AutoPrintPos { get; set; }
+        public bool AutoPrintKitchen { get; set; }
+        public bool ShowCustomerDisplay { get; set; }
+        public bool Type { get; set; }
+        public bool Omsatning { get; set; }
+        public bool IsDankortIntegrated { get; set; }
+        public bool IsMobilePayIntegrated { get; set; }
+        public bool IsGotTrialVersion { get; set; }
+        public bool IsSAFT { get; set; }
+        public string SerialPortOfWeifgt { get; set; }
+        public string SerialPortOfLED { get; set; }
+        public string WeightName { get; set; }
+        public string ReceiptSize { get; set; }
+        public string CashDrawerComPort { get; set; }
+        public string YomaniReceiptPath { get; set; }
+        public int TouchButtonSize { get; set; }
+        public string LabelPrinter100mm { get; set; }
+        public string LabelPrinter29mm { get; set; }
+        public string DanAdministration { get; set; }
+        public string DanAuthCode { get; set; }
+        public string DanCurrency { get; set; }
+        public bool DanFee { get; set; }
+        public decimal DanFeeAmount { get; set; }
+        public string DanGratuity { get; set; }
+        public bool DanKeyEntry { get; set; }
+        public string DanParam1 { get; set; }
+        public string DanPassword { get; set; }
+        public string DanRefnr { get; set; }
+        public string DanToken { get; set; }
+        public string DanType { get; set; }
     }
 }

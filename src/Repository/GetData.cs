@@ -866,5 +866,25 @@ namespace Ixbenix.Repository
                 return null;
             }
         }
+
+        /// <summary>
+        /// The text rows of a screen (its window name) in a language.
+        /// </summary>
+        public async Task<List<LanguageModel>> LanguageAsync(string window, string userLanguage)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<LanguageModel>("Language_Get", new Dictionary<string, object>
+                {
+                    { "@Window", window },
+                    { "@UserLanguage", userLanguage }
+                }).ConfigureAwait(false);
+                return list ?? new List<LanguageModel>();
+            }
+            catch (Exception)
+            {
+                return new List<LanguageModel>();
+            }
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Ixbenix.Models.SAFT
 {
     /// <summary>
@@ -5,7 +7,12 @@ namespace Ixbenix.Models.SAFT
     /// </summary>
     public class EventCashtransactionModel
     {
+        public int Nr { get; set; }
         public int TransID { get; set; }
+        public int EmpID { get; set; }
+        public decimal TransAmntIn { get; set; }
+        public decimal TransAmntEx { get; set; }
+        public DateTime TransDateTime { get; set; }
         public int TransTypeId { get; set; }
         public char AmntTp { get; set; }
         public string Signature { get; set; }

@@ -14,12 +14,13 @@ namespace Ixbenix.Services.BrotherLabelPrinter
     {
         public void PrintLabelUsingTemplet62x100(string name, string ingredients, string allergyProducts, string templatePath, int qty)
         {
-            // Create a new Brother label print object
-            bpac.Document brotherLabel = (bpac.Document)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("B940C105-7F01-46FE-BF41-E040B9BDA83D")));
+            bpac.Document brotherLabel = null;
 
             try
             {
-                
+                // Create a new Brother label print object; without the b-PAC SDK this throws and
+                // the message below asks for it.
+                brotherLabel = (bpac.Document)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("B940C105-7F01-46FE-BF41-E040B9BDA83D")));
                 // Open the label template
                 if (brotherLabel.Open(templatePath))
                 {
@@ -45,7 +46,7 @@ namespace Ixbenix.Services.BrotherLabelPrinter
             }
             finally
             {
-                brotherLabel.Close();
+                brotherLabel?.Close();
             }
         }
         public void PrintTableUsingTemplet62x100(string name, List<NutritionalFactModel> items, string templatePath, int qty)
@@ -145,7 +146,7 @@ namespace Ixbenix.Services.BrotherLabelPrinter
             // Create a PrintDocument and set its PrinterName to the 29mm label printer
             PrintDocument printDocument = new PrintDocument
             {
-                PrinterSettings = { PrinterName = GlobalInfo.CompanyInfo.LabelPrinter29mm }
+                PrinterSettings = { PrinterName = GlobalInfo.CompanyInfo.LabelPrinter29mm, Copies = (short)labelCount }
             };
 
             // Subscribe to the PrintPage event
@@ -159,9 +160,6 @@ namespace Ixbenix.Services.BrotherLabelPrinter
 
                 // Set the starting point for printing the ingredients
                 PointF currentPoint = new PointF(printableArea.X, printableArea.Y);
-
-                // Draw the item name
-                g.DrawString(itemName, boldFont, Brushes.Red, currentPoint);
 
                 // Measure the size of the remaining text
                 float fontSize = initialFontSize;
@@ -336,7 +334,9 @@ namespace Ixbenix.Services.BrotherLabelPrinter
                         boldFont = new Font(textFormat, fontSize, FontStyle.Bold);
                         remainingTextSize = g.MeasureString(ingredients, normalFont, (int)printableArea.Width);
                         fontSize -= 0.5f;
-                    } while (remainingTextSize.Width > printableArea.Width || remainingTextSize.Height > printableArea.Height);
+                    } while ((remainingTextSize.Width > printableArea.Width || remainingTextSize.Height > printableArea.Height) && fontSize > 5f);
+                    // The loop has gone one step below the size that was measured last.
+                    fontSize += 0.5f;
 
                     normalFont = new Font(textFormat, fontSize, FontStyle.Regular);
                     boldFont = new Font(textFormat, fontSize, FontStyle.Bold);
