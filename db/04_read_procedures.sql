@@ -786,3 +786,28 @@ BEGIN
     WHERE Comment2 = N'Online order';
 END
 GO
+
+-- Log-in ------------------------------------------------------------------------------------
+
+CREATE PROCEDURE dbo.LoginInfo_GetByLogin
+    @UserName nvarchar(100),
+    @Password nvarchar(255)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT Id, Name, UserName, [Language], Email, PhoneNo, Note
+    FROM dbo.LoginInfo
+    WHERE UserName = @UserName AND [Password] = @Password COLLATE Latin1_General_BIN2 AND IsActive = 1;
+END
+GO
+
+CREATE PROCEDURE dbo.UserRight_GetByUserId
+    @UserId int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT UserId, Menu AS MenuName, Tab1, Tab2, Tab3, Tab4
+    FROM dbo.UserRight
+    WHERE UserId = @UserId;
+END
+GO

@@ -123,7 +123,12 @@ INSERT INTO dbo.UserRight (UserId, Menu, Tab1, Tab2, Tab3, Tab4) VALUES
     (1, N'Reporting', 1, 1, 1, 1),
     (1, N'Customer', 1, 1, 1, 1),
     (1, N'Employee', 1, 1, 1, 1),
-    (1, N'PaymentRegistration', 1, 1, 1, 1);
+    (1, N'PaymentRegistration', 1, 1, 1, 1),
+    (1, N'Supplier', 1, 1, 1, 1),
+    (1, N'Offer', 1, 1, 1, 1),
+    (1, N'GiftCard', 1, 1, 1, 1),
+    (1, N'Settings', 1, 1, 1, 1),
+    (1, N'BackUp', 1, 1, 1, 1);
 
 -- Danish receipt and report texts (GlobalInfo.CountryLanguage); most are prefixes to a value --
 INSERT INTO dbo.CountryLanguage (CountryId, [Key], Value) VALUES
@@ -249,4 +254,13 @@ INSERT INTO dbo.Sweden_PosPlusEventType (Id, Name) VALUES
     (1, 'Request'),
     (2, 'Response'),
     (3, 'Error');
+GO
+
+-- Log-in screen messages (Pages/Login): m1-m4 answer a subscription request, m5 a failed log-in.
+INSERT INTO dbo.[Language] (Window, Name, Danish, English) VALUES
+    (N'Login', N'm1', N'Der er ingen internetforbindelse.', N'There is no internet connection.'),
+    (N'Login', N'm2', N'Udfyld CVR, firmanavn, e-mail og telefon.', N'Fill in CVR, company name, e-mail and phone.'),
+    (N'Login', N'm3', N'Abonnementet er oprettet. Du kan nu logge ind.', N'The subscription is registered. You can now log in.'),
+    (N'Login', N'm4', N'Abonnementet kunne ikke oprettes.', N'The subscription could not be registered.'),
+    (N'Login', N'm5', N'Forkert brugernavn eller adgangskode.', N'Wrong user name or password.');
 GO

@@ -1,4 +1,5 @@
 using System.Configuration;
+using System.Threading.Tasks;
 using System.Windows;
 using Ixbenix.Helper;
 using PdfSharp.Fonts;
@@ -17,6 +18,30 @@ namespace Ixbenix
             // PDFsharp 6 draws the PDF invoices with the fonts installed in Windows.
             GlobalFontSettings.UseWindowsFontsUnderWindows = true;
             base.OnStartup(e);
+        }
+
+        /// <summary>
+        /// Loads this computer's fingerprint and the settings into GlobalInfo, the company and
+        /// computer first since the others read them, then starts the web-shop sync, the
+        /// accountant mail and the cash-drawer watch. Runs on the UI thread.
+        /// </summary>
+        internal static async Task LoadSettingsAsync()
+        {
+            var globalFunctions = new GlobalFunctions();
+            GlobalInfo.Hardware = globalFunctions.GetHardwareData();
+            var background = new BackGroundFunctions();
+            await background.GetCompanyInfo();
+            await background.GetFunctionsList();
+            await background.GetLanguageInfo();
+            await background.GetPayments();
+            await background.GetEventTypes();
+            await background.GetMobilePayInfo();
+            await background.GetVexelPayInfo();
+            await background.GetPosPlusBaseInfo();
+            await globalFunctions.GetFiskalySetting();
+            await background.RunWordPressApis();
+            await background.RunAccountentService();
+            CashDrawerHelper.Start();
         }
     }
 }

@@ -1,12 +1,16 @@
 using System;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using Ixbenix.Enums;
 using Ixbenix.Helper;
 using Ixbenix.Pages;
 
 namespace Ixbenix
 {
     /// <summary>
-    /// The main window: it holds the page that Switcher navigates to.
+    /// The main window: the log-in, then the menu of the pages the user's rights open, and the
+    /// page that Switcher navigates to.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -17,12 +21,20 @@ namespace Ixbenix
         public const int Divers = 100;
         public const int Offer = 101;
 
+        /// <summary>
+        /// The menu: its text, the rights menu whose first tab opens it, and the page.
+        /// </summary>
+        private static readonly (string Text, SupportedMenus Menu, string Page)[] Pages =
+        {
+            ("Kasseafstemning", SupportedMenus.DailyReport, nameof(KasseAfstemningAll)),
+            ("Backup", SupportedMenus.BackUp, nameof(BackUpAndRest)),
+        };
+
         public MainWindow()
         {
             InitializeComponent();
             Switcher.pageSwitcher = this;
-            CashDrawerHelper.Start();
-            Navigate(nameof(Welcome));
+            Navigate(nameof(Login));
         }
 
         /// <summary>
@@ -32,18 +44,47 @@ namespace Ixbenix
         {
             PageContent.Content = pageUri switch
             {
+                nameof(Login) => new Login(),
                 nameof(Welcome) => new Welcome(),
                 nameof(BackUpAndRest) => new BackUpAndRest(),
+                nameof(KasseAfstemningAll) => new KasseAfstemningAll(),
                 _ => throw new ArgumentOutOfRangeException(nameof(pageUri), pageUri, null)
             };
         }
 
         /// <summary>
-        /// Returns to the start page.
+        /// After the log-in: one menu entry per page the signed-in user may open.
+        /// </summary>
+        public void ShowMenu()
+        {
+            MenuItems.Children.Clear();
+            foreach (var page in Pages.Where(p => GlobalInfo.UserRights.Any(r => r.MenuName == p.Menu.ToString() && r.Tab1)))
+            {
+                var button = new Button { Content = page.Text, Height = 48, Margin = new Thickness(4) };
+                button.Click += (sender, e) => Switcher.Switch(page.Page);
+                MenuItems.Children.Add(button);
+            }
+            MenuPanel.Visibility = Visibility.Visible;
+            Navigate(nameof(Welcome));
+        }
+
+        /// <summary>
+        /// Signs the user out and returns to the log-in.
         /// </summary>
         public void SigOut()
         {
-            Navigate(nameof(Welcome));
+            GlobalInfo.UserId = 0;
+            GlobalInfo.Username = null;
+            GlobalInfo.Fuldnavn = null;
+            GlobalInfo.UserRights = null;
+            GlobalInfo.UsersRights = null;
+            MenuPanel.Visibility = Visibility.Collapsed;
+            Navigate(nameof(Login));
+        }
+
+        private void btnSignOut_Click(object sender, RoutedEventArgs e)
+        {
+            Switcher.SigOut();
         }
     }
 }

@@ -9,8 +9,8 @@ namespace Ixbenix.Enums;
 public enum SupportedMenus
 {
     [Display(Name = "CashRegister")] Sale = 1,
-    [Display(Name = "FileChart")] DailyReport = 2,
-    [Display(Name = "AccountMultiple")] Customer = 3,
+    [Display(Name = "AccountMultiple")] Customer = 2,
+    [Display(Name = "FileChart")] DailyReport = 3,
     [Display(Name = "Truck")] Supplier = 4,
     [Display(Name = "Shape")] Group = 5,
     [Display(Name = "PackageVariant")] Item = 6,

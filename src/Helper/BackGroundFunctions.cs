@@ -65,6 +65,7 @@ namespace Ixbenix.Helper
          var pcInfo = await _getData.ComputerByNameAsync();
          // ComputerId is read later by RunWordPressApis, so this loader has to run before it.
          GlobalInfo.ComputerId = pcInfo.Id;
+         GlobalInfo.IsTssComputer = pcInfo.IsTss;
 
          DankortModel dankortInfo = await _getData.DankortInfoAsync();
          GlobalInfo.Countries = await _getData.CountriesAsync();

@@ -886,5 +886,44 @@ namespace Ixbenix.Repository
                 return new List<LanguageModel>();
             }
         }
+
+        /// <summary>
+        /// The active user with this user name and password; null when there is none.
+        /// </summary>
+        public async Task<UserModel> UserByLoginAsync(string userName, string password)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<UserModel>("LoginInfo_GetByLogin", new Dictionary<string, object>
+                {
+                    { "@UserName", userName },
+                    { "@Password", password }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The stored menu rights of a user.
+        /// </summary>
+        public async Task<List<UserRightModel>> UserRightsAsync(int userId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<UserRightModel>("UserRight_GetByUserId", new Dictionary<string, object>
+                {
+                    { "@UserId", userId }
+                }).ConfigureAwait(false);
+                return list ?? new List<UserRightModel>();
+            }
+            catch (Exception)
+            {
+                return new List<UserRightModel>();
+            }
+        }
     }
 }

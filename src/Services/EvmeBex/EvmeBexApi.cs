@@ -132,6 +132,7 @@ namespace Ixbenix.Services.EvmeBex
                         return false;
 
                     Properties.Settings.Default.btnActiveTrial = false;
+                    Properties.Settings.Default.Save();
 
                     /// Decrypt the returned combinationId
                     var combinations = StringCipher.Decrypt(response.Body.AddNewComputerDKResult)?.Split('|');
