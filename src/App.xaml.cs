@@ -1,6 +1,8 @@
 using System.Configuration;
 using System.Threading.Tasks;
 using System.Windows;
+using Ixbenix.Common;
+using Ixbenix.Dankort;
 using Ixbenix.Helper;
 using PdfSharp.Fonts;
 
@@ -22,8 +24,9 @@ namespace Ixbenix
 
         /// <summary>
         /// Loads this computer's fingerprint and the settings into GlobalInfo, the company and
-        /// computer first since the others read them, then starts the web-shop sync, the
-        /// accountant mail and the cash-drawer watch. Runs on the UI thread.
+        /// computer first since the others read them, then connects the P400 card terminal, and
+        /// starts the web-shop sync, the accountant mail and the cash-drawer watch. Runs on the UI
+        /// thread.
         /// </summary>
         internal static async Task LoadSettingsAsync()
         {
@@ -39,6 +42,8 @@ namespace Ixbenix
             await background.GetVexelPayInfo();
             await background.GetPosPlusBaseInfo();
             await globalFunctions.GetFiskalySetting();
+            if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VerifoneP400 && GlobalInfo.CompanyInfo.IsDankortIntegrated)
+                new DankortP400Core().InitialiseVim();
             await background.RunWordPressApis();
             await background.RunAccountentService();
             CashDrawerHelper.Start();

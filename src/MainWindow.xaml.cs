@@ -26,7 +26,9 @@ namespace Ixbenix
         /// </summary>
         private static readonly (string Text, SupportedMenus Menu, string Page)[] Pages =
         {
+            ("Åbn / luk kasse", SupportedMenus.Sale, nameof(OpenClose)),
             ("Kasseafstemning", SupportedMenus.DailyReport, nameof(KasseAfstemningAll)),
+            ("Verifone P400", SupportedMenus.Settings, nameof(VerifoneP400)),
             ("Backup", SupportedMenus.BackUp, nameof(BackUpAndRest)),
         };
 
@@ -38,16 +40,23 @@ namespace Ixbenix
         }
 
         /// <summary>
-        /// Shows the page whose class name is given.
+        /// Shows the page whose class name is given; the till's open/close window opens over the
+        /// current page.
         /// </summary>
         public void Navigate(string pageUri)
         {
+            if (pageUri == nameof(OpenClose))
+            {
+                new OpenClose { Owner = this }.ShowDialog();
+                return;
+            }
             PageContent.Content = pageUri switch
             {
                 nameof(Login) => new Login(),
                 nameof(Welcome) => new Welcome(),
                 nameof(BackUpAndRest) => new BackUpAndRest(),
                 nameof(KasseAfstemningAll) => new KasseAfstemningAll(),
+                nameof(VerifoneP400) => new VerifoneP400(),
                 _ => throw new ArgumentOutOfRangeException(nameof(pageUri), pageUri, null)
             };
         }

@@ -1,5 +1,7 @@
 using Ixbenix.Dankort;
 using Ixbenix.Helper;
+using Ixbenix.Models;
+using Ixbenix.Repository;
 using Ixbenix.View;
 using Verifone.Vim.Api.Common;
 using Verifone.Vim.Api.Parameters;
@@ -7,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 
@@ -20,7 +23,7 @@ namespace Ixbenix.Pages
         public OpenClose()
         {
             InitializeComponent();
-            messageName = Language.GetUserLanguage(this, "OpenClose");
+            messageName = Helper.Language.GetUserLanguage(this, "OpenClose");
             WindowStartupLocation = WindowStartupLocation.Manual;
             
             txtBoxusername.Focus();
@@ -36,16 +39,29 @@ namespace Ixbenix.Pages
 
         readonly Dictionary<string, string> messageName = new();
         readonly GlobalFunctions gf = new();
+        /// <summary>
+        /// The user whose name and password were checked last.
+        /// </summary>
+        UserModel user;
 
         #endregion
 
         #region Methods
-        private bool CheckUser()
+        private async Task<bool> CheckUser()
         {
-            return true;
+            user = await new GetData().UserByLoginAsync(txtBoxusername.Text, txtBoxPassword.Password);
+            return user != null;
         }
-        private void ClosOpenTabel()
+        /// <summary>
+        /// An open till can only be closed, a closed one only opened with a start amount.
+        /// </summary>
+        private async void ClosOpenTabel()
         {
+            var isOpen = await new GetData().KasseAfstemningStatusAsync();
+            btnClose.Visibility = isOpen ? Visibility.Visible : Visibility.Hidden;
+            btnOpen.Visibility = isOpen ? Visibility.Hidden : Visibility.Visible;
+            labelStartBelob.Visibility = btnOpen.Visibility;
+            textBoxStartBelob.Visibility = btnOpen.Visibility;
         }
 
         #endregion
@@ -59,11 +75,11 @@ namespace Ixbenix.Pages
             }
         }
 
-        private void txtBoxPassword_KeyDown(object sender, KeyEventArgs e)
+        private async void txtBoxPassword_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return)
             {
-                if (!CheckUser())
+                if (!await CheckUser())
                 {
                     txtBoxusername.Text = "";
                     txtBoxPassword.Password = "";
@@ -84,9 +100,9 @@ namespace Ixbenix.Pages
             }
         }
 
-        private void buttonOpen_Click(object sender, RoutedEventArgs e)
+        private async void buttonOpen_Click(object sender, RoutedEventArgs e)
         {
-            if (CheckUser())
+            if (await CheckUser())
             { 
                 if (textBoxStartBelob.Text != "")
                 {
@@ -94,6 +110,7 @@ namespace Ixbenix.Pages
                     {
                         textBoxStartBelob.IsReadOnly = true;
                         btnOpen.IsEnabled = false;
+                        await new AddData().DailyReoprtStart(user.Id, user.Name, textBoxStartBelob.Text.ReturnDecimalFromText());
                         Close();
                     }
                     catch (Exception ex)
@@ -108,9 +125,9 @@ namespace Ixbenix.Pages
             }
         }
 
-        private void buttonClose_Click(object sender, RoutedEventArgs e)
+        private async void buttonClose_Click(object sender, RoutedEventArgs e)
         {
-            if (CheckUser())
+            if (await CheckUser())
             {
                 if ((GlobalInfo.CompanyInfo.TerminalId == 2) && (GlobalInfo.CompanyInfo.IsDankortIntegrated)) // PointWar
                 {
@@ -140,6 +157,7 @@ namespace Ixbenix.Pages
                 {
 
                     btnClose.IsEnabled = false;
+                    await new AddData().KasseAlEnd((await new GetData().KasseAfstemningTableAsync()).KasserapportId, user.Id, user.Name);
                     Close();
                 }
                 catch (Exception ex)

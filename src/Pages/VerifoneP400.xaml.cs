@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Ixbenix.Functions;
 using Ixbenix.Helper;
 using Verifone.Vim.Api;
 using Verifone.Vim.Api.Common;
@@ -9,7 +8,6 @@ using Verifone.Vim.Api.Common.Token;
 using Verifone.Vim.Api.Listeners;
 using Verifone.Vim.Api.Parameters;
 using Ixbenix.Dankort;
-using Verifone.Vim.Api.Common.Receipts;
 using Verifone.Vim.Api.Results;
 
 namespace Ixbenix.Pages
@@ -41,8 +39,7 @@ namespace Ixbenix.Pages
             try
             {
                 // decimal.Parse uses the current culture, so the amount text must match its
-                // decimal separator; empty or non-numeric text throws FormatException, which the
-                // ArgumentException handler does not catch.
+                // decimal separator; empty or non-numeric text sends nothing.
                 Messenger.Send(new TransactionParameters.PurchaseBuilder()
                     .EcrId(GlobalInfo.EcrId)
                     .ForceOffline(false)  // True/False should transaction be processed offline
@@ -54,7 +51,7 @@ namespace Ixbenix.Pages
                         .Build())
                     .Build());
             }
-            catch (ArgumentException ex)
+            catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
             {
             }
         }
@@ -116,7 +113,7 @@ namespace Ixbenix.Pages
                     .Currency(CurrencyType.DKK)
                     .Build());
             }
-            catch (ArgumentException ex)
+            catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
             {
             }
         }
