@@ -357,7 +357,7 @@ BEGIN
            CAST(v.VolumeILiter AS nvarchar(40)) AS VolumeLiter,
            v.VaegtIGram AS Weight, v.OfferId, v.[Row], v.Columnno AS [Column], v.IsActive AS IsVisibleInWebSite,
            v.Kommentar AS Kommontar, v.Passage, v.Ingredienser AS Ingredients,
-           v.UnitId, ISNULL(v.TaxId, 0) AS TaxId, ISNULL(t.[Percent], 0) AS TaxPercent
+           v.UnitId, v.Enhed AS UnitName, ISNULL(v.TaxId, 0) AS TaxId, ISNULL(t.[Percent], 0) AS TaxPercent
     FROM dbo.Varelager v
     LEFT JOIN dbo.Tax t ON t.Id = v.TaxId
     WHERE v.Id = @Id;
@@ -370,7 +370,9 @@ CREATE PROCEDURE dbo.Item_GetByIdentity
 AS
 BEGIN
     SET NOCOUNT ON;
-    DECLARE @Id int = (SELECT TOP 1 Id FROM dbo.Varelager WHERE Varenr = TRY_CAST(@Identity AS int));
+    -- The identity is an item number or a barcode.
+    DECLARE @Id int = ISNULL((SELECT TOP 1 Id FROM dbo.Varelager WHERE Varenr = TRY_CAST(@Identity AS int)),
+                             (SELECT TOP 1 Id FROM dbo.Varelager WHERE Stregkode = @Identity AND IsActive = 1));
     EXEC dbo.Item_GetById @Id = @Id;
 END
 GO
@@ -519,9 +521,27 @@ CREATE PROCEDURE dbo.KasseAfstemning_GetZReport
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT ZReport
-    FROM dbo.KasseAfstemning
-    WHERE KasserapportId = @KasseAfstemningId;
+    -- A report still open has no Z report yet: its X report, the figures so far, is built instead.
+    IF EXISTS (SELECT 1 FROM dbo.KasseAfstemning WHERE KasserapportId = @KasseAfstemningId AND CloseDate IS NULL)
+        SELECT CONCAT(N'{"Lines":[',
+            N'"X-rapport|', k.KasserapportId, N'",',
+            N'"Kasse|', k.Kasenr, N'",',
+            N'"Åbnet|', FORMAT(k.OpenDate, N'dd-MM-yyyy HH:mm'), N'",',
+            N'"Udskrevet|', FORMAT(SYSDATETIME(), N'dd-MM-yyyy HH:mm'), N'",',
+            N'"Startbeløb|', k.StartBelob, N'",',
+            N'"Antal bonner|', COUNT(s.Id), N'",',
+            N'"Omsætning inkl. moms|', ISNULL(SUM(s.Amount), 0), N'",',
+            N'"Moms|', ISNULL(SUM(s.VatAmount), 0), N'",',
+            N'"Kontant|', ISNULL(SUM(s.Kontant - s.Refund), 0), N'",',
+            N'"Kort|', ISNULL(SUM(s.Dankort), 0), N'"]}')
+        FROM dbo.KasseAfstemning k
+        LEFT JOIN dbo.SaleHeader s ON s.ComputerId = k.Kasenr AND s.[Date] >= k.OpenDate
+        WHERE k.KasserapportId = @KasseAfstemningId
+        GROUP BY k.KasserapportId, k.Kasenr, k.OpenDate, k.StartBelob;
+    ELSE
+        SELECT ZReport
+        FROM dbo.KasseAfstemning
+        WHERE KasserapportId = @KasseAfstemningId;
 END
 GO
 
@@ -809,5 +829,75 @@ BEGIN
     SELECT UserId, Menu AS MenuName, Tab1, Tab2, Tab3, Tab4
     FROM dbo.UserRight
     WHERE UserId = @UserId;
+END
+GO
+
+-- Sale screen (View/SaleView) ----------------------------------------------------------------
+
+-- The touch menu's pages, in their order.
+CREATE PROCEDURE dbo.TouchHeader_Get
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT Id, Name, Image, IsVisible AS Show, Queue FROM dbo.TouchHeader ORDER BY Queue, Id;
+END
+GO
+
+-- The item buttons of one touch-menu page, in their order.
+CREATE PROCEDURE dbo.Touchline_GetByTouchHeaderId
+    @TouchHeaderId int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT t.Id, t.Name, t.Image, t.TouchHeaderId, t.ItemId AS VareId, t.IsVisible AS Show, t.Queue, v.Modelnr
+    FROM dbo.Touchline t
+    JOIN dbo.Varelager v ON v.Id = t.ItemId
+    WHERE t.TouchHeaderId = @TouchHeaderId
+    ORDER BY t.Queue, t.Id;
+END
+GO
+
+CREATE PROCEDURE dbo.Tables_Get
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT Id, TableName FROM dbo.Tables ORDER BY Id;
+END
+GO
+
+-- The open orders of the computer: table orders, parked baskets and orders from the web shop.
+CREATE PROCEDURE dbo.ImmediateBilagHeader_GetOpen
+    @ComputerId int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT ih.Id, ih.[Date], ISNULL(ih.KundeID, 0) AS KundeId, ISNULL(ih.KundeID, 0) AS CustomerId, ISNULL(ih.KundeID, 0) AS CustomerLineId,
+           ih.Amount, ih.Export, ih.Comment AS Kommentar, ih.Comment2 AS Kommentar2, ih.IsOrderPayedInWP AS IsOrderPayedInWPBoolean,
+           N'Order' AS InvoiceOrOrder
+    FROM dbo.ImmediateBilagHeader ih
+    WHERE ih.IsOrderCompleted = 0 AND (ih.ComputerId = @ComputerId OR ih.Comment2 = N'Online order')
+    ORDER BY ih.Id;
+END
+GO
+
+-- A gift card with what is left on it (its amount less what has been paid with it).
+CREATE PROCEDURE dbo.GiftCard_GetByNumber
+    @CardNumber nvarchar(50)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT g.CardNumber AS Number,
+           CAST(g.Amount + ISNULL((SELECT SUM(l.Amount) FROM dbo.GiftCardLine l WHERE l.CardNumber = g.CardNumber), 0) AS nvarchar(40)) AS Amount,
+           g.[Date] AS ExpirationDate
+    FROM dbo.GiftCard g
+    WHERE g.CardNumber = @CardNumber;
+END
+GO
+
+CREATE PROCEDURE dbo.Customer_GetActive
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT Id, CustomerID AS CustomerId, Name FROM dbo.Customer WHERE IsActive = 1 ORDER BY Name;
 END
 GO

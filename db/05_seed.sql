@@ -264,3 +264,8 @@ INSERT INTO dbo.[Language] (Window, Name, Danish, English) VALUES
     (N'Login', N'm4', N'Abonnementet kunne ikke oprettes.', N'The subscription could not be registered.'),
     (N'Login', N'm5', N'Forkert brugernavn eller adgangskode.', N'Wrong user name or password.');
 GO
+
+-- Restaurant tables: each is also a customer named as the table, which its orders are saved on.
+INSERT INTO dbo.Tables (TableName) VALUES (N'T1'), (N'T2'), (N'T3'), (N'T4'), (N'T5'), (N'T6'), (N'T7'), (N'T8'), (N'T9'), (N'T10');
+INSERT INTO dbo.Customer (CustomerID, Name) SELECT 1000 + Id, TableName FROM dbo.Tables;
+GO

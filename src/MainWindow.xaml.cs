@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Ixbenix.Enums;
 using Ixbenix.Helper;
 using Ixbenix.Pages;
+using Ixbenix.View;
 
 namespace Ixbenix
 {
@@ -22,15 +23,30 @@ namespace Ixbenix
         public const int Offer = 101;
 
         /// <summary>
+        /// The menus of the sale screen's rights, by the names of SupportedMenus.
+        /// </summary>
+        public enum PosMenu
+        {
+            Sale = SupportedMenus.Sale,
+        }
+
+        /// <summary>
         /// The menu: its text, the rights menu whose first tab opens it, and the page.
         /// </summary>
         private static readonly (string Text, SupportedMenus Menu, string Page)[] Pages =
         {
+            ("Salg", SupportedMenus.Sale, nameof(SaleView)),
             ("Åbn / luk kasse", SupportedMenus.Sale, nameof(OpenClose)),
             ("Kasseafstemning", SupportedMenus.DailyReport, nameof(KasseAfstemningAll)),
             ("Verifone P400", SupportedMenus.Settings, nameof(VerifoneP400)),
             ("Backup", SupportedMenus.BackUp, nameof(BackUpAndRest)),
         };
+
+        /// <summary>
+        /// The one sale screen: it registers for the card terminals' answers, so it is made once
+        /// and its basket stays when another page is shown.
+        /// </summary>
+        private SaleView _saleView;
 
         public MainWindow()
         {
@@ -54,6 +70,7 @@ namespace Ixbenix
             {
                 nameof(Login) => new Login(),
                 nameof(Welcome) => new Welcome(),
+                nameof(SaleView) => _saleView ??= new SaleView(),
                 nameof(BackUpAndRest) => new BackUpAndRest(),
                 nameof(KasseAfstemningAll) => new KasseAfstemningAll(),
                 nameof(VerifoneP400) => new VerifoneP400(),
@@ -74,7 +91,7 @@ namespace Ixbenix
                 MenuItems.Children.Add(button);
             }
             MenuPanel.Visibility = Visibility.Visible;
-            Navigate(nameof(Welcome));
+            Navigate(GlobalInfo.UserRights.Any(r => r.MenuName == SupportedMenus.Sale.ToString() && r.Tab1) ? nameof(SaleView) : nameof(Welcome));
         }
 
         /// <summary>

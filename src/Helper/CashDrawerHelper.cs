@@ -24,6 +24,30 @@ namespace Ixbenix.Helper
       private static bool isCashDrawerStatusStarted = false;
 
       /// <summary>
+      /// Opens the drawer: the drawer-kick command goes out on its port, the one watched once
+      /// it is open.
+      /// </summary>
+      public static void Open()
+      {
+         try
+         {
+            byte[] kick = { 0x1B, 0x70, 0x00, 0x19, 0xFA };
+            if (mySerialPort?.IsOpen == true)
+            {
+               mySerialPort.Write(kick, 0, kick.Length);
+               return;
+            }
+            using var port = new SerialPort(GlobalInfo.CompanyInfo.CashDrawerComPort, 9600, Parity.None, 8, StopBits.One);
+            port.Open();
+            port.Write(kick, 0, kick.Length);
+         }
+         catch (Exception ex)
+         {
+            LogFile.Write("Open cash drawer", ex);
+         }
+      }
+
+      /// <summary>
       /// Starts watching the drawer: every 10 seconds until the settings are loaded, then once
       /// when a drawer port is set.
       /// </summary>

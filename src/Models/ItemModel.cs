@@ -9,6 +9,11 @@ namespace Ixbenix.Models
         public int Varenr { get; set; }
         public int UnitId { get; set; }
         public int TaxId { get; set; }
+        public decimal TaxPercent { get; set; }
+        /// <summary>
+        /// The unit's short name; "G" for items sold by the gram.
+        /// </summary>
+        public string UnitName { get; set; }
         public string Beskrivelse { get; set; }
         public string Modelnr { get; set; }
         public string Stregkode { get; set; }

@@ -22,6 +22,7 @@ namespace Ixbenix.Models
         public bool Export { get; set; }
         public string Kommentar { get; set; }
         public string Kommentar2 { get; set; }
+        public int CustomerId { get; set; }
         public int CustomerLineId { get; set; }
         public int CompanyInformationId { get; set; }
         public string SalerName { get; set; }

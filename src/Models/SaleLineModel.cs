@@ -19,6 +19,9 @@ namespace Ixbenix.Models
         private int _itemNumber;
         private string _description;
         private string _comment;
+        private string _kommentar;
+        private int? _offerId;
+        private decimal _taxPercent;
         private int _quantity;
         private int _unitId;
         private string _unitName;
@@ -51,8 +54,11 @@ namespace Ixbenix.Models
             Description = item.Beskrivelse;
             Quantity = 1;
             UnitId = item.UnitId;
+            UnitName = item.UnitName;
             Weight = item.Weight ?? 0;
             TaxId = item.TaxId;
+            TaxPercent = item.TaxPercent;
+            OfferId = item.OfferId;
             PriceAsIs = GlobalInfo.SpecialPriceLevel switch
             {
                 1 => item.SpecialPrice1,
@@ -74,6 +80,12 @@ namespace Ixbenix.Models
         public int ItemNumber { get => _itemNumber; set => Set(ref _itemNumber, value); }
         public string Description { get => _description; set => Set(ref _description, value); }
         public string Comment { get => _comment; set => Set(ref _comment, value); }
+        /// <summary>
+        /// A note that keeps the line apart from other lines of the same item.
+        /// </summary>
+        public string Kommentar { get => _kommentar; set => Set(ref _kommentar, value); }
+        public int? OfferId { get => _offerId; set => Set(ref _offerId, value); }
+        public decimal TaxPercent { get => _taxPercent; set => Set(ref _taxPercent, value); }
         public int Quantity { get => _quantity; set => Set(ref _quantity, value); }
         public int UnitId { get => _unitId; set => Set(ref _unitId, value); }
         public string UnitName { get => _unitName; set => Set(ref _unitName, value); }

@@ -7,24 +7,15 @@ using Ixbenix.Models;
 
 namespace Ixbenix.Pages
 {
-    public class ItemLabel : Window, System.Windows.Markup.IComponentConnector
+    public partial class ItemLabel : Window
     {
-        internal System.Windows.Controls.Grid GridToPrint;
-        internal System.Windows.Media.RotateTransform skitAngle;
-        internal System.Windows.Controls.TextBox tbSkiltName;
-        internal System.Windows.Controls.TextBox tbSkiltPrice;
-        internal System.Windows.Controls.TextBox tbSkiltStkKg;
-        internal System.Windows.Controls.TextBox tbSkiltVolumeVeagt;
-        internal System.Windows.Controls.TextBox tbSkiltKommerTal;
-        internal System.Windows.Controls.Button btnPrinSkilt;
-        private bool _contentLoaded;
-
         [System.Runtime.InteropServices.DllImport("winspool.drv", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
         public static extern bool SetDefaultPrinter(string Name);
 
         public ItemLabel(SaleLineModel item)
         {
             this.InitializeComponent();
+            this.tbSkiltName.Text = item.Description;
             decimal price = 0;
             if (item.UnitName == "G") {
                 this.tbSkiltStkKg.Text = "Kg";
@@ -63,54 +54,6 @@ namespace Ixbenix.Pages
             System.Windows.Controls.PrintDialog printDialog1 = new System.Windows.Controls.PrintDialog();
             // Print the visual to the printer.
             printDialog1.PrintVisual(GridToPrint, $"Skilt");
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode, System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0"), System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public void InitializeComponent()
-        {
-            if (this._contentLoaded)
-            {
-                return;
-            }
-            this._contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Ixbenix;component/pages/itemlabel.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode, System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0"), System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.GridToPrint = (System.Windows.Controls.Grid)target;
-                    break;
-                case 2:
-                    this.skitAngle = (System.Windows.Media.RotateTransform)target;
-                    break;
-                case 3:
-                    this.tbSkiltName = (System.Windows.Controls.TextBox)target;
-                    break;
-                case 4:
-                    this.tbSkiltPrice = (System.Windows.Controls.TextBox)target;
-                    break;
-                case 5:
-                    this.tbSkiltStkKg = (System.Windows.Controls.TextBox)target;
-                    break;
-                case 6:
-                    this.tbSkiltVolumeVeagt = (System.Windows.Controls.TextBox)target;
-                    break;
-                case 7:
-                    this.tbSkiltKommerTal = (System.Windows.Controls.TextBox)target;
-                    break;
-                case 8:
-                    this.btnPrinSkilt = (System.Windows.Controls.Button)target;
-                    this.btnPrinSkilt.Click += new System.Windows.RoutedEventHandler(this.btnPrinSkilt_Click);
-                    break;
-                default:
-                    this._contentLoaded = true;
-                    break;
-            }
         }
     }
 }

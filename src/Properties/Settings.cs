@@ -19,5 +19,17 @@ namespace Ixbenix.Properties
             get => (bool)this[nameof(btnActiveTrial)];
             set => this[nameof(btnActiveTrial)] = value;
         }
+
+        /// <summary>
+        /// The sale screen's basket column width as a share against the touch menu; 0 keeps
+        /// the screen's own.
+        /// </summary>
+        [UserScopedSetting]
+        [DefaultSettingValue("0")]
+        public double SaleGridWidth
+        {
+            get => (double)this[nameof(SaleGridWidth)];
+            set => this[nameof(SaleGridWidth)] = value;
+        }
     }
 }

@@ -925,5 +925,110 @@ namespace Ixbenix.Repository
                 return new List<UserRightModel>();
             }
         }
+
+        /// <summary>
+        /// The touch menu's pages, in their order.
+        /// </summary>
+        public async Task<List<TouchHeaderModel>> TouchHeadersAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<TouchHeaderModel>("TouchHeader_Get").ConfigureAwait(false);
+                return list ?? new List<TouchHeaderModel>();
+            }
+            catch (Exception)
+            {
+                return new List<TouchHeaderModel>();
+            }
+        }
+
+        /// <summary>
+        /// The item buttons of a touch-menu page, in their order.
+        /// </summary>
+        public async Task<List<TouchLineModel>> TouchLinesAsync(int touchHeaderId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<TouchLineModel>("Touchline_GetByTouchHeaderId", new Dictionary<string, object>
+                {
+                    { "@TouchHeaderId", touchHeaderId }
+                }).ConfigureAwait(false);
+                return list ?? new List<TouchLineModel>();
+            }
+            catch (Exception)
+            {
+                return new List<TouchLineModel>();
+            }
+        }
+
+        /// <summary>
+        /// The restaurant tables.
+        /// </summary>
+        public async Task<List<TableModel>> TablesAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<TableModel>("Tables_Get").ConfigureAwait(false);
+                return list ?? new List<TableModel>();
+            }
+            catch (Exception)
+            {
+                return new List<TableModel>();
+            }
+        }
+
+        /// <summary>
+        /// The open orders of the computer and the web shop.
+        /// </summary>
+        public async Task<List<SaleHeaderModel>> OpenOrdersAsync(int computerId)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<SaleHeaderModel>("ImmediateBilagHeader_GetOpen", new Dictionary<string, object>
+                {
+                    { "@ComputerId", computerId }
+                }).ConfigureAwait(false);
+                return list ?? new List<SaleHeaderModel>();
+            }
+            catch (Exception)
+            {
+                return new List<SaleHeaderModel>();
+            }
+        }
+
+        /// <summary>
+        /// A gift card with what is left on it as its Amount; null when there is none.
+        /// </summary>
+        public async Task<GiftCardModel> GiftCardByNumberAsync(string cardNumber)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<GiftCardModel>("GiftCard_GetByNumber", new Dictionary<string, object>
+                {
+                    { "@CardNumber", cardNumber }
+                }).ConfigureAwait(false);
+                return list?.FirstOrDefault();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The active customers by name.
+        /// </summary>
+        public async Task<List<CustomerModel>> CustomersAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CustomerModel>("Customer_GetActive").ConfigureAwait(false);
+                return list ?? new List<CustomerModel>();
+            }
+            catch (Exception)
+            {
+                return new List<CustomerModel>();
+            }
+        }
     }
 }

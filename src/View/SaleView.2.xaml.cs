@@ -443,7 +443,7 @@ namespace Ixbenix.View
                             if (GlobalInfo.ActivePayments.FirstOrDefault(x => x.Id == PaymentId)?.IsInternalPayment ??
                                 false)
                             {
-                                if (PaymentId == 2)
+                                if (PaymentId == 2 || PaymentId == 13)
                                 {
                                     await PayWithMobilePayQr(_dankort);
                                 }
@@ -481,7 +481,7 @@ namespace Ixbenix.View
                                 }
                                 else if (GlobalInfo.CompanyInfo.TerminalId == 4)
                                 {
-                                    await PayWithVexelPay(_dankort);
+                                    await StartSale(_dankort);
                                 }
 
                                 return;
@@ -627,9 +627,9 @@ namespace Ixbenix.View
                 {
 
                     mobilePayWebRedirectDialogBox.DialogHost.IsOpen = true;
-                    mobilePayDialogBox.Reference = reference;
-                    mobilePayDialogBox.IdempotencyKey = idempotencyKey;
-                    mobilePayDialogBox.amount.Text = textBoxDankort.Text;
+                    mobilePayWebRedirectDialogBox.Reference = reference;
+                    mobilePayWebRedirectDialogBox.IdempotencyKey = idempotencyKey;
+                    mobilePayWebRedirectDialogBox.amount.Text = textBoxDankort.Text;
 
                 }));
 
@@ -743,6 +743,7 @@ namespace Ixbenix.View
             {
                 MessageBoxCustom messageBoxCustom = new MessageBoxCustom(e.Message, MessageType.Error);
                 messageBoxCustom.ShowDialog();
+                StopSale();
             }
         }
 

@@ -5,21 +5,10 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Ixbenix.DataModels;
-using Ixbenix.Frame;
 using Ixbenix.Models;
-using Ixbenix.Models.Verifone;
-using Ixbenix.Repositories;
 using Ixbenix.Services;
-using Ixbenix.Tools;
 using Ixbenix.View.DialogBox;
-using Ixbenix.View.MessageDialogBox;
-using Ixbenix.View.Powercontrol;
 using Ixbenix.View.Terminals;
-using Ixbenix.View.UserControls;
-using Ixbenix.ViewModels;
-using Ixbenix.Database;
-using Ixbenix.Database.Repositories;
 
 namespace Ixbenix.View
 {

@@ -1,13 +1,5 @@
-using KasseTouch;
-using KasseTouch.Helper;
-using KasseTouch.Helper.IpHelper;
-using KasseTouch.Models;
-using KasseTouch.View;
-using KasseTouch.View.Terminals;
-using KasseTouch.ViewModels;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
-using Ixbenix.DataAccessLayer;
 using Ixbenix.Helper;
 using Ixbenix.Models;
 using Ixbenix.Models.VexelPay;
@@ -107,7 +99,7 @@ namespace Ixbenix.View
                     amount = 1;
                     if (GlobalInfo.CompanyInfo.Tax == false || IsExportInvoice == true)
                     {
-                        item.Price = (TryParse.Return2DecimalFromText(tbInput.Text) * (1 + (item.TaxPercent / 100))).ToString();
+                        item.Price = (TryParse.Return2DecimalFromText(tbInput.Text) * (1 + (item.TaxPercent / 100)) / pricedivider).ToString();
                     }
                     else
                     {

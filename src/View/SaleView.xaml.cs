@@ -9,11 +9,9 @@ using Ixbenix.Models.Fiskaly;
 using Ixbenix.Models.SAFT;
 using Ixbenix.Repository;
 using Ixbenix.Services;
-using Ixbenix.Services.Print;
 using Ixbenix.Services.PosPlus;
 using Ixbenix.View.DialogBox;
 using Ixbenix.View.Terminals;
-using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -51,9 +49,8 @@ namespace Ixbenix.View
         private GlobalFunctions gf = new GlobalFunctions();
         private MediaPlayer mediaPlayer;
         private readonly PosPlusApi _posPlusApi;
-        private readonly PrintServices _printServices;
         private bool tbtxtFoucuse = true;
-        private RADWAG_Weight serialPortComunication = new RADWAG_Weight("ok");
+        private RADWAG_Weight serialPortComunication = new RADWAG_Weight(GlobalInfo.CompanyInfo.SerialPortOfLED);
         private PointWareEkspedient point = new PointWareEkspedient();
         private Dictionary<int, string> TableDictionart = new Dictionary<int, string>();
         public string xmlFile = @"D:\myXmlFile.xml";
@@ -73,7 +70,6 @@ namespace Ixbenix.View
         private CustomerModel customer;
         private string _DankortAnswer;
         private Visibility serviceButtonsVisibility = Visibility.Collapsed;
-        private List<ListOfferAfterDeleteItem> itemList;
         private string jsonSale = @"D:\Sale.json";
         private Dictionary<string, string> messageName = new Dictionary<string, string>();
         private List<int> tablesHasItems = new List<int>();
@@ -91,7 +87,6 @@ namespace Ixbenix.View
                 _updateData = new UpdateData();
                 _deleteData = new DeleteData();
                 mediaPlayer = new MediaPlayer();
-                _printServices = new PrintServices();
                 FiskalyTransaction = new FiskalyModel();
                 saleItemsList = new ObservableCollection<SaleLineModel>();
                 SaleItemsList = new ObservableCollection<SaleLineModel>();
@@ -157,9 +152,9 @@ namespace Ixbenix.View
         {
             await Task.Run(async () =>
             {
-                // Only YOD terminals get a watcher. It raises OnYomaniAnswerChanged whenever
+                // Only Yomani terminals get a watcher. It raises OnYomaniAnswerChanged whenever
                 // svar.txt in the PointWare folder is written or changed.
-                if (GlobalInfo.CompanyInfo.TerminalId == (int)Models.Terminals.YOD)
+                if (GlobalInfo.CompanyInfo.TerminalId == (int)Common.SupportedTerminals.Verifone_VX820_Yomani)
                 {
                     var watcher = new FileSystemWatcher
                     {
@@ -259,7 +254,7 @@ namespace Ixbenix.View
                     {
                         serialPortComunication.clearnDisplay();
                     }
-                    messageName = await Language.GetUserLanguage(this,$"{Models.Language.LanguageForm.kasse}", $"");
+                    messageName = await Helper.Language.GetUserLanguage(this,$"{Models.Language.LanguageForm.kasse}", $"");
 
                     await DrawTouchHeaders();
 

@@ -5,6 +5,7 @@ namespace Ixbenix.Models.PosPlus
     /// </summary>
     public class PosPlusSaleHeader
     {
+        public int Id { get; set; }
         public int ReceiptNumber { get; set; }
     }
 }
