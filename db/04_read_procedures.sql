@@ -901,3 +901,34 @@ BEGIN
     SELECT Id, CustomerID AS CustomerId, Name FROM dbo.Customer WHERE IsActive = 1 ORDER BY Name;
 END
 GO
+
+-- Gift cards (Pages/GaveKort) -------------------------------------------------------------------
+
+-- The gift cards, or the one numbered @CardNumber, with what is left on each.
+CREATE PROCEDURE dbo.GiftCard_GetAll
+    @CardNumber nvarchar(50) = NULL
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT g.Id, g.CardNumber AS Number, g.Amount,
+           g.Amount + ISNULL((SELECT SUM(l.Amount) FROM dbo.GiftCardLine l WHERE l.CardNumber = g.CardNumber), 0) AS Rest,
+           g.[Date] AS ExpirationDate
+    FROM dbo.GiftCard g
+    WHERE @CardNumber IS NULL OR g.CardNumber = @CardNumber
+    ORDER BY g.Id DESC;
+END
+GO
+
+CREATE PROCEDURE dbo.GiftCardLine_GetByCardNumber
+    @CardNumber nvarchar(50)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT s.[Date] AS Dato, l.SaleHeaderId AS Bilagnr, l.Amount AS Belob,
+           CASE WHEN l.Amount < 0 THEN N'Betalt med kortet' ELSE N'Refunderet' END AS Kommentar
+    FROM dbo.GiftCardLine l
+    JOIN dbo.SaleHeader s ON s.Id = l.SaleHeaderId
+    WHERE l.CardNumber = @CardNumber
+    ORDER BY l.Id;
+END
+GO

@@ -38,6 +38,7 @@ namespace Ixbenix
             ("Salg", SupportedMenus.Sale, nameof(SaleView)),
             ("Åbn / luk kasse", SupportedMenus.Sale, nameof(OpenClose)),
             ("Kasseafstemning", SupportedMenus.DailyReport, nameof(KasseAfstemningAll)),
+            ("Gavekort", SupportedMenus.GiftCard, nameof(GaveKort)),
             ("Verifone P400", SupportedMenus.Settings, nameof(VerifoneP400)),
             ("Backup", SupportedMenus.BackUp, nameof(BackUpAndRest)),
         };
@@ -74,6 +75,7 @@ namespace Ixbenix
                 nameof(BackUpAndRest) => new BackUpAndRest(),
                 nameof(KasseAfstemningAll) => new KasseAfstemningAll(),
                 nameof(VerifoneP400) => new VerifoneP400(),
+                nameof(GaveKort) => new GaveKort(),
                 _ => throw new ArgumentOutOfRangeException(nameof(pageUri), pageUri, null)
             };
         }

@@ -2,9 +2,12 @@ using MaterialDesignThemes.Wpf;
 using Newtonsoft.Json;
 using Ixbenix.Helper;
 using Ixbenix.Models;
+using Ixbenix.Repository;
 using Ixbenix.View;
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -18,6 +21,10 @@ namespace Ixbenix.Pages
         Dictionary<string, string> messageName = new Dictionary<string, string>();
         private readonly GlobalFunctions gf = new GlobalFunctions();
         List<AllGaveKortClass> allGavekortList = new List<AllGaveKortClass>();
+        /// <summary>
+        /// The gift card found by the search, which change and delete act on.
+        /// </summary>
+        private AllGaveKortClass searchedCard;
         public GaveKort()
         {
             InitializeComponent();
@@ -110,18 +117,43 @@ namespace Ixbenix.Pages
             
         }
 
-        private void Search()
+        /// <summary>
+        /// Shows the card whose number is typed: what it was sold for, what is used and left,
+        /// and the receipts it was used on.
+        /// </summary>
+        private async void Search()
         {
-            
+            searchedCard = (await new GetData().GiftCardsAsync(tbSearch.Text.Trim())).FirstOrDefault();
+            if (searchedCard == null)
+            {
+                DeleteAll2();
+                return;
+            }
+            list = await new GetData().GiftCardLinesAsync(searchedCard.Number);
+            listViewItems.ItemsSource = list;
+            tbGaveKortSolgt2.Text = TryParse.NumberFormat(searchedCard.Amount);
+            tbRest.Text = TryParse.NumberFormat(searchedCard.Rest);
+            tbBrugt.Text = TryParse.NumberFormat(searchedCard.Amount - searchedCard.Rest);
+            tbId2.Text = searchedCard.Number;
+            tbPris2.Text = TryParse.NumberFormat(searchedCard.Amount);
+            textBoxDateFrom2.Text = searchedCard.ExpirationDate?.ToString(GlobalInfo.DateOnlyFormat) ?? "";
+            btnUdfore2.IsEnabled = true;
         }
 
-        private void insert()
+        private async Task insert()
         {
-            
+            await new AddData().GiftCardHeaderAsync(new GiftCardModel
+            {
+                Number = tbId.Text.Trim(),
+                Amount = TryParse.Return2DecimalFromText(tbPris.Text).ToString(),
+                ExpirationDate = TryParse.ReturnDateTimeFromText(textBoxDateFrom.Text)
+            });
         }
-        private void update()
+
+        private async Task update()
         {
-            
+            await new UpdateData().GiftCardAsync(searchedCard.Id, tbId2.Text.Trim(), TryParse.Return2DecimalFromText(tbPris2.Text),
+                TryParse.ReturnDateTimeFromText(textBoxDateFrom2.Text));
         }
         /// <summary>
         /// This clears the issue tab plus the shared search, result and list state. DeleteAll2 does
@@ -151,7 +183,7 @@ namespace Ixbenix.Pages
             this.DataContext = null;
         }
 
-        private void btUdfore_Click(object sender, RoutedEventArgs e)
+        private async void btUdfore_Click(object sender, RoutedEventArgs e)
         {
             // The expiry date must be strictly after today, so a date of today is rejected.
             if (TryParse.ReturnDateTimeFromText(textBoxDateFrom.Text)> DateTime.Today)
@@ -159,7 +191,7 @@ namespace Ixbenix.Pages
                 // A card needs a non-empty id and a price above 0 after rounding to 2 decimals.
                 if (tbId.Text != "" && TryParse.Return2DecimalFromText(tbPris.Text) > 0)
                 {
-                    insert();
+                    await insert();
                     DeleteAll();
                     tbId.Focus();
                 }
@@ -198,11 +230,11 @@ namespace Ixbenix.Pages
 
         private void Grid_KeyDown(object sender, KeyEventArgs e)
         {
-            // Escape hides only the first tab's calendar, even though both tabs' grids use this
-            // handler.
+            // Escape hides the calendars of both tabs, whose grids use this handler.
             if (e.Key == Key.Escape)
             {
                 gbDateFrom.Visibility = Visibility.Hidden;
+                gbDateFrom2.Visibility = Visibility.Hidden;
             }
         }
 
@@ -215,21 +247,24 @@ namespace Ixbenix.Pages
             }
         }
 
-        private void btnDeleteKort_Click(object sender, RoutedEventArgs e)
+        private async void btnDeleteKort_Click(object sender, RoutedEventArgs e)
         {
-            
+            if (searchedCard == null)
+                return;
+            await new DeleteData().GiftCardAsync(searchedCard.Id);
+            searchedCard = null;
+            DeleteAll2();
         }
 
-        private void btnUdfore2_Click(object sender, RoutedEventArgs e)
+        private async void btnUdfore2_Click(object sender, RoutedEventArgs e)
         {
             // These are the same rules as for issuing a card, applied to the edit fields.
             if (TryParse.ReturnDateTimeFromText(textBoxDateFrom2.Text) > DateTime.Today)
             {
-                if (tbId2.Text != "" && TryParse.Return2DecimalFromText(tbPris2.Text) > 0)
+                if (searchedCard != null && tbId2.Text != "" && TryParse.Return2DecimalFromText(tbPris2.Text) > 0)
                 {
-                    update();
-                    // After an update the button stays disabled. Nothing in this file turns it
-                    // back on.
+                    await update();
+                    // After an update the button stays disabled until the next card is found.
                     btnUdfore2.IsEnabled = false;
                     // This repeats DeleteAll2's clearing, but leaves tbSearch focused.
                     tbId2.Text ="";
@@ -267,8 +302,14 @@ namespace Ixbenix.Pages
                 this.btnUdfore.IsEnabled = false;
             }
         }
-        private void tabControlGaveKort_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private async void tabControlGaveKort_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Selections inside the tabs bubble up here too; only a change of tab counts.
+            if (e.Source == tabControlGaveKort && tabControlGaveKort.SelectedItem == AllGaveKort)
+            {
+                allGavekortList = await new GetData().GiftCardsAsync();
+                listViewAllGaveKort.ItemsSource = allGavekortList;
+            }
         }
 
         private void TextBox_Loaded(object sender, RoutedEventArgs e)
@@ -282,9 +323,17 @@ namespace Ixbenix.Pages
             }
         }
 
+        /// <summary>
+        /// Opens the card in the search tab.
+        /// </summary>
         private void listViewAllGaveKort_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            
+            if (listViewAllGaveKort.SelectedItem is AllGaveKortClass card)
+            {
+                tbSearch.Text = card.Number;
+                tabControlGaveKort.SelectedItem = TabItemSearch;
+                Search();
+            }
         }
 
         public void UtilizeState(object state)

@@ -1030,5 +1030,43 @@ namespace Ixbenix.Repository
                 return new List<CustomerModel>();
             }
         }
+
+        /// <summary>
+        /// The gift cards, or the one with this number.
+        /// </summary>
+        public async Task<List<AllGaveKortClass>> GiftCardsAsync(string cardNumber = null)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<AllGaveKortClass>("GiftCard_GetAll", new Dictionary<string, object>
+                {
+                    { "@CardNumber", cardNumber }
+                }).ConfigureAwait(false);
+                return list ?? new List<AllGaveKortClass>();
+            }
+            catch (Exception)
+            {
+                return new List<AllGaveKortClass>();
+            }
+        }
+
+        /// <summary>
+        /// The receipts a gift card was used or refunded on.
+        /// </summary>
+        public async Task<List<GaveKortClass>> GiftCardLinesAsync(string cardNumber)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<GaveKortClass>("GiftCardLine_GetByCardNumber", new Dictionary<string, object>
+                {
+                    { "@CardNumber", cardNumber }
+                }).ConfigureAwait(false);
+                return list ?? new List<GaveKortClass>();
+            }
+            catch (Exception)
+            {
+                return new List<GaveKortClass>();
+            }
+        }
     }
 }
