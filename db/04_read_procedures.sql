@@ -932,3 +932,26 @@ BEGIN
     ORDER BY l.Id;
 END
 GO
+
+-- Offers (Pages/Tilbud) ------------------------------------------------------------------------
+
+CREATE PROCEDURE dbo.Offer_GetLastId
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT ISNULL(MAX(Id), 0) FROM dbo.Offer;
+END
+GO
+
+-- The type-ahead list of the offer page: "Varenr|Beskrivelse" of the active items matching @Text.
+CREATE PROCEDURE dbo.Item_GetNames
+    @Text nvarchar(100)
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT TOP 50 CAST(Varenr AS nvarchar(20)) + N'|' + ISNULL(Beskrivelse, N'')
+    FROM dbo.Varelager
+    WHERE IsActive = 1 AND Beskrivelse LIKE N'%' + @Text + N'%'
+    ORDER BY Varenr;
+END
+GO

@@ -38,6 +38,7 @@ namespace Ixbenix
             ("Salg", SupportedMenus.Sale, nameof(SaleView)),
             ("Åbn / luk kasse", SupportedMenus.Sale, nameof(OpenClose)),
             ("Kasseafstemning", SupportedMenus.DailyReport, nameof(KasseAfstemningAll)),
+            ("Tilbud", SupportedMenus.Offer, nameof(Tilbud)),
             ("Gavekort", SupportedMenus.GiftCard, nameof(GaveKort)),
             ("Verifone P400", SupportedMenus.Settings, nameof(VerifoneP400)),
             ("Backup", SupportedMenus.BackUp, nameof(BackUpAndRest)),
@@ -76,6 +77,7 @@ namespace Ixbenix
                 nameof(KasseAfstemningAll) => new KasseAfstemningAll(),
                 nameof(VerifoneP400) => new VerifoneP400(),
                 nameof(GaveKort) => new GaveKort(),
+                nameof(Tilbud) => new Tilbud(),
                 _ => throw new ArgumentOutOfRangeException(nameof(pageUri), pageUri, null)
             };
         }

@@ -114,7 +114,7 @@ namespace Ixbenix.Pages
 
         private void btMenu_Click(object sender, RoutedEventArgs e)
         {
-            
+            Switcher.Switch(nameof(Welcome));
         }
 
         /// <summary>

@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Ixbenix.Helper;
 using Ixbenix.Models;
+using Ixbenix.Repository;
 using ListBox = System.Windows.Controls.ListBox;
 using Timer = System.Timers.Timer;
 using UserControl = System.Windows.Controls.UserControl;
@@ -25,6 +27,10 @@ namespace Ixbenix.Pages
         private readonly List<VarePris> varePrisList = new List<VarePris>();
         private readonly GlobalFunctions gf = new GlobalFunctions();
         private Dictionary<string, string> messageName = new Dictionary<string, string>();
+        /// <summary>
+        /// The item found on the adjustment tab; 0 before a search finds one.
+        /// </summary>
+        private int adjustItemId;
 
         public Tilbud()
         {
@@ -37,14 +43,15 @@ namespace Ixbenix.Pages
             {
                 Dispatcher.Invoke(async () =>
                 {
-                    messageName = await Language.GetUserLanguage(this, "Tilbud", "");
+                    messageName = await Helper.Language.GetUserLanguage(this, "Tilbud", "");
                 });
             });
 
             thread.Start();
 
             // The discount column header gets the currency from the country settings appended.
-            vcRabatIKr.Header = "Rabat i" + GlobalInfo.CountryLanguage["Currency"];
+            if (GlobalInfo.CountryLanguage.ContainsKey("Currency"))
+                vcRabatIKr.Header = "Rabat i " + GlobalInfo.CountryLanguage["Currency"];
             // The default validity runs from today to seven days ahead.
             tbDateFrom.Text = DateTime.Today.ToString();
             tbDateTo.Text = DateTime.Today.AddDays(7).ToString();
@@ -67,16 +74,16 @@ namespace Ixbenix.Pages
             textBoxStregkode.PreviewKeyDown += TextBoxStregVarenr_PreviewKeyDown;
             textBoxStregkode.TextChanged += TextBoxStregVarenr_TextChanged;
 
-            tbOfferId.Text = GetLastOferId().ToString();
+            Loaded += async (sender, e) => tbOfferId.Text = (await GetLastOferId()).ToString();
         }
 
         /// <summary>
-        /// This always yields 0 and also sets glubaleOfferId to 0, which is the ceiling
-        /// TbOfferId_TextChanged enforces.
+        /// The highest stored offer id, which also becomes the ceiling TbOfferId_TextChanged
+        /// enforces.
         /// </summary>
-        private int GetLastOferId()
+        private async Task<int> GetLastOferId()
         {
-            var quotationId = 0;
+            var quotationId = await new GetData().OfferLastIdAsync();
             glubaleOfferId = quotationId;
             return quotationId;
         }
@@ -135,7 +142,7 @@ namespace Ixbenix.Pages
             }
         }
 
-        private void InsertLine()
+        private async void InsertLine()
         {
             try
             {
@@ -154,6 +161,37 @@ namespace Ixbenix.Pages
                             // Stop at the first match so the warning appears only once.
                             break;
                         }
+                if (allredyExist) return;
+
+                var item = await new GetData().ItemByIdentityAsync(textBoxStregkode.Text);
+                if (item.Id == 0)
+                {
+                    MessageBox.Show("Varen findes ikke");
+                    return;
+                }
+
+                // The offer sells MiniAntal of the item for Pris in all; the discount is against
+                // the normal price of that quantity.
+                var antal = TryParse.ReturnIntFromText(textBoxAntal.Text);
+                var pris = TryParse.ReturnDecimalFromText(textBoxTotalpris.Text);
+                varePrisList.Add(new VarePris
+                {
+                    Id = item.Id,
+                    Varenr = item.Varenr,
+                    Stregkode = item.Stregkode,
+                    Modelnr = item.Modelnr,
+                    Beskrivelse = item.Beskrivelse,
+                    MiniAntal = antal,
+                    Pris = pris,
+                    RabatIKr = TryParse.ReturnDecimalFromText(item.Price) * antal - pris,
+                    StartDato = tbDateFrom.SelectedDate ?? DateTime.Today,
+                    SlutDato = tbDateTo.SelectedDate,
+                    TilbudId = item.OfferId
+                });
+                DataContext = null;
+                DataContext = varePrisList;
+                textBoxStregkode.Text = "";
+                textBoxStregkode.Focus();
             }
             catch (Exception exception)
             {
@@ -194,6 +232,7 @@ namespace Ixbenix.Pages
 
         private void ButtonMenu_Click(object sender, RoutedEventArgs e)
         {
+            Switcher.Switch(nameof(Welcome));
         }
 
         private void TextBoxSlutDate_KeyDown(object sender, KeyEventArgs e)
@@ -205,12 +244,12 @@ namespace Ixbenix.Pages
 
         private void DeleteLine()
         {
-            if (varePrisList.Count > 0)
+            if (listViewItems.SelectedItem is VarePris line)
             {
-                // This removes every line, not only the selected one. Clearing DataContext empties
-                // listViewItems, because its ItemsSource binds to the DataContext.
-                varePrisList.Clear();
+                // The list is bound through the DataContext, so it is reset to show the change.
+                varePrisList.Remove(line);
                 DataContext = null;
+                DataContext = varePrisList;
             }
         }
 
@@ -241,25 +280,41 @@ namespace Ixbenix.Pages
             DeleteLine();
         }
 
-        private void ButtonUdfore_Click(object sender, RoutedEventArgs e)
+        private async void ButtonUdfore_Click(object sender, RoutedEventArgs e)
         {
             if (varePrisList.Count > 0)
             {
                 var count = 0;
+                var offerId = 0;
                 foreach (var s in varePrisList)
                 {
                     count++;
-                    // The offer id is fetched only on the first pass, so it happens once per
-                    // confirmation regardless of the number of lines.
+                    // The offer is stored on the first pass from the first line's quantity, price
+                    // and dates, so one offer per confirmation covers all the lines' items.
                     if (count == 1)
                         try
                         {
-                            tbOfferId.Text = GetLastOferId().ToString();
+                            offerId = await new AddData().OfferAsync(new OfferModel
+                            {
+                                Quantity = s.MiniAntal,
+                                OfferPrice = s.Pris.ToString(CultureInfo.InvariantCulture),
+                                StartDate = s.StartDato,
+                                EndDate = s.SlutDato
+                            });
+                            tbOfferId.Text = (await GetLastOferId()).ToString();
                         }
                         catch (Exception exception)
                         {
                             MessageBox.Show(exception.Message);
                         }
+
+                    if (offerId < 1)
+                    {
+                        MessageBox.Show("Tilbud blev ikke registreret");
+                        return;
+                    }
+
+                    await new UpdateData().ItemOfferAsync(s.Id, offerId);
                 }
 
                 MessageBox.Show("Tilbud blev registreret");
@@ -328,7 +383,7 @@ namespace Ixbenix.Pages
                         {
                             listboxItemAuto.Visibility = Visibility.Hidden;
                             listboxItemAuto.ItemsSource = null;
-                            listboxItemAuto.Focus();
+                            textBoxStregkode.Focus();
                         }
                     }
                 }
@@ -355,7 +410,7 @@ namespace Ixbenix.Pages
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void TextBoxStregVarenr_TextChanged(object sender, TextChangedEventArgs e)
+        private async void TextBoxStregVarenr_TextChanged(object sender, TextChangedEventArgs e)
         {
             var len = 0;
             var txtBox = sender as TextBox;
@@ -363,21 +418,27 @@ namespace Ixbenix.Pages
             // With an "s " prefix, this counts the characters after it, e.g. "s abc" gives 3.
             if (txtBox.Text.StartsWith("s "))
                 len = txtBox.Text.Substring(2, txtBox.Text.Length - 2).Length;
+
+            // The items whose description holds the text after "s " are offered; otherwise the
+            // list is hidden.
+            listboxItemAuto = gf.TxtBox_TextChanged(listboxItemAuto, txtBox.Text,
+                len > 0 ? await new GetData().ItemNamesAsync(txtBox.Text.Substring(2)) : new List<string>());
         }
 
         /// <summary>
-        /// Both tbOfferId and tbId raise this handler, but it only reads and resets tbOfferId.
-        /// Writing the ceiling back raises TextChanged again, but that value is not above the
+        /// Both tbOfferId and tbId raise this handler, and it checks the box that raised it.
+        /// Writing the ceiling backraises TextChanged again, but that value is not above the
         /// ceiling, so it does not loop.
         /// </summary>
         private void TbOfferId_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Text that does not parse goes through TryParse.ReturnIntFromText, and any result
             // above the ceiling is replaced with the ceiling.
-            if (TryParse.ReturnIntFromText(tbOfferId.Text) > glubaleOfferId)
+            var offerIdBox = (TextBox)sender;
+            if (TryParse.ReturnIntFromText(offerIdBox.Text) > glubaleOfferId)
             {
-                tbOfferId.Text = glubaleOfferId.ToString();
-                MessageBox.Show("Tilbud id må være > " + glubaleOfferId.ToString());
+                offerIdBox.Text = glubaleOfferId.ToString();
+                MessageBox.Show("Tilbud id må ikke være > " + glubaleOfferId.ToString());
             }
         }
 
@@ -391,10 +452,30 @@ namespace Ixbenix.Pages
             if (e.Key == Key.Return) Search();
         }
 
-        private void Search()
+        /// <summary>
+        /// Finds the item by number or barcode and shows the offer it has now.
+        /// </summary>
+        private async void Search()
         {
             // Selecting the search text lets the next typing replace it.
             tbSearch.SelectAll();
+            DeleteAll();
+            var item = await new GetData().ItemByIdentityAsync(tbSearch.Text);
+            adjustItemId = item.Id;
+            listBox1.ItemsSource = item.Id == 0 ? null : new List<string> { item.Varenr + "|" + item.Stregkode + "|" + item.Beskrivelse };
+            if (item.Id == 0)
+            {
+                MessageBox.Show("Varen findes ikke");
+                return;
+            }
+
+            var offer = await new GetData().OfferByIdAsync(item.OfferId ?? 0);
+            if (offer.Id == null) return;
+            tbAntal.Text = offer.Quantity.ToString();
+            tbPris.Text = offer.OfferPrice;
+            tbId.Text = offer.Id.ToString();
+            tbDateFrom2.SelectedDate = offer.StartDate;
+            tbDateTo2.SelectedDate = offer.EndDate;
         }
 
         private void DeleteAll()
@@ -407,8 +488,41 @@ namespace Ixbenix.Pages
             tbDateTo2.Text = "";
         }
 
-        private void UpdateOffer()
+        /// <summary>
+        /// Gives the found item the offer in the id box. With no id, a quantity makes a new offer
+        /// from the boxes, and without one the item's offer is removed.
+        /// </summary>
+        private async void UpdateOffer()
         {
+            if (adjustItemId == 0)
+            {
+                tbSearch.Focus();
+                return;
+            }
+
+            var offerId = TryParse.ReturnIntFromText(tbId.Text);
+            if (offerId == 0 && TryParse.ReturnIntFromText(tbAntal.Text) > 0)
+            {
+                offerId = await new AddData().OfferAsync(new OfferModel
+                {
+                    Quantity = TryParse.ReturnIntFromText(tbAntal.Text),
+                    OfferPrice = tbPris.Text,
+                    StartDate = tbDateFrom2.SelectedDate ?? DateTime.Today,
+                    EndDate = tbDateTo2.SelectedDate
+                });
+                await GetLastOferId();
+            }
+
+            if (offerId >= 0 && await new UpdateData().ItemOfferAsync(adjustItemId, offerId))
+            {
+                MessageBox.Show("Tilbud blev opdateret");
+                DeleteAll();
+                tbSearch.Focus();
+            }
+            else
+            {
+                MessageBox.Show("Tilbud blev ikke opdateret");
+            }
         }
 
         private void Update_Click(object sender, RoutedEventArgs e)

@@ -1068,5 +1068,40 @@ namespace Ixbenix.Repository
                 return new List<GaveKortClass>();
             }
         }
+
+        /// <summary>
+        /// The highest offer id stored; 0 when there is none or it cannot be read.
+        /// </summary>
+        public async Task<int> OfferLastIdAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<int>("Offer_GetLastId").ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? 0;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// The active items whose description holds the text, as "Varenr|Beskrivelse".
+        /// </summary>
+        public async Task<List<string>> ItemNamesAsync(string text)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<string>("Item_GetNames", new Dictionary<string, object>
+                {
+                    { "@Text", text }
+                }).ConfigureAwait(false);
+                return list ?? new List<string>();
+            }
+            catch (Exception)
+            {
+                return new List<string>();
+            }
+        }
     }
 }
