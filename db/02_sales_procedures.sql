@@ -348,8 +348,8 @@ BEGIN
     FROM dbo.Customer;
     DECLARE @Id int = SCOPE_IDENTITY();
     SELECT Id, CustomerID AS CustomerId, Name, Address, City, PostalCode, Tlf AS PhoneNo, CVR AS PersonalId,
-        Website AS WebSite, Comments AS Comment, Email, MaxKredit AS MaxCredit, KortId AS CardId, WebPassword,
-        PriceLevel, IsActive
+        Website AS WebSite, Comments AS Comment, Email, MaxKredit AS MaxCredit, KortId AS CardId,
+        WebPassword AS PasswordValue, PriceLevel, IsActive
     FROM dbo.Customer WHERE Id = @Id;
 END
 GO

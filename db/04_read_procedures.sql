@@ -318,8 +318,8 @@ AS
 BEGIN
     SET NOCOUNT ON;
     SELECT Id, CustomerID AS CustomerId, Name, Address, City, PostalCode, Tlf AS PhoneNo, CVR AS PersonalId,
-           Website AS WebSite, Comments AS Comment, Email, MaxKredit AS MaxCredit, KortId AS CardId, WebPassword,
-           PriceLevel, IsActive
+           Website AS WebSite, Comments AS Comment, Email, MaxKredit AS MaxCredit, KortId AS CardId,
+           WebPassword AS PasswordValue, PriceLevel, IsActive
     FROM dbo.Customer
     WHERE Id = @Id;
 END
@@ -898,7 +898,10 @@ CREATE PROCEDURE dbo.Customer_GetActive
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT Id, CustomerID AS CustomerId, Name FROM dbo.Customer WHERE IsActive = 1 ORDER BY Name;
+    SELECT Id, CustomerID AS CustomerId, Name, Address, City, PostalCode, Tlf AS PhoneNo, CVR AS PersonalId,
+           Website AS WebSite, Comments AS Comment, Email, MaxKredit AS MaxCredit, KortId AS CardId,
+           WebPassword AS PasswordValue, PriceLevel, IsActive
+    FROM dbo.Customer WHERE IsActive = 1 ORDER BY Name;
 END
 GO
 
@@ -953,5 +956,49 @@ BEGIN
     FROM dbo.Varelager
     WHERE IsActive = 1 AND Beskrivelse LIKE N'%' + @Text + N'%'
     ORDER BY Varenr;
+END
+GO
+
+-- Customers and suppliers (Pages/CustomersAndSuppliers) --------------------------------------
+
+CREATE PROCEDURE dbo.Supplier_GetActive
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT Id, Name, Address, City, PostalCode, Tlf AS PhoneNo, CVR AS VatNo, Website AS WebSite,
+           Comments AS Comment, Email, IsActive
+    FROM dbo.Supplier WHERE IsActive = 1 ORDER BY Name;
+END
+GO
+
+-- The receipts to the customer numbered @CustomerId from @FromDate to the end of @ToDate's day.
+CREATE PROCEDURE dbo.Customer_GetLines
+    @CustomerId int,
+    @FromDate date,
+    @ToDate date
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT CONVERT(nvarchar(10), h.[Date], 105) AS Dato, h.Id AS Bilagnr,
+           CASE WHEN h.Amount < 0 THEN N'Kreditnota' ELSE N'Faktura' END AS Title,
+           h.Amount AS Belob, h.Kommentar, h.CreditAmount AS Kredit
+    FROM dbo.SaleHeader h
+    JOIN dbo.Customer c ON c.Id = h.KundeID
+    WHERE c.CustomerID = @CustomerId
+      AND CAST(h.[Date] AS date) BETWEEN @FromDate AND @ToDate
+    ORDER BY h.[Date], h.Id;
+END
+GO
+
+CREATE PROCEDURE dbo.Customer_GetWithCredit
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT c.CustomerID AS CustomerId, c.Name, SUM(h.CreditAmount) AS Saldo
+    FROM dbo.Customer c
+    JOIN dbo.SaleHeader h ON h.KundeID = c.Id
+    GROUP BY c.CustomerID, c.Name
+    HAVING SUM(h.CreditAmount) <> 0
+    ORDER BY c.Name;
 END
 GO

@@ -38,6 +38,8 @@ namespace Ixbenix
             ("Salg", SupportedMenus.Sale, nameof(SaleView)),
             ("Åbn / luk kasse", SupportedMenus.Sale, nameof(OpenClose)),
             ("Kasseafstemning", SupportedMenus.DailyReport, nameof(KasseAfstemningAll)),
+            ("Kunder", SupportedMenus.Customer, "Customers"),
+            ("Leverandører", SupportedMenus.Supplier, "Suppliers"),
             ("Tilbud", SupportedMenus.Offer, nameof(Tilbud)),
             ("Gavekort", SupportedMenus.GiftCard, nameof(GaveKort)),
             ("Verifone P400", SupportedMenus.Settings, nameof(VerifoneP400)),
@@ -78,6 +80,8 @@ namespace Ixbenix
                 nameof(VerifoneP400) => new VerifoneP400(),
                 nameof(GaveKort) => new GaveKort(),
                 nameof(Tilbud) => new Tilbud(),
+                "Customers" => new CustomersAndSuppliers(1),
+                "Suppliers" => new CustomersAndSuppliers(2),
                 _ => throw new ArgumentOutOfRangeException(nameof(pageUri), pageUri, null)
             };
         }

@@ -1,5 +1,6 @@
 using Ixbenix.Helper;
 using Ixbenix.Models;
+using Ixbenix.Repository;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,6 +10,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -33,6 +35,11 @@ namespace Ixbenix.Pages
         int pageNumber;
         int totalPages;
         List<CustomersLines> linesList = new List<CustomersLines>();
+        // The lines a print job draws and takes off page by page; linesList stays for the next
+        // print or export.
+        List<CustomersLines> printLines = new List<CustomersLines>();
+        List<CustomerModel> customers = new List<CustomerModel>();
+        List<SupplierModel> suppliers = new List<SupplierModel>();
 
         public CustomersAndSuppliers(int choose)
         {
@@ -42,16 +49,23 @@ namespace Ixbenix.Pages
             printDocument.PrintPage += new PrintPageEventHandler(PrintDocument1_PrintPage);
 
             // The messages are loaded on the UI dispatcher, because Language.GetUserLanguage
-            // receives this control. The "m.." keys read below must exist in messageName, or the
-            // indexer throws KeyNotFoundException.
+            // receives this control. The screen's texts are set once they are there, so the "m.."
+            // keys read in ShowMode must exist in messageName, or the indexer throws
+            // KeyNotFoundException.
             Thread thread = new Thread(() => this.Dispatcher.Invoke(new Action(async () =>
             {
-                messageName = await Language.GetUserLanguage(this, "Kunder", "");
+                messageName = await Helper.Language.GetUserLanguage(this, "Kunder", "");
+                ShowMode(choose);
+                await LoadCustomersAndSuppliers();
             })));
             thread.Start();
 
 
             backGroundFunctions = new BackGroundFunctions();
+        }
+
+        private void ShowMode(int choose)
+        {
             // choose 1 sets the screen up for customers. choose 2 sets it up for suppliers and
             // hides the credit, card, password, lines and print parts. chooseId stores the mode
             // for the handlers.
@@ -165,7 +179,7 @@ namespace Ixbenix.Pages
                 // Items are drawn at rows 2 to 48, so one page holds up to 47 lines. count
                 // includes the line drawn at row 48 before the break, so RemoveRange drops exactly
                 // the lines drawn on this page.
-                foreach (CustomersLines item in linesList)
+                foreach (CustomersLines item in printLines)
                 {
                     count++;
                     belob = new PointF(350, tblTop + lines * linesPerPage);
@@ -182,9 +196,8 @@ namespace Ixbenix.Pages
                         break;
                     linesPerPage++;
                 }
-                // Printed lines are taken off the shared list, so after a full print linesList is
-                // empty. Print or export again needs the lines to be loaded again.
-                linesList.RemoveRange(0, count);
+                // Printed lines are taken off the print job's copy; linesList keeps them.
+                printLines.RemoveRange(0, count);
 
 
                 if (pageAntal > 0)
@@ -242,7 +255,7 @@ namespace Ixbenix.Pages
                 {
                     if (kort != "")
                     {
-                        CustomerModel cm = new CustomerModel();
+                        CustomerModel cm = customers.FirstOrDefault(c => c.CardId == kort);
                         if (cm != null)
                         {
                             if (cm.CustomerId != customerId)
@@ -268,7 +281,7 @@ namespace Ixbenix.Pages
         /// A number of 0 or less in tbnr (empty or not parsed) counts as a new record, and a
         /// positive one as an existing record. Every path ends by clearing the form.
         /// </summary>
-        private void UpdateAndInsert()
+        private async void UpdateAndInsert()
         {
 
             int custumerId = TryParse.ReturnIntFromText(tbnr.Text);
@@ -279,6 +292,39 @@ namespace Ixbenix.Pages
                 if (!CheckKortId(tbKortId.Text, custumerId))
                     return;
 
+                var customer = new CustomerModel
+                {
+                    Id = customers.FirstOrDefault(c => c.CustomerId == custumerId)?.Id ?? 0,
+                    CustomerId = custumerId,
+                    Name = tbNavn.Text,
+                    Address = tbAdd.Text,
+                    City = tbBy.Text,
+                    PostalCode = tbPost.Text,
+                    PhoneNo = tbTlf.Text,
+                    PersonalId = tbCPRR_CVR.Text,
+                    WebSite = tbHjemmeside.Text,
+                    Comment = tbKommentar.Text,
+                    Email = tbEmail.Text,
+                    MaxCredit = TryParse.ReturnDecimalFromText(tbMaxKredit.Text),
+                    CardId = tbKortId.Text,
+                    PasswordValue = tbPassword.Password,
+                    PriceLevel = ComboBoxPriceLevel.SelectedIndex,
+                    IsActive = true
+                };
+                var supplier = new SupplierModel
+                {
+                    Id = custumerId,
+                    Name = tbNavn.Text,
+                    Address = tbAdd.Text,
+                    City = tbBy.Text,
+                    PostalCode = tbPost.Text,
+                    PhoneNo = tbTlf.Text,
+                    VatNo = tbCPRR_CVR.Text,
+                    WebSite = tbHjemmeside.Text,
+                    Comment = tbKommentar.Text,
+                    Email = tbEmail.Text,
+                    IsActive = true
+                };
                 if (custumerId > 0)
                 {
 
@@ -286,11 +332,12 @@ namespace Ixbenix.Pages
 
                     if (chooseId == 1)
                     {
-                       
+                        await new UpdateData().CustomerAsync(customer);
                         CleareAll();
                     }
                     else
                     {
+                        await new UpdateData().SupplierAsync(supplier);
                         CleareAll();
                     }
                 }
@@ -298,14 +345,16 @@ namespace Ixbenix.Pages
                 {
                     if (chooseId == 1)
                     {
-                        
+                        await new AddData().CustomerAsync(customer);
                         CleareAll();
                     }
                     else
                     {
+                        await new AddData().SupplierAsync(supplier);
                         CleareAll();
                     }
                 }
+                await LoadCustomersAndSuppliers();
 
             }
             catch (System.Exception r)
@@ -325,6 +374,7 @@ namespace Ixbenix.Pages
 
         private void BtMenu_Click(object sender, RoutedEventArgs e)
         {
+            Switcher.Switch(nameof(Welcome));
         }
 
 
@@ -397,7 +447,7 @@ namespace Ixbenix.Pages
             try
             {
                 ListBox item = sender as ListBox;
-                object currentListBoxItem = item.Items.CurrentItem;
+                object currentListBoxItem = item.SelectedItem;
 
 
 
@@ -442,9 +492,36 @@ namespace Ixbenix.Pages
             }
         }
 
-        private void GetCustomersLines(int id)
+        /// <summary>
+        /// Shows the customer's account lines between the two dates, their total and the part on
+        /// credit.
+        /// </summary>
+        private async void GetCustomersLines(int id)
         {
+            linesList = await new GetData().CustomerLinesAsync(id, fromDate.SelectedDate ?? DateTime.Today, toDate.SelectedDate ?? DateTime.Today);
             DataContext = null;
+            DataContext = linesList;
+            tbTotalLon.Text = linesList.Sum(x => x.Belob).NumberFormat();
+            tbKreditSaldo.Text = linesList.Sum(x => x.Kredit).NumberFormat();
+        }
+
+        /// <summary>
+        /// Reads the customers and suppliers into the type-ahead lists, in the '|' layout the pick
+        /// handlers split, and fills the all-customers and credit tabs.
+        /// </summary>
+        private async Task LoadCustomersAndSuppliers()
+        {
+            var getData = new GetData();
+            customers = await getData.CustomersAsync();
+            suppliers = await getData.SuppliersAsync();
+            GlobalInfo.CustomerNameList = customers.Select(c => string.Join("|", c.Name, c.Address, c.City, c.PostalCode, c.PhoneNo, c.PersonalId,
+                c.Comment, c.WebSite, c.Email, "", c.MaxCredit, c.PasswordValue, c.CardId, c.PriceLevel, c.CustomerId)).ToList();
+            GlobalInfo.SupplierNameList = suppliers.Select(s => string.Join("|", s.Name, s.Address, s.City, s.PostalCode, s.PhoneNo, s.VatNo,
+                s.Comment, s.WebSite, s.Email, s.Id, "")).ToList();
+            AllCustomers.ItemsSource = customers.Select(c => new { c.CustomerId, c.Name, c.Address, c.PostalCode, c.City, c.PhoneNo, c.Email, c.MaxCredit }).ToList();
+            var credit = await getData.CustomersWithCreditAsync();
+            loanCustomers.ItemsSource = credit;
+            tbTotalLoan.Text = credit.Sum(x => x.Saldo).NumberFormat();
         }
 
 
@@ -525,10 +602,10 @@ namespace Ixbenix.Pages
                         SetDefaultPrinter(GlobalInfo.CompanyInfo.PrinterNameA4);
                     }
 
-                    // Page count = lines / 48 + 1. For example, 100 lines gives 100 / 48 + 1 = 3
-                    // pages. PrintPage stops when this count runs out, whether or not linesList is
-                    // empty by then.
-                    pageAntal = (linesList.Count() / maxLinesPerPager) + 1;
+                    // A page holds maxLinesPerPager - 1 = 47 lines, so 100 lines give 3 pages.
+                    // PrintPage stops when this count runs out.
+                    printLines = linesList.ToList();
+                    pageAntal = (linesList.Count() + maxLinesPerPager - 2) / (maxLinesPerPager - 1);
                     totalPages = pageAntal;
                     printDocument.Print();
                 }
@@ -589,7 +666,7 @@ namespace Ixbenix.Pages
             {
                 try
                 {
-                    CustomerModel cm = new CustomerModel();
+                    CustomerModel cm = FindCustomer(tbSearch.Text);
                     if (cm != null)
                     {
 
@@ -604,7 +681,7 @@ namespace Ixbenix.Pages
                         tbHjemmeside.Text = cm.WebSite;
                         tbEmail.Text = cm.Email;
                         tbnr.Text = cm.CustomerId.ToString();
-                        tbPassword.Password = cm.WebPassword;
+                        tbPassword.Password = cm.PasswordValue;
                         tbKortId.Text = cm.CardId;
                         ComboBoxPriceLevel.SelectedIndex =TryParse.ReturnIntFromText(cm.PriceLevel.ToString() ?? "");
                         GetCustomersLines(cm.CustomerId);
@@ -706,14 +783,40 @@ namespace Ixbenix.Pages
         }
 
         /// <summary>
-        /// The search button fills the form the same way Return does in the search box, but it does
-        /// so in either mode and without checking the search text.
+        /// The customer with this customer number or card id; null when there is none.
+        /// </summary>
+        private CustomerModel FindCustomer(string text)
+        {
+            return customers.FirstOrDefault(c => c.CustomerId.ToString() == text.Trim() || (!string.IsNullOrEmpty(c.CardId) && c.CardId == text.Trim()));
+        }
+
+        /// <summary>
+        /// The search button fills the form the same way Return does in the search box; in
+        /// supplier mode it looks the supplier up by number.
         /// </summary>
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                CustomerModel cm = new CustomerModel();
+                if (chooseId == 2)
+                {
+                    SupplierModel sm = suppliers.FirstOrDefault(s => s.Id.ToString() == tbSearch.Text.Trim());
+                    if (sm == null) return;
+                    tbNavn.Text = sm.Name;
+                    tbAdd.Text = sm.Address;
+                    tbBy.Text = sm.City;
+                    tbPost.Text = sm.PostalCode;
+                    tbTlf.Text = sm.PhoneNo;
+                    tbCPRR_CVR.Text = sm.VatNo;
+                    tbKommentar.Text = sm.Comment;
+                    tbHjemmeside.Text = sm.WebSite;
+                    tbEmail.Text = sm.Email;
+                    tbnr.Text = sm.Id.ToString();
+                    listboxItemAuto.Visibility = Visibility.Collapsed;
+                    return;
+                }
+
+                CustomerModel cm = FindCustomer(tbSearch.Text);
                 if (cm != null)
                 {
 
@@ -728,7 +831,7 @@ namespace Ixbenix.Pages
                     tbHjemmeside.Text = cm.WebSite;
                     tbEmail.Text = cm.Email;
                     tbnr.Text = cm.CustomerId.ToString();
-                    tbPassword.Password = cm.WebPassword;
+                    tbPassword.Password = cm.PasswordValue;
                     tbKortId.Text = cm.CardId;
                     ComboBoxPriceLevel.SelectedIndex = TryParse.ReturnIntFromText(cm.PriceLevel.ToString() ?? "");
                     GetCustomersLines(cm.CustomerId);

@@ -211,7 +211,7 @@ namespace Ixbenix.Repository
                            @MaxKredit ={model.MaxCredit}, 
                            @KortId =N'{EscapeSql(model.CardId)}', 
                            @WebPassword =N'{EscapeSql(model.PasswordValue)}', 
-                           @PriceLevel ={model.SelectedPriceLevel.Id} 
+                           @PriceLevel ={model.PriceLevel} 
                             ";
                 var list = await this._context.ExecuteQueryAsync<CustomerModel>(query).ConfigureAwait(false);
                 return list?.FirstOrDefault() ?? new();

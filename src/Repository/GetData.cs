@@ -1103,5 +1103,58 @@ namespace Ixbenix.Repository
                 return new List<string>();
             }
         }
+
+        /// <summary>
+        /// The active suppliers by name.
+        /// </summary>
+        public async Task<List<SupplierModel>> SuppliersAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<SupplierModel>("Supplier_GetActive").ConfigureAwait(false);
+                return list ?? new List<SupplierModel>();
+            }
+            catch (Exception)
+            {
+                return new List<SupplierModel>();
+            }
+        }
+
+        /// <summary>
+        /// The account lines of the customer with this customer number between two dates.
+        /// </summary>
+        public async Task<List<CustomersLines>> CustomerLinesAsync(int customerId, DateTime fromDate, DateTime toDate)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CustomersLines>("Customer_GetLines", new Dictionary<string, object>
+                {
+                    { "@CustomerId", customerId },
+                    { "@FromDate", fromDate },
+                    { "@ToDate", toDate }
+                }).ConfigureAwait(false);
+                return list ?? new List<CustomersLines>();
+            }
+            catch (Exception)
+            {
+                return new List<CustomersLines>();
+            }
+        }
+
+        /// <summary>
+        /// The customers with an amount on credit.
+        /// </summary>
+        public async Task<List<CustomerCreditModel>> CustomersWithCreditAsync()
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<CustomerCreditModel>("Customer_GetWithCredit").ConfigureAwait(false);
+                return list ?? new List<CustomerCreditModel>();
+            }
+            catch (Exception)
+            {
+                return new List<CustomerCreditModel>();
+            }
+        }
     }
 }
