@@ -37,7 +37,7 @@ namespace Ixbenix
         {
             ("Salg", SupportedMenus.Sale, nameof(SaleView)),
             ("Åbn / luk kasse", SupportedMenus.Sale, nameof(OpenClose)),
-            ("Kasseafstemning", SupportedMenus.DailyReport, nameof(KasseAfstemningAll)),
+            ("Kasseafstemning", SupportedMenus.DailyReport, nameof(DailyReportEditView)),
             ("Kunder", SupportedMenus.Customer, "Customers"),
             ("Leverandører", SupportedMenus.Supplier, "Suppliers"),
             ("Tilbud", SupportedMenus.Offer, nameof(Tilbud)),
@@ -76,7 +76,7 @@ namespace Ixbenix
                 nameof(Welcome) => new Welcome(),
                 nameof(SaleView) => _saleView ??= new SaleView(),
                 nameof(BackUpAndRest) => new BackUpAndRest(),
-                nameof(KasseAfstemningAll) => new KasseAfstemningAll(),
+                nameof(DailyReportEditView) => new DailyReportEditView(),
                 nameof(VerifoneP400) => new VerifoneP400(),
                 nameof(GaveKort) => new GaveKort(),
                 nameof(Tilbud) => new Tilbud(),

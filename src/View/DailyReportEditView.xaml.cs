@@ -3,7 +3,6 @@ using Ixbenix.Helper;
 using Ixbenix.Models;
 using Ixbenix.Models.SAFT;
 using Ixbenix.Repository;
-using Ixbenix.Services.Print;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -27,7 +26,6 @@ namespace Ixbenix.View
     /// </summary>
     public partial class DailyReportEditView : UserControl
     {
-        private readonly PrintServices _printServices;
         private AddData _addData;
         private GetData _getData;
         private UpdateData _updateData;
@@ -48,7 +46,6 @@ namespace Ixbenix.View
             _addData = new AddData();
             _getData = new GetData();
             _updateData = new UpdateData();
-            _printServices = new PrintServices();
             Thread _thread = new Thread(() =>
             {
                 // The language lookup runs through the dispatcher, so messageName may still be
@@ -377,7 +374,8 @@ namespace Ixbenix.View
                 tbRegister.Name = "TextBoxDigital_" + paymentIn.Id.ToString();
                 RegisterName("TextBoxDigital_" + paymentIn.Id.ToString(), tbRegister);
                 tbRegister.TextChanged += Texte_TextChanged;
-                tbRegister.PreviewTextInput += TextBox_Textinput;
+                // A payment's count may be negative when its refunds exceed its sales.
+                tbRegister.PreviewTextInput += TextBox_TextinputNigativ;
                 tbRegister.GotFocus += Tb_GotFocus;
                 tbRegister.LostFocus += Tb_LostFocus;
                 Grid.SetColumn(tbRegister, countMax);
@@ -553,9 +551,8 @@ namespace Ixbenix.View
                     // Register total plus start amount is the figure that the counted total is
                     // compared against in Beregne.
                     kasseTotale = TryParse.Return2DecimalFromText(TextBlockKAsseTotale.Text) + TryParse.Return2DecimalFromText(TextBlockStartBelobe.Text);
-                    // This initial difference uses the stored counted total. Beregne runs again at
-                    // the end of the method and overwrites it with a value computed from
-                    // moneyList.
+                    // This difference uses the stored counted total. For an itemised count Beregne
+                    // runs again at the end of the method and recomputes it from moneyList.
                     textBoxDifIAlte.Text = TryParse.NumberFormat(total - sale.TotalDagensSalg - sale.TotalKreditBetaling);
 
                     var test = await _getData.KasseAfstemningPaymentAsync(kasseAfstemningId, computerId);
@@ -573,7 +570,9 @@ namespace Ixbenix.View
                     }
                     TextBlockNotRevenueTotale.Text = TryParse.NumberFormat(notRevenue);
                 }
-                Beregne();
+                // A count kept as one total has no rows to recompute it from.
+                if (gridInputs.Visibility == Visibility.Visible)
+                    Beregne();
 
             }
             catch (Exception ex)
@@ -585,8 +584,8 @@ namespace Ixbenix.View
         /// <summary>
         /// Writes the recount back only when a report is loaded (pengOptalingId &gt; 0). The header
         /// gets the sum of all rows, including digital ones, with the foreign amount parsed as an
-        /// integer. The existing detail rows are then updated in place, and no new rows are
-        /// inserted.
+        /// integer. The existing detail rows are then updated in place, and the counted rows not
+        /// stored yet are inserted.
         /// </summary>
         private async void BtnSave_Click(object sender, RoutedEventArgs e)
         {
@@ -615,6 +614,11 @@ namespace Ixbenix.View
                             // Digital rows are always saved with quantity 1.
                             await _updateData.PengOptalingMoneyAsync(item.Id, 1, money.Amount);
                         }
+                    }
+
+                    foreach (var money in moneyList.Where(x => x.Amount != 0 && !pengOptalingMoneys.Any(p => x.PaymentId > 0 ? p.PaymentId == x.PaymentId : p.PaymentId == 0 && p.MoneyId == x.Id)))
+                    {
+                        await _addData.PengOptalingMoneyAsync(new PengOptalingMoneyModel { PengOptalingId = pengOptalingId, MoneyId = money.Id, Qty = money.Qty, Amount = money.Amount, PaymentId = money.PaymentId });
                     }
                     // Clears the form after saving, so the saved values disappear until the report
                     // is searched again.
@@ -1070,7 +1074,7 @@ namespace Ixbenix.View
         private async void BtnZbonPrint_Click(object sender, RoutedEventArgs e)
         {
             // globalKasseAfstemninId is 0 when no report is loaded.
-            await _printServices.Print_Z(globalKasseAfstemninId);
+            await PrintFunctions.Print_Z(globalKasseAfstemninId);
         }
 
         private void BtnShowKeyboard_Click(object sender, RoutedEventArgs e)
