@@ -1002,3 +1002,22 @@ BEGIN
     ORDER BY c.Name;
 END
 GO
+
+-- Purchase report (View/ReportingView) ----------------------------------------------------------
+
+CREATE PROCEDURE dbo.PurchaseHeader_GetByDate
+    @FromDate date,
+    @ToDate date
+AS
+BEGIN
+    SET NOCOUNT ON;
+    SELECT p.Id, p.InvoiceDate, s.Name AS SupplierName, p.ExternalInvoiceNo, a.Name AS AccountName,
+           pay.Name AS PaymentName, p.Amount, p.TaxValue, p.Comment
+    FROM dbo.PurchaseHeader p
+    LEFT JOIN dbo.Supplier s ON s.Id = p.SupplierId
+    LEFT JOIN dbo.Account a ON a.Id = p.AccountId
+    LEFT JOIN dbo.Payment pay ON pay.Id = p.PaymentId
+    WHERE CAST(p.InvoiceDate AS date) BETWEEN @FromDate AND @ToDate
+    ORDER BY p.InvoiceDate, p.Id;
+END
+GO

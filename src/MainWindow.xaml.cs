@@ -42,8 +42,10 @@ namespace Ixbenix
             ("Leverandører", SupportedMenus.Supplier, "Suppliers"),
             ("Tilbud", SupportedMenus.Offer, nameof(Tilbud)),
             ("Gavekort", SupportedMenus.GiftCard, nameof(GaveKort)),
+            ("Rapporter", SupportedMenus.Reporting, nameof(ReportingView)),
             ("Verifone P400", SupportedMenus.Settings, nameof(VerifoneP400)),
             ("Backup", SupportedMenus.BackUp, nameof(BackUpAndRest)),
+            ("Printertest", SupportedMenus.Settings, nameof(Print)),
         };
 
         /// <summary>
@@ -70,6 +72,11 @@ namespace Ixbenix
                 new OpenClose { Owner = this }.ShowDialog();
                 return;
             }
+            if (pageUri == nameof(Print))
+            {
+                new Print { Owner = this }.Show();
+                return;
+            }
             PageContent.Content = pageUri switch
             {
                 nameof(Login) => new Login(),
@@ -79,6 +86,7 @@ namespace Ixbenix
                 nameof(DailyReportEditView) => new DailyReportEditView(),
                 nameof(VerifoneP400) => new VerifoneP400(),
                 nameof(GaveKort) => new GaveKort(),
+                nameof(ReportingView) => new ReportingView(),
                 nameof(Tilbud) => new Tilbud(),
                 "Customers" => new CustomersAndSuppliers(1),
                 "Suppliers" => new CustomersAndSuppliers(2),

@@ -1,3 +1,4 @@
+using System;
 using Caliburn.Micro;
 
 namespace App.BLL.Model
@@ -7,5 +8,14 @@ namespace App.BLL.Model
     /// </summary>
     public class InvoiceHeader : PropertyChangedBase
     {
+        public int Id { get; set; }
+        public DateTime? InvoiceDate { get; set; }
+        public string SupplierName { get; set; }
+        public string ExternalInvoiceNo { get; set; }
+        public string AccountName { get; set; }
+        public string PaymentName { get; set; }
+        public decimal Amount { get; set; }
+        public decimal TaxValue { get; set; }
+        public string Comment { get; set; }
     }
 }

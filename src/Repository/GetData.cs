@@ -1156,5 +1156,25 @@ namespace Ixbenix.Repository
                 return new List<CustomerCreditModel>();
             }
         }
+
+        /// <summary>
+        /// The purchase vouchers dated from one day to the end of another.
+        /// </summary>
+        public async Task<List<global::App.BLL.Model.InvoiceHeader>> PurchasesAsync(DateTime fromDate, DateTime toDate)
+        {
+            try
+            {
+                var list = await _context.ExecuteStoredProcedureAsync<global::App.BLL.Model.InvoiceHeader>("PurchaseHeader_GetByDate", new Dictionary<string, object>
+                {
+                    { "@FromDate", fromDate },
+                    { "@ToDate", toDate }
+                }).ConfigureAwait(false);
+                return list ?? new List<global::App.BLL.Model.InvoiceHeader>();
+            }
+            catch (Exception)
+            {
+                return new List<global::App.BLL.Model.InvoiceHeader>();
+            }
+        }
     }
 }

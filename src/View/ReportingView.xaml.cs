@@ -1,10 +1,7 @@
-using AutoMapper;
-using FlyFetch.Connection.Http;
-using Ixbenix.Controller;
+using App.BLL.Model;
 using Ixbenix.Helper;
 using Ixbenix.Models;
-using Ixbenix.PosPrint;
-using Ixbenix.ViewModel;
+using Ixbenix.Repository;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,9 +21,15 @@ namespace Ixbenix.View
         /// Null until the language load finishes, which may be after the constructor returns.
         /// </summary>
         private Dictionary<string, string> messageName;
+        private readonly RepportPurchaseHelper purchaseReport = new RepportPurchaseHelper();
+        private readonly GlobalFunctions gf = new GlobalFunctions();
+
         public ReportingView()
         {
             InitializeComponent();
+            TabItemPurchaseRapportering.DataContext = purchaseReport;
+            dpFrom.SelectedDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            dpTo.SelectedDate = DateTime.Today;
 
             Thread _Thread = new Thread(() =>
             {
@@ -34,30 +37,78 @@ namespace Ixbenix.View
                 // first await, so the thread ends before the texts arrive.
                 this.Dispatcher.Invoke(new Action(async () =>
                 {
-                    messageName = await Language.GetUserLanguage(this, "Rapportering", "");
+                    messageName = await Helper.Language.GetUserLanguage(this, "Rapportering", "");
                 }));
             });
             _Thread.Start();
 
 
 
-            // Needs a "Sale" entry in UserRights. FirstOrDefault gives null otherwise, and reading
-            // Tab1 then throws.
-            if (!GlobalInfo.UserRights.FirstOrDefault(x => x.MenuName == "Sale").Tab1)
+            // Needs a "Reporting" entry in UserRights, which the menu requires to open this view.
+            if (!GlobalInfo.UserRights.FirstOrDefault(x => x.MenuName == "Reporting").Tab1)
             {
                 this.TabItemSaleRapportering.IsEnabled = false;
             }
 
-            if (!GlobalInfo.UserRights.FirstOrDefault(x => x.MenuName == "Sale").Tab2)
+            if (!GlobalInfo.UserRights.FirstOrDefault(x => x.MenuName == "Reporting").Tab2)
             {
                 this.TabItemPurchaseRapportering.IsEnabled = false;
             }
 
 
-            if (!GlobalInfo.UserRights.FirstOrDefault(x => x.MenuName == "Sale").Tab3)
+            if (!GlobalInfo.UserRights.FirstOrDefault(x => x.MenuName == "Reporting").Tab3)
             {
                 this.TabItemAccounting.IsEnabled = false;
             }
+        }
+
+        private DateTime FromDate => dpFrom.SelectedDate ?? DateTime.Today;
+        private DateTime ToDate => dpTo.SelectedDate ?? DateTime.Today;
+
+        /// <summary>
+        /// The sales vouchers of the period as the accountant export computes them.
+        /// </summary>
+        private async void BtnSale_Click(object sender, RoutedEventArgs e)
+        {
+            dgSale.ItemsSource = await gf.GetSalesForAccounting(FromDate, ToDate, false);
+        }
+
+        /// <summary>
+        /// The purchase vouchers of the period.
+        /// </summary>
+        private async void BtnPurchase_Click(object sender, RoutedEventArgs e)
+        {
+            purchaseReport.QueryInProgress(true);
+            purchaseReport.Items.Clear();
+            foreach (var purchase in await new GetData().PurchasesAsync(FromDate, ToDate))
+                purchaseReport.Items.Add(purchase);
+            purchaseReport.Count = purchaseReport.Items.Count;
+            purchaseReport.QueryInProgress(false);
+        }
+
+        /// <summary>
+        /// Opens the selected voucher's document, stored under its number in the purchase folder.
+        /// </summary>
+        private void BtnDocument_Click(object sender, RoutedEventArgs e)
+        {
+            if (purchaseReport.SelectedItem != null)
+                new DocumentBrowser(purchaseReport.SelectedItem.Id.ToString()).Show();
+        }
+
+        /// <summary>
+        /// Writes the accountant's PDF and the two CSV files of the period, as the quarterly
+        /// email does.
+        /// </summary>
+        private async void BtnAccounting_Click(object sender, RoutedEventArgs e)
+        {
+            var period = FromDate.ToShortDateString() + " " + ToDate.ToShortDateString();
+            var pdfFileName = GlobalInfo.EvmeBexPdfPath + period + ".pdf";
+            var csvFileNameWithSaleReconciliation = GlobalInfo.EvmeBexPdfPath + "Med-kasseafstemning-" + period + ".csv";
+            var csvFileNameAsIs = GlobalInfo.EvmeBexPdfPath + period + ".csv";
+            gf.CreateAccountingPDF(pdfFileName, await gf.GetSalesForAccounting(FromDate, ToDate, false), FromDate, ToDate);
+            await gf.CreateAccountantCsv(csvFileNameWithSaleReconciliation, FromDate, ToDate, true);
+            await gf.CreateAccountantCsv(csvFileNameAsIs, FromDate, ToDate, false);
+            tbAccountingFiles.Text = string.Join(Environment.NewLine, pdfFileName, csvFileNameWithSaleReconciliation, csvFileNameAsIs);
         }
     }
 }
