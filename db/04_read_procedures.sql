@@ -401,7 +401,7 @@ BEGIN
     SELECT sh.Id, sh.[Date], sh.SalgerID AS SalerId, li.Name AS SalerName,
            ISNULL(sh.KundeID, 0) AS KundeId, ISNULL(sh.KundeID, 0) AS CustomerId, ISNULL(sh.KundeID, 0) AS CustomerLineId,
            ISNULL(sh.kreditId, 0) AS CreditId, sh.Kontant, sh.Dankort, sh.Amount, sh.Refund, sh.NetAmount, sh.VatAmount,
-           sh.Weight, sh.Export, sh.ShowInkMoms, sh.IsPrinted, sh.Kommentar, sh.Kommentar2, sh.Discount,
+           sh.Weight, sh.Export, sh.IsPrinted, sh.Kommentar, sh.Kommentar2, sh.Discount,
            sh.DiscountPercent, sh.CreditAmount, ISNULL(sh.CompanyInformationId, 0) AS CompanyInformationId,
            ISNULL(ps.PaymentId, 0) AS PaymentId, c.IsTss, f.QR AS FiskalySaleHeaderQR,
            N'Invoice' AS InvoiceOrOrder, CAST(0 AS bit) AS IsOrderPayedInWPBoolean
@@ -422,7 +422,7 @@ BEGIN
     SELECT ih.Id, ih.[Date], ih.SalgerID AS SalerId, li.Name AS SalerName,
            ISNULL(ih.KundeID, 0) AS KundeId, ISNULL(ih.KundeID, 0) AS CustomerId, ISNULL(ih.KundeID, 0) AS CustomerLineId,
            ISNULL(ih.kreditId, 0) AS CreditId, ih.Kontant, ih.Dankort, ih.Amount, ih.Refund, ih.NetAmount, ih.VatAmount,
-           ih.Weight, ih.Export, ih.ShowInkMoms, ih.IsPrinted, ih.Comment AS Kommentar, ih.Comment2 AS Kommentar2,
+           ih.Weight, ih.Export, ih.IsPrinted, ih.Comment AS Kommentar, ih.Comment2 AS Kommentar2,
            ISNULL(ih.CompanyInformationId, 0) AS CompanyInformationId, c.IsTss,
            N'Order' AS InvoiceOrOrder, ih.IsOrderPayedInWP AS IsOrderPayedInWPBoolean
     FROM dbo.ImmediateBilagHeader ih

@@ -40,5 +40,58 @@ namespace Ixbenix.Tests
                 .Distinct();
             Assert.Empty(called.Where(name => !created.Contains(name)).OrderBy(n => n));
         }
+
+        /// <summary>
+        /// Rows are mapped to models by column name, so a column a model has no property for is
+        /// silently lost (a customer's password, an offer's price).
+        /// </summary>
+        [Fact]
+        public void EveryColumnAReadReturnsHasAPropertyInItsModel()
+        {
+            var root = new DirectoryInfo(Directory.GetCurrentDirectory());
+            while (!File.Exists(Path.Combine(root.FullName, "Ixbenix.sln")))
+                root = root.Parent;
+
+            var columns = new Dictionary<string, List<string>>();
+            foreach (var file in Directory.GetFiles(Path.Combine(root.FullName, "db"), "*.sql"))
+            {
+                using var reader = new StreamReader(file);
+                var script = new TSql160Parser(true).Parse(reader, out _);
+                foreach (var procedure in ((TSqlScript)script).Batches.SelectMany(b => b.Statements).OfType<CreateProcedureStatement>())
+                {
+                    var selects = new SelectCollector();
+                    procedure.Accept(selects);
+                    columns[procedure.ProcedureReference.Name.BaseIdentifier.Value] = selects.Columns;
+                }
+            }
+
+            var models = typeof(Ixbenix.Repository.GetData).Assembly;
+            var missing = new List<string>();
+            foreach (Match call in new Regex(@"ExecuteStoredProcedureAsync<(?:global::)?([\w.]+)>\(\s*""(\w+)""")
+                         .Matches(File.ReadAllText(Path.Combine(root.FullName, "src", "Repository", "GetData.cs"))))
+            {
+                var model = models.GetType(call.Groups[1].Value) ?? models.GetType("Ixbenix.Models." + call.Groups[1].Value);
+                if (model == null || !columns.TryGetValue(call.Groups[2].Value, out var names)) continue;
+                missing.AddRange(names.Where(n => model.GetProperty(n, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase) == null)
+                    .Select(n => call.Groups[2].Value + "." + n));
+            }
+            Assert.Empty(missing.Distinct());
+        }
+
+        private class SelectCollector : TSqlFragmentVisitor
+        {
+            public readonly List<string> Columns = new List<string>();
+
+            public override void Visit(SelectStatement node)
+            {
+                var query = node.QueryExpression;
+                while (query is BinaryQueryExpression union)
+                    query = union.FirstQueryExpression;
+                if (query is QuerySpecification specification)
+                    Columns.AddRange(specification.SelectElements.OfType<SelectScalarExpression>()
+                        .Select(e => e.ColumnName?.Value ?? (e.Expression as ColumnReferenceExpression)?.MultiPartIdentifier.Identifiers.Last().Value)
+                        .Where(n => n != null));
+            }
+        }
     }
 }
