@@ -101,14 +101,8 @@ namespace Ixbenix.View
         /// </summary>
         private async void BtnAccounting_Click(object sender, RoutedEventArgs e)
         {
-            var period = FromDate.ToShortDateString() + " " + ToDate.ToShortDateString();
-            var pdfFileName = GlobalInfo.EvmeBexPdfPath + period + ".pdf";
-            var csvFileNameWithSaleReconciliation = GlobalInfo.EvmeBexPdfPath + "Med-kasseafstemning-" + period + ".csv";
-            var csvFileNameAsIs = GlobalInfo.EvmeBexPdfPath + period + ".csv";
-            gf.CreateAccountingPDF(pdfFileName, await gf.GetSalesForAccounting(FromDate, ToDate, false), FromDate, ToDate);
-            await gf.CreateAccountantCsv(csvFileNameWithSaleReconciliation, FromDate, ToDate, true);
-            await gf.CreateAccountantCsv(csvFileNameAsIs, FromDate, ToDate, false);
-            tbAccountingFiles.Text = string.Join(Environment.NewLine, pdfFileName, csvFileNameWithSaleReconciliation, csvFileNameAsIs);
+            var files = await new Services.Accountant.AccountingReportService().CreateFiles(FromDate, ToDate, await gf.GetSalesForAccounting(FromDate, ToDate, false));
+            tbAccountingFiles.Text = string.Join(Environment.NewLine, files);
         }
     }
 }

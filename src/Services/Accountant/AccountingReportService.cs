@@ -1,4 +1,5 @@
 using Ixbenix.Helper;
+using Ixbenix.Models;
 using Ixbenix.Models.SAFT;
 using Ixbenix.Repository;
 using System;
@@ -82,19 +83,7 @@ namespace Ixbenix.Services.Accountant
             {
                 return;
             }
-            System.Collections.Generic.List<string> files = new System.Collections.Generic.List<string>();
-
-            var pdfFileName = GlobalInfo.EvmeBexPdfPath + start.ToShortDateString() + " " + end.ToShortDateString() + ".pdf";
-            var csvFileNameWithSaleReconciliation = GlobalInfo.EvmeBexPdfPath + "Med-kasseafstemning-" + start.ToShortDateString() + " " + end.ToShortDateString() + ".csv";
-            var csvFileNameAsIs = GlobalInfo.EvmeBexPdfPath + start.ToShortDateString() + " " + end.ToShortDateString() + ".csv";
-
-            gf.CreateAccountingPDF(pdfFileName, salesInvoices, start, end);
-            await gf.CreateAccountantCsv(csvFileNameWithSaleReconciliation, start, end, true);
-            await gf.CreateAccountantCsv(csvFileNameAsIs, start, end, false);
-
-            files.Add(pdfFileName);
-            files.Add(csvFileNameWithSaleReconciliation);
-            files.Add(csvFileNameAsIs);
+            var files = await CreateFiles(start, end, salesInvoices);
 
             #region Send Email
             if (await gf.Email_send(GlobalInfo.CompanyInfo.AccountantEmail, files))
@@ -110,6 +99,23 @@ namespace Ixbenix.Services.Accountant
             }
             #endregion
 
+        }
+
+        /// <summary>
+        /// Writes the accountant's PDF of the sales and the CSV files with and without the sales
+        /// reconciliation for the period, and returns their paths.
+        /// </summary>
+        public async Task<System.Collections.Generic.List<string>> CreateFiles(DateTime start, DateTime end, System.Collections.Generic.List<BugforingModel> salesInvoices)
+        {
+            var pdfFileName = GlobalInfo.EvmeBexPdfPath + start.ToShortDateString() + " " + end.ToShortDateString() + ".pdf";
+            var csvFileNameWithSaleReconciliation = GlobalInfo.EvmeBexPdfPath + "Med-kasseafstemning-" + start.ToShortDateString() + " " + end.ToShortDateString() + ".csv";
+            var csvFileNameAsIs = GlobalInfo.EvmeBexPdfPath + start.ToShortDateString() + " " + end.ToShortDateString() + ".csv";
+
+            gf.CreateAccountingPDF(pdfFileName, salesInvoices, start, end);
+            await gf.CreateAccountantCsv(csvFileNameWithSaleReconciliation, start, end, true);
+            await gf.CreateAccountantCsv(csvFileNameAsIs, start, end, false);
+
+            return new System.Collections.Generic.List<string> { pdfFileName, csvFileNameWithSaleReconciliation, csvFileNameAsIs };
         }
 
     }
