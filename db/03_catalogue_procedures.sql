@@ -584,13 +584,7 @@ BEGIN
     SET NOCOUNT ON;
     IF NOT EXISTS (SELECT 1 FROM dbo.Computer WHERE ComputerName = @ComputerName)
         INSERT INTO dbo.Computer (ComputerName) VALUES (@ComputerName);
-    SELECT Id, ComputerName AS Name, PrinterNameA4, PrinterNameSmall, PrinterKitchen,
-        AutoOpenCashDrowerForCash, AutoOpenCashDrowerForDankort, SerialPortOfBlueTooth, SerialPortOfWeifgt,
-        SerialPortOfLED, WeightName, AutoWeight, ReceiptSize, DefaultPrinter, [Type], Tax, ReceiptFoder,
-        ShowCustomerDisplay, Dankort, Omsatning, AutoPrintPos, AutoPrintKitchen, TerminalId, DataGridSize,
-        IsTss, IsSAFT, IsGotTrialVersion, CashDrawerComPort, YomaniReceiptPath, TouchButtonSize,
-        IsMobilePayIntegrated, EvmeBexPosId, LabelPrinter100mm, LabelPrinter29mm
-    FROM dbo.Computer WHERE ComputerName = @ComputerName;
+    EXEC dbo.Computer_GetByName @ComputerName = @ComputerName;
 END
 GO
 
