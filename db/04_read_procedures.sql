@@ -545,7 +545,9 @@ BEGIN
 END
 GO
 
--- The daily report with its cash count; a report still open ends now.
+-- The daily report with its cash count; a report still open ends now. A count kept in rows
+-- (PengOptalingMoney) reads as CountedCash 0, so the screen shows it itemised; only a count
+-- without rows is shown as its stored total.
 CREATE PROCEDURE dbo.DailyReport_Get
     @KasseAfstemningId int
 AS
@@ -553,7 +555,9 @@ BEGIN
     SET NOCOUNT ON;
     SELECT ISNULL(k.PengOptalingId, 0) AS PengOptalingId, k.StartBelob AS StartAmount, k.OpenName, k.CloseName,
            k.Kasenr AS ComputerId, k.OpenDate, ISNULL(k.CloseDate, CAST(SYSDATETIME() AS datetime2(0))) AS CloseDate,
-           p.Comment, ISNULL(p.Amount, 0) AS CountedCash, ISNULL(p.DankortOptaling, 0) AS CountedDankort,
+           p.Comment,
+           CASE WHEN EXISTS (SELECT 1 FROM dbo.PengOptalingMoney m WHERE m.PengOptalingId = p.Id) THEN 0
+                ELSE ISNULL(p.Amount, 0) END AS CountedCash, ISNULL(p.DankortOptaling, 0) AS CountedDankort,
            p.UdenlandskeValutaType, ISNULL(p.UdenlandskeValutaValue, 0) AS UdenlandskeValutaValue
     FROM dbo.KasseAfstemning k
     LEFT JOIN dbo.PengOptaling p ON p.Id = k.PengOptalingId
