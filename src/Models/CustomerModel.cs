@@ -20,7 +20,7 @@ namespace Ixbenix.Models
         public string CardId { get; set; }
         public string PasswordValue { get; set; }
         public int PriceLevel { get; set; }
-        public PriceLevelModel SelectedPriceLevel { get; set; }
+        public PriceLevelModel SelectedPriceLevel { get; set; } = new PriceLevelModel();
         public bool? IsActive { get; set; }
     }
 }

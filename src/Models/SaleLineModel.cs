@@ -19,7 +19,6 @@ namespace Ixbenix.Models
         private int _itemNumber;
         private string _description;
         private string _comment;
-        private string _kommentar;
         private int? _offerId;
         private decimal _taxPercent;
         private int _quantity;
@@ -79,11 +78,10 @@ namespace Ixbenix.Models
         public int ItemId { get => _itemId; set => Set(ref _itemId, value); }
         public int ItemNumber { get => _itemNumber; set => Set(ref _itemNumber, value); }
         public string Description { get => _description; set => Set(ref _description, value); }
-        public string Comment { get => _comment; set => Set(ref _comment, value); }
         /// <summary>
-        /// A note that keeps the line apart from other lines of the same item.
+        /// A note printed under the line; it keeps the line apart from other lines of the same item.
         /// </summary>
-        public string Kommentar { get => _kommentar; set => Set(ref _kommentar, value); }
+        public string Comment { get => _comment; set => Set(ref _comment, value); }
         public int? OfferId { get => _offerId; set => Set(ref _offerId, value); }
         public decimal TaxPercent { get => _taxPercent; set => Set(ref _taxPercent, value); }
         public int Quantity { get => _quantity; set => Set(ref _quantity, value); }

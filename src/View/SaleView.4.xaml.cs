@@ -61,10 +61,10 @@ namespace Ixbenix.View
                 {
                     var split = tbInput.Text.Split('*');
                     amount = int.Parse(split[0]);
-                    if(GlobalInfo.CompanyInfo.Tax == false && IsExportInvoice == false)
+                    if(GlobalInfo.CompanyInfo.Tax == false || IsExportInvoice == true)
                     {
-                        // When the company Tax flag is off and the invoice is not an export, the
-                        // typed price is raised by the item's tax, so 100 at 25 % becomes 125.
+                        // When the company Tax flag is off or the invoice is an export, the typed
+                        // price is raised by the item's tax, so 100 at 25 % becomes 125.
                         split[1] = (TryParse.Return2DecimalFromText(split[1]) * (1 + (item.TaxPercent / 100)) ).ToString();
                     }
                     // The price is written to the level in GlobalInfo.SpecialPriceLevel, not to

@@ -23,10 +23,10 @@ namespace Ixbenix.View
             return;
         }
 
-      // Lines merge only when ItemId, PriceAsIs, Description and Kommentar all match; the same
+      // Lines merge only when ItemId, PriceAsIs, Description and Comment all match; the same
       // item at another price stays separate.
       List<SaleLineModel> list = SaleItemsList
-      .GroupBy(item => new { item.ItemId, item.PriceAsIs, item.Description, item.Kommentar })
+      .GroupBy(item => new { item.ItemId, item.PriceAsIs, item.Description, item.Comment })
       .Select(group => {
         // Copy the first item in the group which is  "x" kvar av dessa items i gruppen för att behålla deras andra values
         var firstItem = group.First();

@@ -179,23 +179,23 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// Enter adds the item whose number or barcode is typed; a quantity may stand in front,
-        /// as in "3*4711".
+        /// Enter adds the item whose number or barcode is typed last, as its touch button does;
+        /// what stands in front of the last "*" is the button's input, as in "3*4711".
         /// </summary>
         private async void tbInput_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key != Key.Enter || string.IsNullOrWhiteSpace(tbInput.Text))
                 return;
-            var parts = tbInput.Text.Trim().Split('*');
-            var quantity = parts.Length > 1 ? parts[0].ReturnIntFromText() : 1;
-            var item = await _getData.ItemByIdentityAsync(parts.Last());
+            var text = tbInput.Text.Trim();
+            var star = text.LastIndexOf('*');
+            var item = await _getData.ItemByIdentityAsync(text.Substring(star + 1));
             if (item.Id == 0)
             {
-                new MessageBoxCustom("Varen findes ikke: " + parts.Last(), MessageType.Info, MessageButtons.Ok).ShowDialog();
+                new MessageBoxCustom("Varen findes ikke: " + text.Substring(star + 1), MessageType.Info, MessageButtons.Ok).ShowDialog();
                 return;
             }
-            tbInput.Text = "";
-            AddItem(new SaleLineModel(item), quantity == 0 ? 1 : quantity);
+            tbInput.Text = star < 0 ? "" : text.Substring(0, star);
+            btnItem_OnClick(new Button { Name = "bt" + item.Id }, e);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace Ixbenix.View
             var percent = tbInput.Text.ReturnDecimalFromText();
             if (line == null || percent <= 0 || percent > 100)
                 return;
-            var amount = Math.Round(-line.TotalPriceWithTax * percent / 100, 2, MidpointRounding.AwayFromZero);
+            var amount = Math.Round(-line.PriceWithTax * line.Quantity * percent / 100, 2, MidpointRounding.AwayFromZero);
             var discount = new SaleLineModel
             {
                 ItemId = DiversItem.ItemId,
@@ -239,7 +239,8 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// The quantity typed, or "quantity*price", replaces the current line's.
+        /// The quantity typed, or "quantity*price", replaces the current line's; the price is
+        /// taken as btnItem_OnClick takes a typed price (per kilo for a weighed item).
         /// </summary>
         private void BtnUpdateLines_Click(object sender, RoutedEventArgs e)
         {
@@ -249,7 +250,10 @@ namespace Ixbenix.View
             var parts = tbInput.Text.Split('*');
             if (parts.Length > 1)
             {
-                line.PriceAsIs = parts[1].Return2DecimalFromText().ToString();
+                var price = parts[1].Return2DecimalFromText();
+                if (GlobalInfo.CompanyInfo.Tax == false || IsExportInvoice)
+                    price *= 1 + line.TaxPercent / 100;
+                line.PriceAsIs = (price / (line.UnitId == (int)UnitMainModel.Weight ? 1000 : 1)).ToString();
                 line.PriceWithTax = line.DecimalPriceAsIs;
             }
             line.Quantity = parts[0].ReturnIntFromText();
@@ -403,6 +407,7 @@ namespace Ixbenix.View
             Customer = new CustomerModel();
             OnPropertyChanged(nameof(Customer));
             GlobalInfo.SpecialPriceLevel = 0;
+            gf.ResetOfferIndo();
             IsExportInvoice = false;
             FiskalyTransaction = new FiskalyModel();
             openOrderId = 0;
@@ -673,16 +678,20 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// The width of the basket column as the cashier left it.
+        /// The width of the basket column as the cashier left it, kept as its ratio to the touch
+        /// menu's width.
         /// </summary>
         private void SetGridWithFromProperties()
         {
             var grid = (Grid)mainGridSplitter.Parent;
             if (Properties.Settings.Default.SaleGridWidth > 0)
+            {
                 grid.ColumnDefinitions[0].Width = new GridLength(Properties.Settings.Default.SaleGridWidth, GridUnitType.Star);
+                grid.ColumnDefinitions[2].Width = new GridLength(1, GridUnitType.Star);
+            }
             mainGridSplitter.DragCompleted += (sender, e) =>
             {
-                Properties.Settings.Default.SaleGridWidth = grid.ColumnDefinitions[0].ActualWidth / grid.ColumnDefinitions[2].ActualWidth * grid.ColumnDefinitions[2].Width.Value;
+                Properties.Settings.Default.SaleGridWidth = grid.ColumnDefinitions[0].ActualWidth / grid.ColumnDefinitions[2].ActualWidth;
                 Properties.Settings.Default.Save();
             };
         }

@@ -451,11 +451,12 @@ namespace Ixbenix.View
             set
             {
                 // Blank or whitespace input is stored as an empty string and resets Customer to a
-                // new empty model.
+                // new empty model, sold at the normal price level.
                 searchText = string.IsNullOrWhiteSpace(value) ? string.Empty : value;
                 if (string.IsNullOrWhiteSpace(value))
                 {
                     Customer = new CustomerModel();
+                    GlobalInfo.SpecialPriceLevel = 0;
                 }
                 else if (searchText.Contains("|"))
                 {
