@@ -760,7 +760,8 @@ CREATE TYPE dbo.SaleLineToDBModel AS TABLE (
     IsOffer bit NOT NULL,
     VarenrStegkodeModelnr int NOT NULL,
     TilbudStartDato datetime2(0) NULL,
-    TilbudSlutDato datetime2(0) NULL
+    TilbudSlutDato datetime2(0) NULL,
+    IsPrinted bit NOT NULL
 );
 GO
 CREATE TYPE dbo.EventCashTransactionLineType AS TABLE (

@@ -94,7 +94,7 @@ BEGIN
         VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted)
     SELECT HeaderId, ItemId, ItemNumber, Description, Comment, Quantity, UnitId, UnitName,
         Weight, PriceAsIs, PriceWithTax, TotalPriceAsIs, TotalTaxValue, TotalPriceWithTax, TaxId, IsOffer,
-        VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, 0
+        VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted
     FROM @List;
 END
 GO
@@ -167,7 +167,7 @@ BEGIN
 END
 GO
 
--- Deletes the open orders saved against the table (a customer named @TableName) and the table row.
+-- Deletes the open orders saved against the table (a customer named @TableName); the table stays.
 CREATE PROCEDURE dbo.Tables_DeleteByTableName
     @TableName nvarchar(100)
 AS
@@ -177,7 +177,6 @@ BEGIN
     FROM dbo.ImmediateBilagHeader h
     JOIN dbo.Customer c ON c.Id = h.KundeID
     WHERE c.Name = @TableName AND h.IsOrderCompleted = 0;
-    DELETE FROM dbo.Tables WHERE TableName = @TableName;
 END
 GO
 

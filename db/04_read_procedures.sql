@@ -468,12 +468,13 @@ CREATE PROCEDURE dbo.ImmediateBilagLines_Get
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT Id, ItemId, ItemNumber, Description, Comment, Quantity, UnitId, UnitName, Weight,
+    SELECT l.Id, ItemId, ItemNumber, Description, Comment, Quantity, UnitId, UnitName, Weight,
            CAST(PriceAsIs AS nvarchar(40)) AS PriceAsIs, PriceWithTax, TotalPriceAsIs, TotalTaxValue, TotalPriceWithTax,
-           TaxId, IsOffer, VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted
-    FROM dbo.ImmediateBilagLine
+           TaxId, ISNULL(t.[Percent], 0) AS TaxPercent, IsOffer, VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted
+    FROM dbo.ImmediateBilagLine l
+    LEFT JOIN dbo.Tax t ON t.Id = l.TaxId
     WHERE HeaderId = @HeaderId
-    ORDER BY Id;
+    ORDER BY l.Id;
 END
 GO
 

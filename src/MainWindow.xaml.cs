@@ -48,12 +48,6 @@ namespace Ixbenix
             ("Printertest", SupportedMenus.Settings, nameof(Print)),
         };
 
-        /// <summary>
-        /// The one sale screen: it registers for the card terminals' answers, so it is made once
-        /// and its basket stays when another page is shown.
-        /// </summary>
-        private SaleView _saleView;
-
         public MainWindow()
         {
             InitializeComponent();
@@ -63,13 +57,15 @@ namespace Ixbenix
 
         /// <summary>
         /// Shows the page whose class name is given; the till's open/close window opens over the
-        /// current page.
+        /// current page, and a sale screen under it is made again for the till's new state.
         /// </summary>
         public void Navigate(string pageUri)
         {
             if (pageUri == nameof(OpenClose))
             {
                 new OpenClose { Owner = this }.ShowDialog();
+                if (PageContent.Content is SaleView)
+                    Navigate(nameof(SaleView));
                 return;
             }
             if (pageUri == nameof(Print))
@@ -77,11 +73,12 @@ namespace Ixbenix
                 new Print { Owner = this }.Show();
                 return;
             }
+            (PageContent.Content as SaleView)?.Leave();
             PageContent.Content = pageUri switch
             {
                 nameof(Login) => new Login(),
                 nameof(Welcome) => new Welcome(),
-                nameof(SaleView) => _saleView ??= new SaleView(),
+                nameof(SaleView) => new SaleView(),
                 nameof(BackUpAndRest) => new BackUpAndRest(),
                 nameof(DailyReportEditView) => new DailyReportEditView(),
                 nameof(VerifoneP400) => new VerifoneP400(),
@@ -118,6 +115,7 @@ namespace Ixbenix
             GlobalInfo.UserId = 0;
             GlobalInfo.Username = null;
             GlobalInfo.Fuldnavn = null;
+            GlobalInfo.Userlanguage = null;
             GlobalInfo.UserRights = null;
             GlobalInfo.UsersRights = null;
             MenuPanel.Visibility = Visibility.Collapsed;

@@ -21,6 +21,17 @@ namespace Ixbenix.Helper
         }
 
         /// <summary>
+        /// Drops every action the recipient registered.
+        /// </summary>
+        public static void Unregister(object recipient)
+        {
+            lock (Registrations)
+            {
+                Registrations.RemoveAll(r => r.Recipient == recipient);
+            }
+        }
+
+        /// <summary>
         /// The token is accepted for the callers that pass one; registrations carry none, so it
         /// does not narrow the receivers.
         /// </summary>

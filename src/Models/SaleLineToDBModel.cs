@@ -29,6 +29,7 @@ namespace Ixbenix.Models
             VarenrStegkodeModelnr = line.VarenrStegkodeModelnr;
             TilbudStartDato = line.TilbudStartDato;
             TilbudSlutDato = line.TilbudSlutDato;
+            IsPrinted = line.IsPrinted;
         }
 
         /// <summary>
@@ -53,5 +54,9 @@ namespace Ixbenix.Models
         public int VarenrStegkodeModelnr { get; set; }
         public DateTime? TilbudStartDato { get; set; }
         public DateTime? TilbudSlutDato { get; set; }
+        /// <summary>
+        /// The line went to the kitchen already; an order saved again keeps it so.
+        /// </summary>
+        public bool IsPrinted { get; set; }
     }
 }

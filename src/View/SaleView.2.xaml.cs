@@ -225,6 +225,7 @@ namespace Ixbenix.View
                 if (textBoxDankort.Text.Return2DecimalFromText() != 0)
                 {
                     point.StartTransaction(transactionType, dk);
+                    terminalPaymentStarted = true;
                 }
             }
             catch (Exception)
@@ -769,6 +770,7 @@ namespace Ixbenix.View
                     .AddTokenRequest(tokenReq)
                     .Build();
 
+                terminalPaymentStarted = true;
                 Messenger.Send<Verifone.Vim.Api.Parameters.TransactionParameters>(purchaseParameters);
 
                 this.Dispatcher.Invoke(() =>

@@ -23,10 +23,10 @@ namespace Ixbenix.View
             return;
         }
 
-      // Lines merge only when ItemId, PriceAsIs, Description and Comment all match; the same
-      // item at another price stays separate.
+      // Lines merge only when ItemId, PriceAsIs, Description, Comment and IsPrinted all match;
+      // the same item at another price, or not yet sent to the kitchen, stays separate.
       List<SaleLineModel> list = SaleItemsList
-      .GroupBy(item => new { item.ItemId, item.PriceAsIs, item.Description, item.Comment })
+      .GroupBy(item => new { item.ItemId, item.PriceAsIs, item.Description, item.Comment, item.IsPrinted })
       .Select(group => {
         // Copy the first item in the group which is  "x" kvar av dessa items i gruppen för att behålla deras andra values
         var firstItem = group.First();

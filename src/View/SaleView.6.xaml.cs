@@ -336,7 +336,7 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// Saves the basket as a receipt (or, isCredit, as a credit note) with the payment's data:
+        /// Saves the basket as a receipt with the payment's data (isCredit is false at every call):
         /// paymentInfo, cardScheme and paymentGuId are what the payment hands on (the terminal's
         /// answer, the card scheme and the transaction id; for MobilePay its reference and key).
         /// Then the fiscal signing is finished, gift cards and orders are settled, the receipt
@@ -351,16 +351,9 @@ namespace Ixbenix.View
                 var tilbage = LabTilbagB.Text.Return2DecimalFromText();
                 var lines = SaleItemsList.ToList();
 
-                var cash = kontant - tilbage;
-                var card = dankort + tbKreditTotal.Text.Return2DecimalFromText();
-                if (cash == 0 && card == 0)
-                    cash = lines.Sum(x => x.TotalPriceWithTax);
-                if (GlobalInfo.IsTssComputer)
-                    await FiskalyAPI.EndTransactionAsync(lines, cash, card, TxState.FINISHED, FiskalyTransaction.Receipt_type, IsExportInvoice, FiskalyTransaction.TransactionId);
+                await FiskalyEndTransactionAsync(TxState.FINISHED, FiskalyTransaction.Receipt_type, FiskalyTransaction.TransactionId);
 
-                var invoiceNo = isCredit
-                    ? await dbconnection.SaveCredit(0, kontant, dankort, Customer, lines, IsExportInvoice, paymentInfo, PaymentId, cardScheme, paymentGuId, invoiceDate)
-                    : await dbconnection.SaveRecept(kontant, dankort, Customer, lines, tilbage, IsExportInvoice, paymentInfo, PaymentId, cardScheme, paymentGuId, invoiceDate);
+                var invoiceNo = await dbconnection.SaveRecept(kontant, dankort, Customer, lines, tilbage, IsExportInvoice, paymentInfo, PaymentId, cardScheme, paymentGuId, invoiceDate);
                 if (invoiceNo < 1)
                 {
                     StopSale();
@@ -418,32 +411,19 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// Pays with the gift card's balance, up to the amount due, as a negative line; or sells a
-        /// gift card of the amount typed.
+        /// Pays with the gift card's balance, up to the amount due, as a negative line (isPayment
+        /// is true at the only call).
         /// </summary>
         private async Task GaveKortFunktion(string cardNo, bool isPayment)
         {
             var card = await _getData.GiftCardByNumberAsync(cardNo);
-            var item = await _getData.ItemByIdentityAsync((isPayment ? GiftCardPayment : GiftCardSale).ToString());
-            decimal amount;
-            if (isPayment)
+            var item = await _getData.ItemByIdentityAsync(GiftCardPayment.ToString());
+            if (card == null || card.Amount.ReturnDecimalFromText() <= 0 || card.ExpirationDate < DateTime.Today)
             {
-                if (card == null || card.Amount.ReturnDecimalFromText() <= 0 || card.ExpirationDate < DateTime.Today)
-                {
-                    new MessageBoxCustom("Gavekortet kan ikke bruges: " + cardNo, MessageType.Info, MessageButtons.Ok).ShowDialog();
-                    return;
-                }
-                amount = -Math.Min(card.Amount.ReturnDecimalFromText(), GlobalTotal);
+                new MessageBoxCustom("Gavekortet kan ikke bruges: " + cardNo, MessageType.Info, MessageButtons.Ok).ShowDialog();
+                return;
             }
-            else
-            {
-                amount = tbInput.Text.Return2DecimalFromText();
-                if (card != null || amount <= 0)
-                {
-                    new MessageBoxCustom("Gavekortet findes, eller beløbet mangler: " + cardNo, MessageType.Info, MessageButtons.Ok).ShowDialog();
-                    return;
-                }
-            }
+            var amount = -Math.Min(card.Amount.ReturnDecimalFromText(), GlobalTotal);
             var line = new SaleLineModel(item) { Comment = cardNo, PriceAsIs = amount.ToString() };
             tbInput.Text = "";
             AddItem(line, 1);
@@ -507,9 +487,11 @@ namespace Ixbenix.View
 
         #region Printing
 
-        private void BtnThermalPrinter_Click(object sender, RoutedEventArgs e)
+        private async void BtnThermalPrinter_Click(object sender, RoutedEventArgs e)
         {
-            PrintFunctions.Print80("", SupportedPrint.LastSaved);
+            var last = await _getData.HeaderLastSavedAsync(GlobalInfo.ComputerId);
+            if (last != null)
+                PrintFunctions.Print80(last.Id.ToString(), SupportedPrint.LastSaved);
         }
 
         private void BtnPrintA4One_Click(object sender, RoutedEventArgs e)
@@ -613,25 +595,27 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// A table picked with a basket and no table parks the basket there. Otherwise the basket
-        /// of the current table is parked on it, and the picked table's order opens. moveBasket
-        /// moves the current table's basket to the picked table instead.
+        /// A table picked with a basket and no table gets the basket added to its order. Otherwise
+        /// the basket of the current table is parked on it, and the picked table's order opens.
+        /// moveBasket is false at the only call.
         /// </summary>
         private async Task TableClick(Button button, bool moveBasket)
         {
             var tableName = TableDictionart[button.Name.Substring(2).ReturnIntFromText()];
-            if (moveBasket || (SaleItemsList.Count > 0 && string.IsNullOrEmpty(tbTableNo.Text)))
-            {
-                if (moveBasket && !string.IsNullOrEmpty(tbTableNo.Text))
-                    await dbconnection.SaveTableOrder(tbTableNo.Text, new List<SaleLineModel>(), "");
-                await ParkOnTable(tableName);
-                return;
-            }
-            if (SaleItemsList.Count > 0)
+            var addBasket = SaleItemsList.Count > 0 && string.IsNullOrEmpty(tbTableNo.Text);
+            if (SaleItemsList.Count > 0 && !addBasket)
                 await ParkOnTable(tbTableNo.Text);
 
             var table = await _getData.CustomerByTableNameAsync(tableName);
             var order = (await _getData.OpenOrdersAsync(GlobalInfo.ComputerId)).LastOrDefault(x => table != null && x.CustomerId == table.Id);
+            if (addBasket)
+            {
+                if (order != null)
+                    foreach (var line in await _getData.ImmediateBilagLinesAsync(order.Id))
+                        SaleItemsList.Add(line);
+                await ParkOnTable(tableName);
+                return;
+            }
             if (order != null)
             {
                 Messenger.Send(new Dictionary<List<SaleLineModel>, SaleHeaderModel> { { await _getData.ImmediateBilagLinesAsync(order.Id), order } });
@@ -706,6 +690,9 @@ namespace Ixbenix.View
         /// </summary>
         private void GetVerifoneP400TransactionResult(TransactionResult result)
         {
+            if (!terminalPaymentStarted)
+                return;
+            terminalPaymentStarted = false;
             Dispatcher.Invoke(async () =>
             {
                 verifoneDialogBox.DialogHost.IsOpen = false;
@@ -720,6 +707,9 @@ namespace Ixbenix.View
         /// </summary>
         private void GetVerifoneP400TransactionFailureResult(TransactionFailureResult result)
         {
+            if (!terminalPaymentStarted)
+                return;
+            terminalPaymentStarted = false;
             Dispatcher.Invoke(() =>
             {
                 PrintFunctions.TerminalPrint(null, result, null);
@@ -734,19 +724,21 @@ namespace Ixbenix.View
 
         /// <summary>
         /// PointWare's answer to a Yomani payment: approved saves the sale, anything else stops
-        /// it. The answer is taken once, when its Result line is there.
+        /// it. The answer is taken once, when its Result line is there, and only while a payment
+        /// this screen started waits for it.
         /// </summary>
         private void OnYomaniAnswerChanged(object sender, FileSystemEventArgs e)
         {
             string result;
             lock (point)
             {
-                if (!File.Exists(GlobalInfo.VeriFoneSvarFile))
+                if (!terminalPaymentStarted || !File.Exists(GlobalInfo.VeriFoneSvarFile))
                     return;
                 result = point.ReadResult();
                 if (result == "")
                     return;
                 File.Delete(GlobalInfo.VeriFoneSvarFile);
+                terminalPaymentStarted = false;
             }
             Dispatcher.Invoke(async () =>
             {
@@ -758,6 +750,24 @@ namespace Ixbenix.View
                     StopSale();
                 }
             });
+        }
+
+        /// <summary>
+        /// A Yomani or P400 payment this screen started waits for the terminal's answer.
+        /// </summary>
+        private bool terminalPaymentStarted;
+
+        private FileSystemWatcher yomaniWatcher;
+
+        /// <summary>
+        /// The screen is no longer shown: it takes no more messages or terminal answers, and the
+        /// next sale screen registers for starting open orders' transactions.
+        /// </summary>
+        public void Leave()
+        {
+            Messenger.Unregister(this);
+            isRegistered = false;
+            yomaniWatcher?.Dispose();
         }
 
         #endregion

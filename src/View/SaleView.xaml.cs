@@ -94,9 +94,9 @@ namespace Ixbenix.View
                 Customer = new CustomerModel();
                 _selectedItem = new SaleLineModel();
                 SelectedItem = new SaleLineModel();
-				// The flag is static, so only the first SaleView created in the process subscribes
-				// StartTransActionOnOpenOrder. Later instances skip it, so one "StartTransAction"
-				// message starts one transaction, not one per instance.
+				// The flag is static, so only one SaleView at a time subscribes
+				// StartTransActionOnOpenOrder, and one "StartTransAction" message starts one
+				// transaction; Leave frees it for the next sale screen.
 				if (!isRegistered)
 				{
 					Messenger.Register<string>(this,StartTransActionOnOpenOrder);
@@ -156,7 +156,7 @@ namespace Ixbenix.View
                 // svar.txt in the PointWare folder is written or changed.
                 if (GlobalInfo.CompanyInfo.TerminalId == (int)Common.SupportedTerminals.Verifone_VX820_Yomani)
                 {
-                    var watcher = new FileSystemWatcher
+                    var watcher = yomaniWatcher = new FileSystemWatcher
                     {
                         Path = GlobalInfo.VeriFonePointWareFolder,
 

@@ -78,6 +78,48 @@ namespace Ixbenix.Tests
             Assert.Empty(missing.Distinct());
         }
 
+        /// <summary>
+        /// A table's order is stored anew on each park: clearing it leaves the table itself, a
+        /// line sent to the kitchen stays marked through the table type (whose columns match the
+        /// model's properties by position), and a line read back has the VAT percent it is counted with.
+        /// </summary>
+        [Fact]
+        public void ATableOrderKeepsItsTableItsKitchenMarkAndItsVat()
+        {
+            var root = new DirectoryInfo(Directory.GetCurrentDirectory());
+            while (!File.Exists(Path.Combine(root.FullName, "Ixbenix.sln")))
+                root = root.Parent;
+            var statements = new List<TSqlStatement>();
+            foreach (var file in Directory.GetFiles(Path.Combine(root.FullName, "db"), "*.sql"))
+            {
+                using var reader = new StreamReader(file);
+                statements.AddRange(((TSqlScript)new TSql160Parser(true).Parse(reader, out _)).Batches.SelectMany(b => b.Statements));
+            }
+            NameCollector Of(string procedure)
+            {
+                var names = new NameCollector();
+                statements.OfType<CreateProcedureStatement>().Single(p => p.ProcedureReference.Name.BaseIdentifier.Value == procedure).Accept(names);
+                return names;
+            }
+
+            Assert.DoesNotContain("Tables", Of("Tables_DeleteByTableName").Deleted);
+            var type = statements.OfType<CreateTypeTableStatement>().Single(t => t.Name.BaseIdentifier.Value == "SaleLineToDBModel");
+            Assert.Equal(typeof(Ixbenix.Models.SaleLineToDBModel).GetProperties().Select(p => p.Name), type.Definition.ColumnDefinitions.Select(c => c.ColumnIdentifier.Value));
+            Assert.Contains("IsPrinted", Of("ImmediateBilagLines_Add").Selected);
+            Assert.Contains("TaxPercent", Of("ImmediateBilagLines_Get").Selected);
+        }
+
+        private class NameCollector : TSqlFragmentVisitor
+        {
+            public readonly List<string> Selected = new List<string>(), Deleted = new List<string>();
+
+            public override void Visit(SelectScalarExpression node) =>
+                Selected.Add(node.ColumnName?.Value ?? (node.Expression as ColumnReferenceExpression)?.MultiPartIdentifier.Identifiers.Last().Value);
+
+            public override void Visit(DeleteSpecification node) =>
+                Deleted.Add((node.Target as NamedTableReference)?.SchemaObject.BaseIdentifier.Value);
+        }
+
         private class SelectCollector : TSqlFragmentVisitor
         {
             public readonly List<string> Columns = new List<string>();
