@@ -393,6 +393,7 @@ GO
 
 -- Receipts and orders -------------------------------------------------------------------------
 
+-- Kommentar2 is the amount paid with gift cards, CreditAmount the part left unpaid (as in KasseAfstemning_GetMoneyInBox).
 CREATE PROCEDURE dbo.SaleHeader_GetById
     @Id int
 AS
@@ -401,8 +402,8 @@ BEGIN
     SELECT sh.Id, sh.[Date], sh.SalgerID AS SalerId, li.Name AS SalerName,
            ISNULL(sh.KundeID, 0) AS KundeId, ISNULL(sh.KundeID, 0) AS CustomerId, ISNULL(sh.KundeID, 0) AS CustomerLineId,
            ISNULL(sh.kreditId, 0) AS CreditId, sh.Kontant, sh.Dankort, sh.Amount, sh.Refund, sh.NetAmount, sh.VatAmount,
-           sh.Weight, sh.Export, sh.IsPrinted, sh.Kommentar, sh.Kommentar2, sh.Discount,
-           sh.DiscountPercent, sh.CreditAmount, ISNULL(sh.CompanyInformationId, 0) AS CompanyInformationId,
+           sh.Weight, sh.Export, sh.IsPrinted, sh.Kommentar, CAST(-g.Amount AS nvarchar(40)) AS Kommentar2, sh.Discount,
+           sh.DiscountPercent, sh.Amount - sh.Kontant + sh.Refund - sh.Dankort AS CreditAmount, ISNULL(sh.CompanyInformationId, 0) AS CompanyInformationId,
            ISNULL(ps.PaymentId, 0) AS PaymentId, c.IsTss, f.QR AS FiskalySaleHeaderQR,
            N'Invoice' AS InvoiceOrOrder, CAST(0 AS bit) AS IsOrderPayedInWPBoolean
     FROM dbo.SaleHeader sh
@@ -410,6 +411,7 @@ BEGIN
     LEFT JOIN dbo.LoginInfo li ON li.Id = sh.SalgerID
     OUTER APPLY (SELECT TOP 1 PaymentId FROM dbo.Payment_SaleHeader WHERE SaleHeaderId = sh.Id ORDER BY Id) ps
     OUTER APPLY (SELECT TOP 1 QR FROM dbo.Fiskaly_SaleHeader WHERE HeaderId = sh.Id ORDER BY Id DESC) f
+    OUTER APPLY (SELECT SUM(Amount) AS Amount FROM dbo.GiftCardLine WHERE SaleHeaderId = sh.Id) g
     WHERE sh.Id = @Id;
 END
 GO
@@ -986,7 +988,7 @@ BEGIN
     SET NOCOUNT ON;
     SELECT CONVERT(nvarchar(10), h.[Date], 105) AS Dato, h.Id AS Bilagnr,
            CASE WHEN h.Amount < 0 THEN N'Kreditnota' ELSE N'Faktura' END AS Title,
-           h.Amount AS Belob, h.Kommentar, h.CreditAmount AS Kredit
+           h.Amount AS Belob, h.Kommentar, h.Amount - h.Kontant + h.Refund - h.Dankort AS Kredit
     FROM dbo.SaleHeader h
     JOIN dbo.Customer c ON c.Id = h.KundeID
     WHERE c.CustomerID = @CustomerId
@@ -999,11 +1001,11 @@ CREATE PROCEDURE dbo.Customer_GetWithCredit
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT c.CustomerID AS CustomerId, c.Name, SUM(h.CreditAmount) AS Saldo
+    SELECT c.CustomerID AS CustomerId, c.Name, SUM(h.Amount - h.Kontant + h.Refund - h.Dankort) AS Saldo
     FROM dbo.Customer c
     JOIN dbo.SaleHeader h ON h.KundeID = c.Id
     GROUP BY c.CustomerID, c.Name
-    HAVING SUM(h.CreditAmount) <> 0
+    HAVING SUM(h.Amount - h.Kontant + h.Refund - h.Dankort) <> 0
     ORDER BY c.Name;
 END
 GO

@@ -1592,7 +1592,7 @@ namespace Ixbenix.Helper
                 {
                     datatable = await _getData.AccountSalesAsIssync(start, end);
                 }
-                int numLine = datatable.FirstOrDefault()?.Id ?? 1;
+                int numLine = 1;
                 int foerCtr = datatable.Count;
                 foreach (AccountCSVModel line in datatable)
                 {
@@ -1607,7 +1607,6 @@ namespace Ixbenix.Helper
                     }
                     // Only the first 10 characters of the date text are parsed, so the time part
                     // is dropped.
-                    bugforingClass.Id = line.Id;
                     bugforingClass.Date = TryParse.ReturnDateTimeFromText(line.Date.Substring(0, 10));
                     bugforingClass.Description = line.Description;
                     if (line.TaxId > 0) //Afledte Moms 25 konto,(Sales, Purchase)

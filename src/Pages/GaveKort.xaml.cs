@@ -130,7 +130,7 @@ namespace Ixbenix.Pages
                 return;
             }
             list = await new GetData().GiftCardLinesAsync(searchedCard.Number);
-            listViewItems.ItemsSource = list;
+            DataContext = list;
             tbGaveKortSolgt2.Text = TryParse.NumberFormat(searchedCard.Amount);
             tbRest.Text = TryParse.NumberFormat(searchedCard.Rest);
             tbBrugt.Text = TryParse.NumberFormat(searchedCard.Amount - searchedCard.Rest);

@@ -111,6 +111,7 @@ namespace Ixbenix.Pages
                         textBoxStartBelob.IsReadOnly = true;
                         btnOpen.IsEnabled = false;
                         await new AddData().DailyReoprtStart(user.Id, user.Name, textBoxStartBelob.Text.ReturnDecimalFromText());
+                        await new AddData().PengOptalingAsync();
                         Close();
                     }
                     catch (Exception ex)
