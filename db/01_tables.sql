@@ -80,7 +80,7 @@ CREATE TABLE dbo.Computer (
     Omsatning bit NOT NULL DEFAULT 0,
     AutoPrintPos bit NOT NULL DEFAULT 0,
     AutoPrintKitchen bit NOT NULL DEFAULT 0,
-    TerminalId int NOT NULL DEFAULT 1 REFERENCES dbo.Terminal(Id),
+    TerminalId int NOT NULL DEFAULT 0 REFERENCES dbo.Terminal(Id),
     DataGridSize int NOT NULL DEFAULT 0,
     IsTss bit NOT NULL DEFAULT 0,
     IsSAFT bit NOT NULL DEFAULT 0,

@@ -125,7 +125,7 @@ BEGIN
            ci.Country_Id AS CountryId, ci.EmailPassword, ci.BackupFolder AS BackUpFolder, ci.EmailPort,
            ci.SmtpClient, ci.EmailBody, ci.FlatPayPortalUserName, ci.FlatPayPortalPassword, ci.Number,
            ci.Building, ci.AdditionalAddressDetails, ci.Region, ci.CertificatePassword, ci.CertificateFileName,
-           ci.AccountantEmail, ci.PurchaseFolder, ci.BackupTimerInMinutes, ci.TerminalId,
+           ci.AccountantEmail, ci.PurchaseFolder, ci.BackupTimerInMinutes, ci.TerminalId, ci.PrintKitchen,
            CONCAT_WS(N' ', ci.Adresse, ci.Number, ci.Building, ci.AdditionalAddressDetails) AS CombinationAdresse,
            co.CountryCurrency, co.IsRounding, co.DecimalPlace,
            c.ReceiptFoder, c.Tax, c.SerialPortOfBlueTooth
@@ -162,7 +162,9 @@ BEGIN
 END
 GO
 
--- The computer's licence row; added from the given values when it has none yet.
+-- The computer's licence row of this hardware (motherboard and disk serial; Dal_Update rewrites [Date]
+-- with the key's). Added from the given values when there is none; a given key (the licence file's)
+-- replaces the row's values.
 CREATE PROCEDURE dbo.Dal_Get
     @ComputerId int,
     @MotherboardId nvarchar(255) = NULL,
@@ -175,16 +177,24 @@ CREATE PROCEDURE dbo.Dal_Get
 AS
 BEGIN
     SET NOCOUNT ON;
-    IF NOT EXISTS (SELECT 1 FROM dbo.Dal WHERE ComputerId = @ComputerId)
+    DECLARE @Id int = (SELECT MAX(Id) FROM dbo.Dal WHERE ComputerId = @ComputerId
+                       AND ISNULL(MotherboardId, N'') = ISNULL(@MotherboardId, N'') AND ISNULL(SerialNumber, N'') = ISNULL(@SerialNumber, N''));
+    IF @Id IS NULL
+    BEGIN
         INSERT INTO dbo.Dal (ComputerId, ApplicationId, ActivationTypeId, MotherboardId, SerialNumber, [Date],
                              ApplicationIdName, ApplicationKey)
         VALUES (@ComputerId, ISNULL(@ApplicationId, 0), ISNULL(@ActivationTypeId, 0), @MotherboardId, @SerialNumber,
                 @Date, @ApplicationIdName, @ApplicationKey);
-    SELECT TOP 1 Id, ComputerId, ApplicationId, ActivationTypeId, MotherboardId, SerialNumber, [Date],
+        SET @Id = SCOPE_IDENTITY();
+    END
+    ELSE IF @ApplicationKey IS NOT NULL
+        UPDATE dbo.Dal SET ApplicationId = ISNULL(@ApplicationId, 0), ActivationTypeId = ISNULL(@ActivationTypeId, 0),
+               [Date] = @Date, ApplicationIdName = @ApplicationIdName, ApplicationKey = @ApplicationKey
+        WHERE Id = @Id;
+    SELECT Id, ComputerId, ApplicationId, ActivationTypeId, MotherboardId, SerialNumber, [Date],
            ApplicationIdName, ApplicationKey
     FROM dbo.Dal
-    WHERE ComputerId = @ComputerId
-    ORDER BY Id DESC;
+    WHERE Id = @Id;
 END
 GO
 
@@ -364,13 +374,13 @@ BEGIN
 END
 GO
 
--- The item whose item number (Varenr) is @Identity.
+-- The item whose item number (Varenr) or barcode is @Identity; an empty text finds none.
 CREATE PROCEDURE dbo.Item_GetByIdentity
     @Identity nvarchar(100)
 AS
 BEGIN
     SET NOCOUNT ON;
-    -- The identity is an item number or a barcode.
+    SET @Identity = NULLIF(@Identity, N'');
     DECLARE @Id int = ISNULL((SELECT TOP 1 Id FROM dbo.Varelager WHERE Varenr = TRY_CAST(@Identity AS int)),
                              (SELECT TOP 1 Id FROM dbo.Varelager WHERE Stregkode = @Identity AND IsActive = 1));
     EXEC dbo.Item_GetById @Id = @Id;
@@ -780,7 +790,7 @@ END
 GO
 
 -- Items shown in the shop and changed since they were last sent, with their group's shop
--- category; weighed items are priced per kilo there.
+-- category (an item waits until its group is sent); weighed items are priced per kilo there.
 CREATE PROCEDURE dbo.WordPress_Item_GetNotSent
 AS
 BEGIN
@@ -790,7 +800,7 @@ BEGIN
            ISNULL(v.WordPressId, 0) AS WordPressId, ISNULL(g.WordPressId, 0) AS GroupWordPressId
     FROM dbo.Varelager v
     LEFT JOIN dbo.VareGruppe g ON g.Navn = v.Varegruppe
-    WHERE v.IsActive = 1 AND v.WordPressIsSent = 0 AND v.IsDefault = 0;
+    WHERE v.IsActive = 1 AND v.WordPressIsSent = 0 AND v.IsDefault = 0 AND (g.Id IS NULL OR g.WordPressId > 0);
 END
 GO
 

@@ -40,7 +40,7 @@ namespace Ixbenix.Helper
                         cmd.Parameters.Add(new SqlParameter("@Window", ucName));
 
                         // An empty or null global language falls back to Danish here, unlike the
-                        // other overloads.
+                        // UserControl and Window overloads.
                         if (string.IsNullOrEmpty(GlobalInfo.Userlanguage))
                         {
                             cmd.Parameters.Add(new SqlParameter("@UserLanguage", "Danish"));
@@ -577,7 +577,7 @@ namespace Ixbenix.Helper
             return messageName;
         }
         /// <summary>
-        /// Returns message texts only and touches no UI element; the default language is Arabic.
+        /// Returns message texts only and touches no UI element; the default language is Danish.
         /// </summary>
         public static Dictionary<string, string> GetUserLanguage(string ucName)
         {

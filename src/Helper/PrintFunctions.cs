@@ -2692,8 +2692,8 @@ namespace Ixbenix.Helper
         }
 
         /// <summary>
-        /// PDF version. It always reads FlatpayResponse as JSON, whatever the terminal type, so a
-        /// plain-text response fails to parse and only shows the error message.
+        /// PDF version. Terminal 1 stores plain text, printed line by line; the others a JSON
+        /// response, whose cardholder receipt lines are printed.
         /// </summary>
         private static void PrintFlatPayPDF(XGraphics e, XPoint curPoint, XFont font, FlatPaySaleHeaderModel flatpay)
         {
@@ -2701,8 +2701,10 @@ namespace Ixbenix.Helper
             {
                 if (flatpay != null)
                 {
-                    var rsponseReceipt = JsonConvert.DeserializeObject<FlatPayConnectTransactionResponseModel>(flatpay.FlatpayResponse);
-                    foreach (var line in rsponseReceipt.CardholderReceipt)
+                    var receiptLines = GlobalInfo.CompanyInfo.TerminalId == 1
+                        ? flatpay.FlatpayResponse.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToList()
+                        : JsonConvert.DeserializeObject<FlatPayConnectTransactionResponseModel>(flatpay.FlatpayResponse).CardholderReceipt;
+                    foreach (var line in receiptLines)
                     {
                         curPoint.Y += 15;
                         e.DrawString(line, font, PdfSharp.Drawing.XBrushes.Black, curPoint);

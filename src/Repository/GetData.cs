@@ -219,7 +219,8 @@ namespace Ixbenix.Repository
         }
 
         /// <summary>
-        /// This computer's licence row; it is added from the given values when there is none yet.
+        /// This computer's licence row of the given hardware; added from the given values when there is
+        /// none, and a given key (the licence file's) replaces its values.
         /// </summary>
         public async Task<DalModel> DalAsync(DalModel dal)
         {
@@ -438,7 +439,7 @@ namespace Ixbenix.Repository
         }
 
         /// <summary>
-        /// The item with this item number (Varenr), given as text.
+        /// The item with this item number (Varenr) or barcode, given as text; an empty text finds none.
         /// </summary>
         public async Task<ItemModel> ItemByIdentityAsync(string identity)
         {

@@ -293,6 +293,24 @@ namespace Ixbenix.View
         }
 
         /// <summary>
+        /// The current line's item, its name and ingredients, on a 62x100 label of the 100 mm label printer.
+        /// </summary>
+        private async void BtnLabel62x100_Click(object sender, RoutedEventArgs e)
+        {
+            if (CurrentLine == null)
+                return;
+            try
+            {
+                var item = await _getData.ItemByIdAsync(CurrentLine.ItemId);
+                new Services.BrotherLabelPrinter.LabelPrinter().Print62x100(item.Beskrivelse, item.Ingredients ?? "", new List<string>(), 1);
+            }
+            catch (Exception ex)
+            {
+                new MessageBoxCustom(ex.Message, MessageType.Error, MessageButtons.Ok).ShowDialog();
+            }
+        }
+
+        /// <summary>
         /// The cash and card rows show once a payment is entered.
         /// </summary>
         private void PaymentField_TextChanged(object sender, TextChangedEventArgs e)

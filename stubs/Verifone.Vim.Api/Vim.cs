@@ -18,14 +18,7 @@ namespace Verifone.Vim.Api
     {
         public VimApi(string ecrId, ITransactionListener transactionListener, IDeviceRequestListener deviceRequestListener)
         {
-            EcrId = ecrId;
-            TransactionListener = transactionListener;
-            DeviceRequestListener = deviceRequestListener;
         }
-
-        public string EcrId { get; }
-        public ITransactionListener TransactionListener { get; }
-        public IDeviceRequestListener DeviceRequestListener { get; }
 
         public void Connect()
         {

@@ -17,15 +17,31 @@ namespace Ixbenix.Tests
             new(@"ExecuteStoredProcedureAsync<[^>]+>\(\s*""(\w+)"""),
         };
 
-        [Fact]
-        public void TheScriptParsesAndCreatesEveryProcedureTheProgramCalls()
+        private static readonly DirectoryInfo Root = FindRoot();
+
+        /// <summary>
+        /// The statements of every script in db/.
+        /// </summary>
+        private static readonly List<TSqlStatement> Statements = Directory.GetFiles(Path.Combine(Root.FullName, "db"), "*.sql")
+            .SelectMany(file =>
+            {
+                using var reader = new StreamReader(file);
+                return ((TSqlScript)new TSql160Parser(true).Parse(reader, out _)).Batches.SelectMany(b => b.Statements).ToList();
+            }).ToList();
+
+        private static DirectoryInfo FindRoot()
         {
             var root = new DirectoryInfo(Directory.GetCurrentDirectory());
             while (!File.Exists(Path.Combine(root.FullName, "Ixbenix.sln")))
                 root = root.Parent;
+            return root;
+        }
 
+        [Fact]
+        public void TheScriptParsesAndCreatesEveryProcedureTheProgramCalls()
+        {
             var created = new HashSet<string>();
-            foreach (var file in Directory.GetFiles(Path.Combine(root.FullName, "db"), "*.sql").OrderBy(f => f))
+            foreach (var file in Directory.GetFiles(Path.Combine(Root.FullName, "db"), "*.sql").OrderBy(f => f))
             {
                 using var reader = new StreamReader(file);
                 var script = new TSql160Parser(true).Parse(reader, out IList<ParseError> errors);
@@ -34,7 +50,7 @@ namespace Ixbenix.Tests
                     created.Add(procedure.ProcedureReference.Name.BaseIdentifier.Value);
             }
 
-            var called = Directory.GetFiles(Path.Combine(root.FullName, "src"), "*.cs", SearchOption.AllDirectories)
+            var called = Directory.GetFiles(Path.Combine(Root.FullName, "src"), "*.cs", SearchOption.AllDirectories)
                 .SelectMany(f => ProcedureCalls.SelectMany(r => r.Matches(File.ReadAllText(f)).Cast<Match>()))
                 .Select(m => m.Groups[1].Value)
                 .Distinct();
@@ -48,27 +64,18 @@ namespace Ixbenix.Tests
         [Fact]
         public void EveryColumnAReadReturnsHasAPropertyInItsModel()
         {
-            var root = new DirectoryInfo(Directory.GetCurrentDirectory());
-            while (!File.Exists(Path.Combine(root.FullName, "Ixbenix.sln")))
-                root = root.Parent;
-
             var columns = new Dictionary<string, List<string>>();
-            foreach (var file in Directory.GetFiles(Path.Combine(root.FullName, "db"), "*.sql"))
+            foreach (var procedure in Statements.OfType<CreateProcedureStatement>())
             {
-                using var reader = new StreamReader(file);
-                var script = new TSql160Parser(true).Parse(reader, out _);
-                foreach (var procedure in ((TSqlScript)script).Batches.SelectMany(b => b.Statements).OfType<CreateProcedureStatement>())
-                {
-                    var selects = new SelectCollector();
-                    procedure.Accept(selects);
-                    columns[procedure.ProcedureReference.Name.BaseIdentifier.Value] = selects.Columns;
-                }
+                var selects = new SelectCollector();
+                procedure.Accept(selects);
+                columns[procedure.ProcedureReference.Name.BaseIdentifier.Value] = selects.Columns;
             }
 
             var models = typeof(Ixbenix.Repository.GetData).Assembly;
             var missing = new List<string>();
             foreach (Match call in new Regex(@"ExecuteStoredProcedureAsync<(?:global::)?([\w.]+)>\(\s*""(\w+)""")
-                         .Matches(File.ReadAllText(Path.Combine(root.FullName, "src", "Repository", "GetData.cs"))))
+                         .Matches(File.ReadAllText(Path.Combine(Root.FullName, "src", "Repository", "GetData.cs"))))
             {
                 var model = models.GetType(call.Groups[1].Value) ?? models.GetType("Ixbenix.Models." + call.Groups[1].Value);
                 if (model == null || !columns.TryGetValue(call.Groups[2].Value, out var names)) continue;
@@ -86,27 +93,57 @@ namespace Ixbenix.Tests
         [Fact]
         public void ATableOrderKeepsItsTableItsKitchenMarkAndItsVat()
         {
-            var root = new DirectoryInfo(Directory.GetCurrentDirectory());
-            while (!File.Exists(Path.Combine(root.FullName, "Ixbenix.sln")))
-                root = root.Parent;
-            var statements = new List<TSqlStatement>();
-            foreach (var file in Directory.GetFiles(Path.Combine(root.FullName, "db"), "*.sql"))
-            {
-                using var reader = new StreamReader(file);
-                statements.AddRange(((TSqlScript)new TSql160Parser(true).Parse(reader, out _)).Batches.SelectMany(b => b.Statements));
-            }
             NameCollector Of(string procedure)
             {
                 var names = new NameCollector();
-                statements.OfType<CreateProcedureStatement>().Single(p => p.ProcedureReference.Name.BaseIdentifier.Value == procedure).Accept(names);
+                Statements.OfType<CreateProcedureStatement>().Single(p => p.ProcedureReference.Name.BaseIdentifier.Value == procedure).Accept(names);
                 return names;
             }
 
             Assert.DoesNotContain("Tables", Of("Tables_DeleteByTableName").Deleted);
-            var type = statements.OfType<CreateTypeTableStatement>().Single(t => t.Name.BaseIdentifier.Value == "SaleLineToDBModel");
+            var type = Statements.OfType<CreateTypeTableStatement>().Single(t => t.Name.BaseIdentifier.Value == "SaleLineToDBModel");
             Assert.Equal(typeof(Ixbenix.Models.SaleLineToDBModel).GetProperties().Select(p => p.Name), type.Definition.ColumnDefinitions.Select(c => c.ColumnIdentifier.Value));
             Assert.Contains("IsPrinted", Of("ImmediateBilagLines_Add").Selected);
             Assert.Contains("TaxPercent", Of("ImmediateBilagLines_Get").Selected);
+        }
+
+        /// <summary>
+        /// Parameters go by name, so a name the procedure lacks, or a parameter without a default
+        /// left out, fails only on the server. Read per member: the dictionaries, SqlCommand
+        /// parameters and anonymous objects passed with a procedure name, and the EXEC texts
+        /// (with the ", @X =" pieces added to them; positional values fill the first parameters).
+        /// </summary>
+        [Fact]
+        public void EveryCallPassesTheParametersItsProcedureTakes()
+        {
+            var procedures = new Dictionary<string, List<(string Name, bool Required)>>();
+            foreach (var procedure in Statements.OfType<CreateProcedureStatement>())
+                procedures[procedure.ProcedureReference.Name.BaseIdentifier.Value] = procedure.Parameters.Select(p => (p.VariableName.Value.TrimStart('@').ToLowerInvariant(), p.Value == null)).ToList();
+
+            const string literal = @"(?:""""|\\.|\{[^{}]*\}|[^""\\{])*";
+            var exec = new Regex(@"""\s*EXEC\s+(?:dbo\.)?(\w+)(" + literal + @"(?:""\s*\+\s*\$?@?""" + literal + @")*)""", RegexOptions.IgnoreCase);
+            List<string> Names(string text, string pattern) => Regex.Matches(text, pattern).Cast<Match>().Select(m => m.Groups[1].Value.ToLowerInvariant()).ToList();
+            var calls = new List<(string Procedure, List<string> Names)>();
+            foreach (var file in Directory.GetFiles(Path.Combine(Root.FullName, "src"), "*.cs", SearchOption.AllDirectories))
+                foreach (var member in Regex.Split(File.ReadAllText(file), @"\n\s*(?:public|private|protected|internal)\s"))
+                {
+                    foreach (Match call in exec.Matches(member).Cast<Match>().Where(m => procedures.ContainsKey(m.Groups[1].Value)))
+                    {
+                        var names = Names(call.Groups[2].Value, @"@(\w+)\s*=");
+                        if (names.Count == 0 && call.Groups[2].Value.Trim().Length > 0)
+                            names = procedures[call.Groups[1].Value].Take(call.Groups[2].Value.Split(',').Length).Select(p => p.Name).ToList();
+                        calls.Add((call.Groups[1].Value, names.Concat(Names(member, @"""\s*,\s*@(\w+)\s*=")).ToList()));
+                    }
+                    var passed = Names(member, @"(?:\{\s*|Add\(\s*|AddWithValue\(\s*|SqlParameter\(\s*)""@?(\w+)""")
+                        .Concat(Names(string.Join(",", Names(member, @"new\s*\{([^{}]*)\}")), @"(\w+)\s*=(?!=)"))
+                        .Concat(member.Contains("TableValuedParameter<") ? new[] { "list" } : new string[0]).ToList();
+                    foreach (var name in ProcedureCalls.Skip(1).SelectMany(r => r.Matches(member).Cast<Match>()).Select(m => m.Groups[1].Value).Distinct().Where(procedures.ContainsKey))
+                        calls.Add((name, passed));
+                }
+
+            Assert.Empty(calls.SelectMany(c => c.Names.Where(n => procedures[c.Procedure].All(p => p.Name != n)).Select(n => c.Procedure + " has no @" + n)
+                    .Concat(procedures[c.Procedure].Where(p => p.Required && !c.Names.Contains(p.Name)).Select(p => c.Procedure + " misses @" + p.Name)))
+                .Distinct().OrderBy(x => x));
         }
 
         private class NameCollector : TSqlFragmentVisitor
