@@ -19,11 +19,12 @@ namespace Ixbenix.Tests
         }
 
         /// <summary>
-        /// Plays PointWare: waits for the command, then writes the answer.
+        /// Plays PointWare: waits for the command (its two lines, as the file may be seen before
+        /// it is written), then writes the answer.
         /// </summary>
         private string[] Answer(string answer)
         {
-            while (!File.Exists(CommandFile))
+            while (!File.Exists(CommandFile) || File.ReadAllLines(CommandFile).Length < 2)
                 Thread.Sleep(20);
             var command = File.ReadAllLines(CommandFile);
             File.WriteAllText(AnswerFile, answer);
