@@ -510,7 +510,7 @@ CREATE TABLE dbo.SaleHeader (
     Kommentar2 nvarchar(max) NULL,
     Discount decimal(18,2) NOT NULL DEFAULT 0,
     DiscountPercent decimal(18,2) NOT NULL DEFAULT 0,
-    CreditAmount decimal(18,2) NOT NULL DEFAULT 0,
+    CreditAmount AS (Amount - Kontant + Refund - Dankort), -- the part of the sale left unpaid
     Created datetime2(0) NOT NULL DEFAULT SYSDATETIME()
 );
 CREATE TABLE dbo.SaleLine (

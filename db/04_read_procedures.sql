@@ -403,7 +403,7 @@ GO
 
 -- Receipts and orders -------------------------------------------------------------------------
 
--- Kommentar2 is the amount paid with gift cards, CreditAmount the part left unpaid (as in KasseAfstemning_GetMoneyInBox).
+-- Kommentar2 is the amount paid with gift cards.
 CREATE PROCEDURE dbo.SaleHeader_GetById
     @Id int
 AS
@@ -413,7 +413,7 @@ BEGIN
            ISNULL(sh.KundeID, 0) AS KundeId, ISNULL(sh.KundeID, 0) AS CustomerId, ISNULL(sh.KundeID, 0) AS CustomerLineId,
            ISNULL(sh.kreditId, 0) AS CreditId, sh.Kontant, sh.Dankort, sh.Amount, sh.Refund, sh.NetAmount, sh.VatAmount,
            sh.Weight, sh.Export, sh.IsPrinted, sh.Kommentar, CAST(-g.Amount AS nvarchar(40)) AS Kommentar2, sh.Discount,
-           sh.DiscountPercent, sh.Amount - sh.Kontant + sh.Refund - sh.Dankort AS CreditAmount, ISNULL(sh.CompanyInformationId, 0) AS CompanyInformationId,
+           sh.DiscountPercent, sh.CreditAmount, ISNULL(sh.CompanyInformationId, 0) AS CompanyInformationId,
            ISNULL(ps.PaymentId, 0) AS PaymentId, c.IsTss, f.QR AS FiskalySaleHeaderQR,
            N'Invoice' AS InvoiceOrOrder, CAST(0 AS bit) AS IsOrderPayedInWPBoolean
     FROM dbo.SaleHeader sh
@@ -602,7 +602,7 @@ BEGIN
     SET NOCOUNT ON;
     SELECT ISNULL(SUM(Kontant - Refund), 0) AS Kontant,
            ISNULL(SUM(Kontant - Refund + Dankort), 0) AS TotalDagensSalg,
-           ISNULL(SUM(Amount - Kontant + Refund - Dankort), 0) AS Kredit,
+           ISNULL(SUM(CreditAmount), 0) AS Kredit,
            CAST(0 AS decimal(18,2)) AS kreditbetalingkontant,
            CAST(0 AS decimal(18,2)) AS kreditbetalingdankort,
            CAST(0 AS decimal(18,2)) AS TotalKreditBetaling
@@ -998,7 +998,7 @@ BEGIN
     SET NOCOUNT ON;
     SELECT CONVERT(nvarchar(10), h.[Date], 105) AS Dato, h.Id AS Bilagnr,
            CASE WHEN h.Amount < 0 THEN N'Kreditnota' ELSE N'Faktura' END AS Title,
-           h.Amount AS Belob, h.Kommentar, h.Amount - h.Kontant + h.Refund - h.Dankort AS Kredit
+           h.Amount AS Belob, h.Kommentar, h.CreditAmount AS Kredit
     FROM dbo.SaleHeader h
     JOIN dbo.Customer c ON c.Id = h.KundeID
     WHERE c.CustomerID = @CustomerId
@@ -1011,11 +1011,11 @@ CREATE PROCEDURE dbo.Customer_GetWithCredit
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT c.CustomerID AS CustomerId, c.Name, SUM(h.Amount - h.Kontant + h.Refund - h.Dankort) AS Saldo
+    SELECT c.CustomerID AS CustomerId, c.Name, SUM(h.CreditAmount) AS Saldo
     FROM dbo.Customer c
     JOIN dbo.SaleHeader h ON h.KundeID = c.Id
     GROUP BY c.CustomerID, c.Name
-    HAVING SUM(h.Amount - h.Kontant + h.Refund - h.Dankort) <> 0
+    HAVING SUM(h.CreditAmount) <> 0
     ORDER BY c.Name;
 END
 GO
