@@ -510,7 +510,7 @@ CREATE TABLE dbo.SaleHeader (
     Kommentar2 nvarchar(max) NULL,
     Discount decimal(18,2) NOT NULL DEFAULT 0,
     DiscountPercent decimal(18,2) NOT NULL DEFAULT 0,
-    CreditAmount AS (Amount - Kontant + Refund - Dankort), -- the part of the sale left unpaid
+    CreditAmount decimal(18,2) NOT NULL DEFAULT 0,
     Created datetime2(0) NOT NULL DEFAULT SYSDATETIME()
 );
 CREATE TABLE dbo.SaleLine (
@@ -533,7 +533,8 @@ CREATE TABLE dbo.SaleLine (
     IsOffer bit NOT NULL DEFAULT 0,
     VarenrStegkodeModelnr int NOT NULL DEFAULT 1,
     TilbudStartDato datetime2(0) NULL,
-    TilbudSlutDato datetime2(0) NULL
+    TilbudSlutDato datetime2(0) NULL,
+    IsPrinted bit NOT NULL DEFAULT 0
 );
 CREATE TABLE dbo.ImmediateBilagHeader (
     Id int IDENTITY PRIMARY KEY,

@@ -42,10 +42,10 @@ BEGIN
     SET NOCOUNT ON;
     INSERT INTO dbo.SaleLine (SaleHeaderId, ItemId, ItemNumber, Description, Comment, Quantity, UnitId, UnitName,
         Weight, PriceAsIs, PriceWithTax, TotalPriceAsIs, TotalTaxValue, TotalPriceWithTax, TaxId, IsOffer,
-        VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato)
+        VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted)
     SELECT HeaderId, ItemId, ItemNumber, Description, Comment, Quantity, UnitId, UnitName,
         Weight, PriceAsIs, PriceWithTax, TotalPriceAsIs, TotalTaxValue, TotalPriceWithTax, TaxId, IsOffer,
-        VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato
+        VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted
     FROM @List;
 END
 GO

@@ -119,7 +119,8 @@ CREATE PROCEDURE dbo.CompanyInformation_GetById
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT ci.Id, ci.Navn, ci.Adresse, ci.City, ci.Postnr, ci.Tlfnr AS PhoneNumber, ci.Email, ci.Hjemmeside,
+    SELECT ci.Id, ci.Navn, ci.Adresse, ci.City, ci.Postnr, ci.Tlfnr AS PhoneNumber,
+           ISNULL(ci.Email, N'') AS Email, ISNULL(ci.Hjemmeside, N'') AS Hjemmeside,
            ci.CVR, ci.Pnr, ci.Ean, ci.Banknavn, ci.Regnr, ci.Kontonr, ci.Image AS ByteImage, ci.WeightUnit,
            ci.VarenrStegkodeModelnr, ci.KasseAfstemningMedKredit, ci.KasseAfstemningMedBetalGlaeld,
            ci.Country_Id AS CountryId, ci.EmailPassword, ci.BackupFolder AS BackUpFolder, ci.EmailPort,
@@ -412,7 +413,7 @@ BEGIN
     SELECT sh.Id, sh.[Date], sh.SalgerID AS SalerId, li.Name AS SalerName,
            ISNULL(sh.KundeID, 0) AS KundeId, ISNULL(sh.KundeID, 0) AS CustomerId, ISNULL(sh.KundeID, 0) AS CustomerLineId,
            ISNULL(sh.kreditId, 0) AS CreditId, sh.Kontant, sh.Dankort, sh.Amount, sh.Refund, sh.NetAmount, sh.VatAmount,
-           sh.Weight, sh.Export, sh.IsPrinted, sh.Kommentar, CAST(-g.Amount AS nvarchar(40)) AS Kommentar2, sh.Discount,
+           sh.Weight, sh.Export, sh.IsPrinted, ISNULL(sh.Kommentar, N'') AS Kommentar, CAST(-g.Amount AS nvarchar(40)) AS Kommentar2, sh.Discount,
            sh.DiscountPercent, sh.CreditAmount, ISNULL(sh.CompanyInformationId, 0) AS CompanyInformationId,
            ISNULL(ps.PaymentId, 0) AS PaymentId, c.IsTss, f.QR AS FiskalySaleHeaderQR,
            N'Invoice' AS InvoiceOrOrder, CAST(0 AS bit) AS IsOrderPayedInWPBoolean
@@ -466,9 +467,10 @@ CREATE PROCEDURE dbo.SaleLines_Get
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT Id, ItemId, ItemNumber, Description, Comment, Quantity, UnitId, UnitName, Weight,
+    SELECT Id, ItemId, ItemNumber, Description, ISNULL(Comment, N'') AS Comment, Quantity, UnitId,
+           ISNULL(UnitName, N'') AS UnitName, Weight,
            CAST(PriceAsIs AS nvarchar(40)) AS PriceAsIs, PriceWithTax, TotalPriceAsIs, TotalTaxValue, TotalPriceWithTax,
-           TaxId, IsOffer, VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato
+           TaxId, IsOffer, VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted
     FROM dbo.SaleLine
     WHERE SaleHeaderId = @HeaderId
     ORDER BY Id;
@@ -480,7 +482,8 @@ CREATE PROCEDURE dbo.ImmediateBilagLines_Get
 AS
 BEGIN
     SET NOCOUNT ON;
-    SELECT l.Id, ItemId, ItemNumber, Description, Comment, Quantity, UnitId, UnitName, Weight,
+    SELECT l.Id, ItemId, ItemNumber, Description, ISNULL(Comment, N'') AS Comment, Quantity, UnitId,
+           ISNULL(UnitName, N'') AS UnitName, Weight,
            CAST(PriceAsIs AS nvarchar(40)) AS PriceAsIs, PriceWithTax, TotalPriceAsIs, TotalTaxValue, TotalPriceWithTax,
            TaxId, ISNULL(t.[Percent], 0) AS TaxPercent, IsOffer, VarenrStegkodeModelnr, TilbudStartDato, TilbudSlutDato, IsPrinted
     FROM dbo.ImmediateBilagLine l
@@ -790,7 +793,8 @@ END
 GO
 
 -- Items shown in the shop and changed since they were last sent, with their group's shop
--- category (an item waits until its group is sent); weighed items are priced per kilo there.
+-- category (an item of an active group waits until the group is sent); weighed items are priced
+-- per kilo there.
 CREATE PROCEDURE dbo.WordPress_Item_GetNotSent
 AS
 BEGIN
@@ -800,7 +804,7 @@ BEGIN
            ISNULL(v.WordPressId, 0) AS WordPressId, ISNULL(g.WordPressId, 0) AS GroupWordPressId
     FROM dbo.Varelager v
     LEFT JOIN dbo.VareGruppe g ON g.Navn = v.Varegruppe
-    WHERE v.IsActive = 1 AND v.WordPressIsSent = 0 AND v.IsDefault = 0 AND (g.Id IS NULL OR g.WordPressId > 0);
+    WHERE v.IsActive = 1 AND v.WordPressIsSent = 0 AND v.IsDefault = 0 AND (g.Id IS NULL OR g.IsActive = 0 OR g.WordPressId > 0);
 END
 GO
 

@@ -169,9 +169,9 @@ namespace Ixbenix.Helper
             
 
             
-            // Mobile payment details are saved only for payment ids 2 and 13 (MobilePay Sweden)
+            // Mobile payment details are saved only for payment ids 2, 10 (web) and 13 (MobilePay Sweden)
             // when that payment is active and marked internal; otherwise the card-terminal branch is tried.
-            if (dankort != 0 && (paymentId == 2 || paymentId == 13) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
+            if (dankort != 0 && (paymentId == 2 || paymentId == 10 || paymentId == 13) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
             {
                 await _addData.MobilePaySaleHeaderAsync(localBilagnrId, paymentInfo, cardScheme);
             }
@@ -379,7 +379,7 @@ namespace Ixbenix.Helper
                 return 0;
             }
 
-            if (dankort != 0 && (paymentId == 2 || paymentId == 13) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
+            if (dankort != 0 && (paymentId == 2 || paymentId == 10 || paymentId == 13) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
             {
                 await _addData.MobilePaySaleHeaderAsync(localBilagnrId, paymentInfo, cardScheme);
             }
@@ -554,7 +554,7 @@ namespace Ixbenix.Helper
                 return 12002;
             }
 
-            if (paymentId == 2 || paymentId == 13)
+            if (paymentId == 2 || paymentId == 10 || paymentId == 13)
             {
                 return 12011;
             }

@@ -308,9 +308,9 @@ namespace Ixbenix.Helper
                             fonnt, Brushes.Black, twoColumns, firstColDown + (firstColDownLineInc * 5));
 
                     }
-                    // A non-empty Kommentar2 takes the place of the invoice, copy or credit note
-                    // label in row 6.
-                    if (!string.IsNullOrEmpty(SalesHeader.Kommentar2))
+                    // A Kommentar2 that does not read as a number takes the place of the invoice,
+                    // copy or credit note label in row 6.
+                    if (!string.IsNullOrEmpty(SalesHeader.Kommentar2) && SalesHeader.Kommentar2.ReturnDecimalFromText() == 0)
                     {
                         e.Graphics.DrawString(
                         SalesHeader.Kommentar2 +
@@ -318,7 +318,7 @@ namespace Ixbenix.Helper
                         SalesHeader.Id,
                         fonnt, Brushes.Black, twoColumns, firstColDown + (firstColDownLineInc * 6));
                     }
-                    if (string.IsNullOrEmpty(SalesHeader.Kommentar2))
+                    if (string.IsNullOrEmpty(SalesHeader.Kommentar2) || SalesHeader.Kommentar2.ReturnDecimalFromText() != 0)
                     {
                         // A document already marked as printed is labelled as a copy. The copy
                         // check comes before the credit note check.
@@ -1028,12 +1028,12 @@ namespace Ixbenix.Helper
                         e.DrawString(GlobalInfo.CountryLanguage["RegistrationNo"] + CustomerLine.PersonalId,
                             fonnt, XBrushes.Black, twoColumns, firstColDown + (firstColDownLineInc * 5));
                     }
-                    if (!string.IsNullOrEmpty(SalesHeader.Kommentar2))
+                    if (!string.IsNullOrEmpty(SalesHeader.Kommentar2) && SalesHeader.Kommentar2.ReturnDecimalFromText() == 0)
                     {
                         e.DrawString(SalesHeader.Kommentar2 + GlobalInfo.CountryLanguage["No"] + SalesHeader.Id,
                             fonnt, XBrushes.Black, twoColumns, firstColDown + (firstColDownLineInc * 6));
                     }
-                    if (string.IsNullOrEmpty(SalesHeader.Kommentar2))
+                    if (string.IsNullOrEmpty(SalesHeader.Kommentar2) || SalesHeader.Kommentar2.ReturnDecimalFromText() != 0)
                     {
                         if (SalesHeader.IsPrinted)
                         {

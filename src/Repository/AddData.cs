@@ -208,7 +208,7 @@ namespace Ixbenix.Repository
                            @Website =N'{EscapeSql(model.WebSite)}', 
                            @Comments =N'{EscapeSql(model.Comment)}', 
                            @Email =N'{EscapeSql(model.Email)}', 
-                           @MaxKredit ={model.MaxCredit}, 
+                           @MaxKredit ={_context.GetNumberValue(model.MaxCredit.ToString())}, 
                            @KortId =N'{EscapeSql(model.CardId)}', 
                            @WebPassword =N'{EscapeSql(model.PasswordValue)}', 
                            @PriceLevel ={model.PriceLevel} 

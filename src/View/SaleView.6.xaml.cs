@@ -613,7 +613,8 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// A table picked with a basket and no table gets the basket added to its order. Otherwise
+        /// A table picked with a basket and no table gets the basket added to its order, unless the
+        /// basket is that order, opened from the orders list. Otherwise
         /// the basket of the current table is parked on it, and the picked table's order opens.
         /// moveBasket is false at the only call.
         /// </summary>
@@ -628,7 +629,7 @@ namespace Ixbenix.View
             var order = (await _getData.OpenOrdersAsync(GlobalInfo.ComputerId)).LastOrDefault(x => table != null && x.CustomerId == table.Id);
             if (addBasket)
             {
-                if (order != null)
+                if (order != null && order.Id != openOrderId)
                     foreach (var line in await _getData.ImmediateBilagLinesAsync(order.Id))
                         SaleItemsList.Add(line);
                 await ParkOnTable(tableName);

@@ -93,18 +93,40 @@ namespace Ixbenix.Tests
         [Fact]
         public void ATableOrderKeepsItsTableItsKitchenMarkAndItsVat()
         {
-            NameCollector Of(string procedure)
-            {
-                var names = new NameCollector();
-                Statements.OfType<CreateProcedureStatement>().Single(p => p.ProcedureReference.Name.BaseIdentifier.Value == procedure).Accept(names);
-                return names;
-            }
-
             Assert.DoesNotContain("Tables", Of("Tables_DeleteByTableName").Deleted);
             var type = Statements.OfType<CreateTypeTableStatement>().Single(t => t.Name.BaseIdentifier.Value == "SaleLineToDBModel");
             Assert.Equal(typeof(Ixbenix.Models.SaleLineToDBModel).GetProperties().Select(p => p.Name), type.Definition.ColumnDefinitions.Select(c => c.ColumnIdentifier.Value));
             Assert.Contains("IsPrinted", Of("ImmediateBilagLines_Add").Selected);
             Assert.Contains("TaxPercent", Of("ImmediateBilagLines_Get").Selected);
+            Assert.Contains("IsPrinted", Of("SaleLines_Add").Selected);
+            Assert.Contains("IsPrinted", Of("SaleLines_Get").Selected);
+        }
+
+        /// <summary>
+        /// The till leaves no part of a sale unpaid, so CreditAmount is a stored 0 and not the cash
+        /// rounding; the texts the prints draw as they come are never NULL; and an item of a group
+        /// the shop never gets is not held back for that group.
+        /// </summary>
+        [Fact]
+        public void ReceiptsReadBackAsThePrintsAndTheShopNeedThem()
+        {
+            var creditAmount = Statements.OfType<CreateTableStatement>().Single(t => t.SchemaObjectName.BaseIdentifier.Value == "SaleHeader")
+                .Definition.ColumnDefinitions.Single(c => c.ColumnIdentifier.Value == "CreditAmount");
+            Assert.Null(creditAmount.ComputedColumnExpression);
+            Assert.NotNull(creditAmount.DefaultConstraint);
+
+            foreach (var (procedure, column) in new[] { ("SaleHeader_GetById", "Kommentar"), ("CompanyInformation_GetById", "Email"), ("CompanyInformation_GetById", "Hjemmeside"),
+                         ("SaleLines_Get", "Comment"), ("SaleLines_Get", "UnitName"), ("ImmediateBilagLines_Get", "Comment"), ("ImmediateBilagLines_Get", "UnitName") })
+                Assert.True(Of(procedure).Expressions[column] is FunctionCall { FunctionName: { Value: "ISNULL" } }, procedure + "." + column);
+
+            Assert.Contains("g.IsActive = 0 OR", Of("WordPress_Item_GetNotSent").Filter);
+        }
+
+        private static NameCollector Of(string procedure)
+        {
+            var names = new NameCollector();
+            Statements.OfType<CreateProcedureStatement>().Single(p => p.ProcedureReference.Name.BaseIdentifier.Value == procedure).Accept(names);
+            return names;
         }
 
         /// <summary>
@@ -149,9 +171,17 @@ namespace Ixbenix.Tests
         private class NameCollector : TSqlFragmentVisitor
         {
             public readonly List<string> Selected = new List<string>(), Deleted = new List<string>();
+            public readonly Dictionary<string, ScalarExpression> Expressions = new Dictionary<string, ScalarExpression>();
+            public string Filter = "";
 
-            public override void Visit(SelectScalarExpression node) =>
+            public override void Visit(WhereClause node) =>
+                Filter += string.Concat(node.ScriptTokenStream.Skip(node.FirstTokenIndex).Take(node.LastTokenIndex - node.FirstTokenIndex + 1).Select(t => t.Text));
+
+            public override void Visit(SelectScalarExpression node)
+            {
                 Selected.Add(node.ColumnName?.Value ?? (node.Expression as ColumnReferenceExpression)?.MultiPartIdentifier.Identifiers.Last().Value);
+                Expressions[Selected.Last() ?? ""] = node.Expression;
+            }
 
             public override void Visit(DeleteSpecification node) =>
                 Deleted.Add((node.Target as NamedTableReference)?.SchemaObject.BaseIdentifier.Value);
