@@ -614,7 +614,8 @@ namespace Ixbenix.View
 
         /// <summary>
         /// A table picked with a basket and no table gets the basket added to its order, unless the
-        /// basket is that order, opened from the orders list. Otherwise
+        /// basket is that order, opened from the orders list; another order from the list is
+        /// completed, as it is now the picked table's. Otherwise
         /// the basket of the current table is parked on it, and the picked table's order opens.
         /// moveBasket is false at the only call.
         /// </summary>
@@ -632,6 +633,8 @@ namespace Ixbenix.View
                 if (order != null && order.Id != openOrderId)
                     foreach (var line in await _getData.ImmediateBilagLinesAsync(order.Id))
                         SaleItemsList.Add(line);
+                if (openOrderId > 0 && openOrderId != order?.Id)
+                    await _updateData.ImmediateBilagHeader_IsOrderCompletedAsync(openOrderId);
                 await ParkOnTable(tableName);
                 return;
             }
@@ -668,7 +671,8 @@ namespace Ixbenix.View
         }
 
         /// <summary>
-        /// An open order from the list is taken into the basket, to be completed as a sale.
+        /// An open order from the list is taken into the basket, to be completed as a sale; it is
+        /// no table's order, so the table number is cleared.
         /// </summary>
         private async void LbOrders_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
@@ -676,6 +680,7 @@ namespace Ixbenix.View
                 return;
             Messenger.Send(new Dictionary<List<SaleLineModel>, SaleHeaderModel> { { await _getData.ImmediateBilagLinesAsync(order.Id), order } });
             openOrderId = order.Id;
+            tbTableNo.Text = "";
             Messenger.Send("StartTransAction");
             Messenger.Send(nameof(TabItemSale));
         }
