@@ -28,10 +28,8 @@ namespace Ixbenix.Repository
             {
                 var query =
                     $"EXEC Touchline_Delete @ItemId={itemId}";
-                // ExecuteQueryAsync catches errors and returns null, so this returns true even
-                // when the delete failed.
-                await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false);
-                return true;
+                // ExecuteQueryAsync returns null when the delete failed.
+                return await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false) != null;
             }
             catch (Exception ex)
             {
@@ -51,10 +49,8 @@ namespace Ixbenix.Repository
             {
                 var query =
                     $"EXEC Touchline_DeleteById @Id={id}";
-                // True is returned whether or not the procedure succeeded, since errors become a
-                // null result.
-                await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false);
-                return true;
+                // ExecuteQueryAsync returns null when the delete failed.
+                return await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false) != null;
             }
             catch (Exception ex)
             {
@@ -74,9 +70,8 @@ namespace Ixbenix.Repository
             {
                 var query =
                     $"EXEC ImmediateBilag_Delete @HeaderId={headerId}";
-                // The result is discarded, so a failed delete still returns true.
-                await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false);
-                return true;
+                // ExecuteQueryAsync returns null when the delete failed.
+                return await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false) != null;
             }
             catch (Exception ex)
             {
@@ -96,8 +91,7 @@ namespace Ixbenix.Repository
             {
                 var query =
                     $"EXEC Tables_DeleteByTableName @TableName='{tableName?.Replace("'", "''")}'";
-                await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false);
-                return true;
+                return await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false) != null;
             }
             catch (Exception)
             {
@@ -113,9 +107,8 @@ namespace Ixbenix.Repository
             {
                 var query =
                     $"EXEC VareGruppe_Delete @Id={id}";
-                // Returns true even on failure, because the query helper does not throw.
-                await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false);
-                return true;
+                // ExecuteQueryAsync returns null when the delete failed.
+                return await this._context.ExecuteQueryAsync<bool>(query).ConfigureAwait(false) != null;
             }
             catch (Exception)
             {
@@ -290,14 +283,13 @@ namespace Ixbenix.Repository
                                         @ItemId			={itemId},
                                         @NutritionalFactId	={nutritionalFactId} ";
                 var result =  await this._context.ExecuteQueryAsync<int>(query).ConfigureAwait(false);
-                // Here failure returns 0 rather than -1, so a failure cannot be told apart from an
-                // empty result.
-                return result != null ? result.FirstOrDefault() : 0;
+                // -1 marks a failed call, as in the other deletes.
+                return result != null ? result.FirstOrDefault() : -1;
             }
             catch (Exception ex)
             {
                 // ignored
-                return 0;
+                return -1;
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Linq;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -113,19 +114,19 @@ namespace Ixbenix.Repository
         }
         public string GetNullIfStringIsEmpty(string input)
         {
-            // Wraps the text in quotes without escaping embedded quotes; blank or whitespace input
-            // becomes NULL.
-            return string.IsNullOrWhiteSpace(input) ? "NULL" : "'" + input + "'";
+            // Wraps the text in quotes, doubling embedded quotes; blank or whitespace input becomes
+            // NULL.
+            return string.IsNullOrWhiteSpace(input) ? "NULL" : "'" + input.Replace("'", "''") + "'";
         }
         public string GetNumberValue(string value)
         {
-            // Blank input becomes 0; otherwise only the decimal comma is changed, and the text is
-            // not checked to be a number.
+            // Blank input becomes 0; otherwise the text is read as a number (0 when it is none) and
+            // written with a decimal point.
             if (string.IsNullOrWhiteSpace(value))
             {
                 return "0";
             }
-            return value.Replace(',','.');
+            return value.ReturnDecimalFromText().ToString(CultureInfo.InvariantCulture);
         }
         public int GetIntValue(string value)
         {
@@ -137,8 +138,8 @@ namespace Ixbenix.Repository
 
         public string GetNullIfBoolIsEmpty(bool? data)
         {
-            // Yields "true", "false" or NULL, with no quotes.
-            return data == null ? "NULL" : data.ToString().ToLower();
+            // Yields 1, 0 or NULL, with no quotes.
+            return data == null ? "NULL" : data == true ? "1" : "0";
         }
     }
 }

@@ -26,10 +26,11 @@ namespace Ixbenix.Repository
 
         public  IxbenixDataContext GetContext()
         {
-            // Reopens the shared connection if it was closed or never opened, so callers always
-            // get an open connection back.
+            // Reopens the shared connection if it was closed, broken or never opened, so callers
+            // always get an open connection back; a broken one is closed first.
             if (_context.Connection.State != ConnectionState.Open)
             {
+                _context.Connection.Close();
                 _context.Connection.Open();
             }
             return _context;

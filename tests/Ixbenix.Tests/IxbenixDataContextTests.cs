@@ -26,6 +26,10 @@ namespace Ixbenix.Tests
             Assert.Equal("NULL", _context.GetNullIfStringIsEmpty(" "));
             Assert.Equal("0", _context.GetNumberValue(""));
             Assert.Equal("12.5", _context.GetNumberValue("12,5"));
+            Assert.Equal("1234.50", _context.GetNumberValue("1.234,50"));
+            Assert.Equal("0", _context.GetNumberValue("abc"));
+            Assert.Equal("'O''Brien'", _context.GetNullIfStringIsEmpty("O'Brien"));
+            Assert.Equal("1", _context.GetNullIfBoolIsEmpty(true));
         }
     }
 }
