@@ -51,11 +51,12 @@ namespace Ixbenix.Services.BrotherLabelPrinter
         }
         public void PrintTableUsingTemplet62x100(string name, List<NutritionalFactModel> items, string templatePath, int qty)
         {
+            bpac.Document brotherLabel = null;
             try
             {
                 
                 // Create a new Brother label print object
-                bpac.Document brotherLabel = (bpac.Document)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("B940C105-7F01-46FE-BF41-E040B9BDA83D")));
+                brotherLabel = (bpac.Document)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("B940C105-7F01-46FE-BF41-E040B9BDA83D")));
 
                 // Open the label template
                 if (brotherLabel.Open(templatePath))
@@ -85,13 +86,15 @@ namespace Ixbenix.Services.BrotherLabelPrinter
                     Console.WriteLine("Failed to open template.");
                 }
 
-                brotherLabel.Close();
-                
             }
             catch (Exception ex)
             {
                 // Handle any printing errors
                 new MessageBoxCustom("Please install the Brother SDK from this path: C:\\livetecpos\\Common\\SetupFiles\\bsdkw34013_64us" + Environment.NewLine + ex.Message, MessageType.Error, MessageButtons.Ok).ShowDialog();
+            }
+            finally
+            {
+                brotherLabel?.Close();
             }
         }
 
@@ -330,6 +333,8 @@ namespace Ixbenix.Services.BrotherLabelPrinter
                     SizeF remainingTextSize;
                     do
                     {
+                        normalFont.Dispose();
+                        boldFont.Dispose();
                         normalFont = new Font(textFormat, fontSize, FontStyle.Regular);
                         boldFont = new Font(textFormat, fontSize, FontStyle.Bold);
                         remainingTextSize = g.MeasureString(ingredients, normalFont, (int)printableArea.Width);
@@ -338,6 +343,8 @@ namespace Ixbenix.Services.BrotherLabelPrinter
                     // The loop has gone one step below the size that was measured last.
                     fontSize += 0.5f;
 
+                    normalFont.Dispose();
+                    boldFont.Dispose();
                     normalFont = new Font(textFormat, fontSize, FontStyle.Regular);
                     boldFont = new Font(textFormat, fontSize, FontStyle.Bold);
                     var smallItemNameFont = new Font(textFormat, fontSize, FontStyle.Bold);
