@@ -42,7 +42,7 @@ namespace Ixbenix.Helper.ViewHelper
                 return decimalValue.ToString("#,0." + new string('0', decimalPlaces), usCultureInfo);
             }
             // Handle string input
-            if (value is string stringValue && decimal.TryParse(stringValue.Replace(",", "."), NumberStyles.AllowDecimalPoint |
+            if (value is string stringValue && decimal.TryParse(stringValue.Replace(",", "."), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint |
                                                                                                NumberStyles.AllowThousands,
                                                             CultureInfo.InvariantCulture, out decimal parsedValue))
             {
@@ -58,7 +58,7 @@ namespace Ixbenix.Helper.ViewHelper
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Convert back to a decimal rather than a formatted string
-            if (value is string stringValue && decimal.TryParse(stringValue.Replace(".", "").Replace(",", "."), NumberStyles.AllowDecimalPoint,
+            if (value is string stringValue && decimal.TryParse(stringValue.Replace(".", "").Replace(",", "."), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint,
                                                                 CultureInfo.InvariantCulture, out decimal decimalValue))
             {
                 return decimalValue;

@@ -46,7 +46,7 @@ namespace Ixbenix.Helper.ViewHelper
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Convert the string back to a decimal
-            if (value is string stringValue && decimal.TryParse(stringValue.Replace(".", "").Replace(",", "."), NumberStyles.AllowDecimalPoint,
+            if (value is string stringValue && decimal.TryParse(stringValue.Replace(".", "").Replace(",", "."), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint,
                                                                 CultureInfo.InvariantCulture, out decimal decimalValue))
             {
                 return decimalValue;
