@@ -276,9 +276,13 @@ namespace Ixbenix.Helper
                     VatAmount = (double)vatAmount
                 };
 
-                // Unlike SaveRecept, no check on the returned id is made here before updating the
-                // original receipt.
+                // As in SaveRecept, a header id below 1 means no credit note was issued, so the
+                // original receipt is left unlinked and nothing else is written.
                 localBilagnrId = await _addData.SaleHeaderAsync(saleHeaderModel);
+                if (localBilagnrId < 1)
+                {
+                    return 0;
+                }
 
                 await _updateData.SaleHeaderUpdateCreditInvoiceAsync(creditId, localBilagnrId);
 
@@ -593,8 +597,8 @@ namespace Ixbenix.Helper
                 return localBilagnrId;
             }
             int customerId = 0;
-            // The table must exist as a customer; an unknown name warns and stops. If the lookup
-            // throws, the order is still saved with customer id 0.
+            // The table must exist as a customer; an unknown name warns and stops, and so does a
+            // lookup that throws.
             if (!string.IsNullOrEmpty(customeName))
             {
                 try
@@ -613,6 +617,7 @@ namespace Ixbenix.Helper
                 catch (Exception ex1)
                 {
                     new View.MessageBoxCustom(ex1.Message, View.MessageType.Error, View.MessageButtons.Ok).ShowDialog();
+                    return 0;
                 }
             }
 
@@ -628,6 +633,10 @@ namespace Ixbenix.Helper
                 };
 
                 localBilagnrId = await _addData.ImmediateBilagHeaderAsync(saleHeaderModel, false);
+                if (localBilagnrId < 1)
+                {
+                    return 0;
+                }
             }
             catch (Exception ex1)
             {
