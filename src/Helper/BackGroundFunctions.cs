@@ -171,7 +171,7 @@ namespace Ixbenix.Helper
       }
       public async Task GetLanguageInfo()
       {
-         // Runs on a worker thread, so the error boxes below are created off the UI thread.
+         // Runs on a worker thread, so the error boxes below are shown through the UI thread.
          await Task.Run(() =>
          {
             try
@@ -212,13 +212,13 @@ namespace Ixbenix.Helper
                   }
                   catch (Exception ex)
                   {
-                     new View.MessageBoxCustom("Error: " + ex.Message, View.MessageType.Error, View.MessageButtons.Ok).ShowDialog();
+                     Application.Current.Dispatcher.Invoke(() => new View.MessageBoxCustom("Error: " + ex.Message, View.MessageType.Error, View.MessageButtons.Ok).ShowDialog());
                   }
                }
             }
             catch (Exception ex)
             {
-               new View.MessageBoxCustom("Error: " + ex.Message, View.MessageType.Error, View.MessageButtons.Ok).ShowDialog();
+               Application.Current.Dispatcher.Invoke(() => new View.MessageBoxCustom("Error: " + ex.Message, View.MessageType.Error, View.MessageButtons.Ok).ShowDialog());
             }
          });
       }

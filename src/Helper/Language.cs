@@ -627,7 +627,7 @@ namespace Ixbenix.Helper
             catch (Exception ex)
             {
 
-                new View.MessageBoxCustom(ex.Message, View.MessageType.Error, View.MessageButtons.Ok).ShowDialog();
+                Application.Current.Dispatcher.Invoke(() => new View.MessageBoxCustom(ex.Message, View.MessageType.Error, View.MessageButtons.Ok).ShowDialog());
             }
             return messageName;
         }
