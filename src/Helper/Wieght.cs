@@ -51,8 +51,8 @@ namespace Ixbenix.Helper
                     try
                     {
                         // ACS-A opens its own port at 9600 8N1. The data handler stores the reply
-                        // and closes this port.
-                        SerialPort s = new SerialPort(pName, 9600, Parity.None, 8, StopBits.One);
+                        // and closes this port; it is closed here too when no reply comes.
+                        using SerialPort s = new SerialPort(pName, 9600, Parity.None, 8, StopBits.One);
                         s.Open();
                         s.DataReceived += SerialPort_DataReceived;
 
@@ -204,7 +204,7 @@ namespace Ixbenix.Helper
             Regex r = new Regex("^[-+]?[0-9]?[.]*\\.?[0-9]+$");
             for (int t = 0; t < data.Length; t++)
             {
-                if (r.IsMatch(Convert.ToString(data[t])) || (data[t] == '.'))
+                if (r.IsMatch(Convert.ToString(data[t])) || (data[t] == '.') || (data[t] == '-' && newData == ""))
                 {
                     newData = newData + Convert.ToString(data[t]);
                 }
