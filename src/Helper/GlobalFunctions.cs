@@ -155,15 +155,15 @@ namespace Ixbenix.Helper
                     // Denmark rounds to the nearest 0.50. For example, 12.20 becomes 12, 12.30
                     // becomes 12.50 and 12.80 becomes 13.
                     case (int)Enums.SupportedCountry.Denmark:
-                        if (val2 > decimal.Parse("0,24") && val2 < decimal.Parse("0,75"))
+                        if (val2 > 0.24m && val2 < 0.75m)
                         {
-                            afrundRes = val1 + decimal.Parse("0,5");
+                            afrundRes = val1 + 0.5m;
                         }
-                        else if (val2 <= decimal.Parse("0,24"))
+                        else if (val2 <= 0.24m)
                         {
                             afrundRes = val1;
                         }
-                        else if (val2 >= decimal.Parse("0,75"))
+                        else if (val2 >= 0.75m)
                         {
                             afrundRes = val1 + 1;
                         }
@@ -172,11 +172,11 @@ namespace Ixbenix.Helper
                         // -12.30 becomes -12.50 and -12.80 becomes -13.
                         if (belob < new decimal(0))
                         {
-                            if (val2 <= decimal.Parse("-0,25") && val2 >= decimal.Parse("-0,74"))
+                            if (val2 <= -0.25m && val2 >= -0.74m)
                             {
-                                afrundRes -= decimal.Parse("0,5");
+                                afrundRes -= 0.5m;
                             }
-                            else if (val2 <= decimal.Parse("-0,75"))
+                            else if (val2 <= -0.75m)
                             {
                                 afrundRes -= 1;
                             }
@@ -190,15 +190,15 @@ namespace Ixbenix.Helper
                         //0,01-0,49
                         //,01-,49,00
                         //,50-,99,00
-                        if (val2 < decimal.Parse("0,50"))
+                        if (val2 < 0.50m)
                         {
                             afrundRes = val1;
                         }
-                        else if (val2 >= decimal.Parse("0,50"))
+                        else if (val2 >= 0.50m)
                         {
                             afrundRes = val1 + 1;
                         }
-                        if (belob < 0 && val2 <= decimal.Parse("-0,50"))
+                        if (belob < 0 && val2 <= -0.50m)
                         {
                             afrundRes -= 1;
                         }
@@ -226,7 +226,7 @@ namespace Ixbenix.Helper
         /// <summary>
         /// Rounding used for change given back. It starts from the whole part, so any fraction not
         /// matched below is dropped. A Danish fraction of 0.245 stays at val1 here, while Afrunding
-        /// would raise it to .50. A parse failure returns 0 here, not the input amount.
+        /// would raise it to .50.
         /// </summary>
         public decimal AfrundingTilbagBetaling(decimal belob)
         {
@@ -245,21 +245,21 @@ namespace Ixbenix.Helper
                 case (int)SupportedCountry.Denmark:
                     try
                     {
-                        if (val2 >= decimal.Parse("0,25") && val2 <= decimal.Parse("0,74"))
+                        if (val2 >= 0.25m && val2 <= 0.74m)
                         {
-                            afrundRes = afrundRes + decimal.Parse("0,5");
+                            afrundRes = afrundRes + 0.5m;
                         }
-                        else if (val2 >= decimal.Parse("0,75"))
+                        else if (val2 >= 0.75m)
                         {
                             afrundRes = afrundRes + 1;
                         }
                         if (belob < 0)
                         {
-                            if (val2 <= decimal.Parse("-0,25") && val2 >= decimal.Parse("-0,74"))
+                            if (val2 <= -0.25m && val2 >= -0.74m)
                             {
-                                afrundRes = afrundRes - decimal.Parse("0,5");
+                                afrundRes = afrundRes - 0.5m;
                             }
-                            else if (val2 <= decimal.Parse("-0,75"))
+                            else if (val2 <= -0.75m)
                             {
                                 afrundRes = afrundRes - 1;
                             }
@@ -277,11 +277,11 @@ namespace Ixbenix.Helper
                         //0,01-0,49
                         //,01-,49,00
                         //,50-,99,00
-                        if (val2 >= decimal.Parse("0,50"))
+                        if (val2 >= 0.50m)
                         {
                             afrundRes = afrundRes + 1;
                         }
-                        if (belob < 0 && val2 <= decimal.Parse("-0,50"))
+                        if (belob < 0 && val2 <= -0.50m)
                         {
                             afrundRes = afrundRes - 1;
                         }
@@ -319,7 +319,7 @@ namespace Ixbenix.Helper
                 var offer = await _getData.OfferByIdAsync(offerId);
                 if (offer.Id > 0)
                 {
-                    bool isAdded = true;
+                    bool isAdded = AddOrDelete;
                     if (offerList.Count > 0)
                     {
                         int leftQtyDiff = 0;
@@ -730,7 +730,7 @@ namespace Ixbenix.Helper
             var processStartInfo = new ProcessStartInfo()
             {
                 FileName = "powershell.exe",
-                Arguments = $"-ExecutionPolicy Bypass -NoProfile -NoExit -Command \"{script}\"",
+                Arguments = $"-ExecutionPolicy Bypass -NoProfile -Command \"{script}\"",
                 Verb = "runas",
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
@@ -848,7 +848,7 @@ namespace Ixbenix.Helper
         /// </summary>
         public BitmapImage GetSmallImage(string path)
         {
-            Image image = Image.FromFile(path);
+            using Image image = Image.FromFile(path);
 
             System.Drawing.Size size = new System.Drawing.Size(200, 200);
             int actualHeight = image.Height;
@@ -871,7 +871,7 @@ namespace Ixbenix.Helper
             int newWidth = (int)(actualWidth * percent);
             int newHeight = (int)(actualHeight * percent);
 
-            var newImage = new Bitmap(newWidth, newHeight);
+            using var newImage = new Bitmap(newWidth, newHeight);
             var gr = Graphics.FromImage(newImage);
             gr.InterpolationMode = InterpolationMode.HighQualityBicubic;
             gr.DrawImage(image, 0, 0, newWidth, newHeight);
@@ -895,7 +895,7 @@ namespace Ixbenix.Helper
         /// </summary>
         public byte[] GetSmallDBImage(string path)
         {
-            Image image = Image.FromFile(path);
+            using Image image = Image.FromFile(path);
 
             System.Drawing.Size size = new System.Drawing.Size(200, 200);
             int actualHeight = image.Height;
@@ -918,7 +918,7 @@ namespace Ixbenix.Helper
             int newWidth = (int)(actualWidth * percent);
             int newHeight = (int)(actualHeight * percent);
 
-            Bitmap newImage = new Bitmap(newWidth, newHeight);
+            using Bitmap newImage = new Bitmap(newWidth, newHeight);
             Graphics gr = Graphics.FromImage(newImage);
             gr.InterpolationMode = InterpolationMode.HighQualityBicubic;
             gr.DrawImage(image, 0, 0, newWidth, newHeight);
