@@ -153,7 +153,7 @@ namespace Ixbenix.Helper
                 {
                     if (item.Description.Length > 36)
                     {
-                        descriptionOver36++;
+                        descriptionOver36 += (item.Description.Length - 1) / 36;
                     }
 
                     if (!string.IsNullOrWhiteSpace(item.Comment))
@@ -166,12 +166,12 @@ namespace Ixbenix.Helper
                     }
                 }
 
-                // Estimates the page count. Every item line counts once, a description over 36
-                // characters adds one line, a comment adds one, and a comment over 36 characters
-                // adds another. The total is divided by LINES_PER_SIDE with integer division, and
-                // one is added. Example: 40 lines plus 5 extra with both card and cash paid
-                // (LINES_PER_SIDE 31) gives 45 / 31 + 1 = 2 pages. A count that is an exact
-                // multiple also rounds up: 33 / 33 + 1 = 2.
+                // Estimates the page count. Every item line counts once, a description adds a line
+                // for each 36 characters past its first 36, a comment adds one, and a comment over
+                // 36 characters adds another. The total is divided by LINES_PER_SIDE with integer
+                // division, and one is added. Example: 40 lines plus 5 extra with both card and
+                // cash paid (LINES_PER_SIDE 31) gives 45 / 31 + 1 = 2 pages. A count that is an
+                // exact multiple also rounds up: 33 / 33 + 1 = 2.
                 pageAntal = ((SalesLinesList.Count() + descriptionOver36) / LINES_PER_SIDE + 1);
                 totalPages = pageAntal;
                 Taxs.Clear();
@@ -245,7 +245,7 @@ namespace Ixbenix.Helper
                     e.Graphics.DrawLine(lineThick, firstCol, 1028 - 790, 790, 1028 - 790);
                     if (companyInfo.Image != null)
                     {
-                        Image image = Image.FromStream(companyInfo.Image);
+                        using Image image = Image.FromStream(companyInfo.Image);
                         e.Graphics.DrawImage(image, 220, copmimagePositionY, 300, 110);
                     }
                     e.Graphics.DrawLine(lineThick, firstCol, lineSeperatorFileTextTop, 790,
@@ -892,7 +892,7 @@ namespace Ixbenix.Helper
                 {
                     if (item.Description.Length > 36)
                     {
-                        descriptionOver36++;
+                        descriptionOver36 += (item.Description.Length - 1) / 36;
                     }
 
                     if (!string.IsNullOrWhiteSpace(item.Comment))
@@ -1253,9 +1253,7 @@ namespace Ixbenix.Helper
                         countLine++;
                     }
 
-                    // The PDF checks DiscountPercent here, where the printed A4 checks Discount. A
-                    // discount amount with a percent of 0 is left out of the PDF.
-                    if (SalesHeader.DiscountPercent != 0 && countLine < linesPerSheet)
+                    if (SalesHeader.Discount != 0 && countLine < linesPerSheet)
                     {
                         descriptionCountLine++;
                         XPoint xpd = new XPoint(descriptionCol, fileTextBaseY + (firstColDownLineInc * countLine));
@@ -1620,7 +1618,7 @@ namespace Ixbenix.Helper
                     {
                         if (companyInfo.Image != null)
                         {
-                            Image image = Image.FromStream(companyInfo.Image);
+                            using Image image = Image.FromStream(companyInfo.Image);
                             e.Graphics.DrawImage(image, 10, 10, 300, 200);
                             // With a logo drawn 200 points high from y = 10, the text starts at y
                             // = 260.
