@@ -108,8 +108,8 @@ namespace Ixbenix.Helper
          }
 
          lastStableCtsState = mySerialPort.CtsHolding;
-         // Starting opposite to the stable state means the first settled change is always logged.
-         lastReportedCtsState = !lastStableCtsState; // To ensure an initial state change report
+         // Starting equal to the stable state means the first settled change is always logged.
+         lastReportedCtsState = lastStableCtsState; // To ensure an initial state change report
          Console.WriteLine("Initial CTS state is: " + lastStableCtsState);
 
          // CTS must stay unchanged for 50 ms after its last flip before it counts, so contact
@@ -150,8 +150,8 @@ namespace Ixbenix.Helper
                // Each flip restarts the 50 ms window, so only the final state after bouncing is
                // used.
                currentCtsState = mySerialPort.CtsHolding;
-               debounceTimer.Stop(); // Stop any existing timers
-               debounceTimer.Start(); // Start a new timer to hold the event for a debounce period
+               debounceTimer?.Stop(); // Stop any existing timers
+               debounceTimer?.Start(); // Start a new timer to hold the event for a debounce period
             }
          }
       }
@@ -189,8 +189,9 @@ namespace Ixbenix.Helper
             newRecord.EventTypeID = eventTypeId;
             var result = await _addData.EventAsync(newRecord);
          }
-         catch
+         catch (Exception ex)
          {
+            LogFile.Write("Save cash drawer event", ex);
          }
       }
    }
