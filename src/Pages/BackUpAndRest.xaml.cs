@@ -83,7 +83,18 @@ namespace Ixbenix.Pages
                         // The restore timeout is 60 seconds against 120 for the backup; a larger
                         // database may need more.
                         oCmd.CommandTimeout = 60;
-                        oCmd.ExecuteNonQuery();
+                        try
+                        {
+                            oCmd.ExecuteNonQuery();
+                        }
+                        catch
+                        {
+                            // A failed restore would leave the database single-user, locking
+                            // the other stations out, so it is opened to all again first.
+                            oCmd.CommandText = "use master ALTER DATABASE Ixbenix SET multi_user";
+                            oCmd.ExecuteNonQuery();
+                            throw;
+                        }
                     }
                     oConn.Close();
                 }
