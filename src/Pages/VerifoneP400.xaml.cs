@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using Ixbenix.Helper;
@@ -39,12 +40,13 @@ namespace Ixbenix.Pages
             try
             {
                 // decimal.Parse uses the current culture, so the amount text must match its
-                // decimal separator; empty or non-numeric text sends nothing.
+                // decimal separator, and a group separator is refused rather than read as one;
+                // empty or non-numeric text sends nothing and shows the error.
                 Messenger.Send(new TransactionParameters.PurchaseBuilder()
                     .EcrId(GlobalInfo.EcrId)
                     .ForceOffline(false)  // True/False should transaction be processed offline
                     .EcrTransactionId(new TransactionId(GlobalInfo.EcrId, DateTime.Now)) // Unique, ordered transaction id
-                    .Amount(decimal.Parse(tbAmount.Text))
+                    .Amount(decimal.Parse(tbAmount.Text, NumberStyles.Float))
                     .Currency(CurrencyType.DKK)
                     .AddTokenRequest(new TokenRequest.Builder()
                         .Type(TokenType.NorwayLoyalty)
@@ -53,6 +55,7 @@ namespace Ixbenix.Pages
             }
             catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -66,6 +69,7 @@ namespace Ixbenix.Pages
             }
             catch (ArgumentException ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -81,6 +85,7 @@ namespace Ixbenix.Pages
             }
             catch (ArgumentException ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -95,6 +100,7 @@ namespace Ixbenix.Pages
             }
             catch (ArgumentException ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -109,12 +115,13 @@ namespace Ixbenix.Pages
                 Messenger.Send(new TransactionParameters.RefundBuilder()
                     .EcrId(GlobalInfo.EcrId)
                     .EcrTransactionId(new TransactionId(GlobalInfo.EcrId, DateTime.Now)) // Unique, ordered transaction id
-                    .Amount(decimal.Parse(tbAmount.Text))
+                    .Amount(decimal.Parse(tbAmount.Text, NumberStyles.Float))
                     .Currency(CurrencyType.DKK)
                     .Build());
             }
             catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -132,6 +139,7 @@ namespace Ixbenix.Pages
             }
             catch (ArgumentException ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
     }
