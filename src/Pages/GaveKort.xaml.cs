@@ -39,7 +39,7 @@ namespace Ixbenix.Pages
             ///////// Done Multilanguage/////////
 
 
-            textBoxDateFrom.Text = DateTime.Today.AddYears(1).ToShortDateString();
+            textBoxDateFrom.Text = DateTime.Today.AddYears(1).ToString(GlobalInfo.DateOnlyFormat);
             tbId.Focus();
         }
 
@@ -70,17 +70,16 @@ namespace Ixbenix.Pages
 
         private void calendarFrom_SelectedDatesChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            // This keeps the first 10 characters of the date's string form, e.g. "24-12-2025
-            // 00:00:00" becomes "24-12-2025". It relies on the current culture printing the date
-            // part in exactly 10 characters.
-            textBoxDateFrom.Text = calendarFrom.SelectedDate.ToString().Substring(0, 10);
+            // The date is written the way the program reads it back, e.g. "24-12-2025"; a cleared
+            // selection empties the box.
+            textBoxDateFrom.Text = calendarFrom.SelectedDate?.ToString(GlobalInfo.DateOnlyFormat) ?? "";
             gbDateFrom.Visibility = Visibility.Hidden;
             textBoxDateFrom.Focus();
         }
         private void calendarFrom2_SelectedDatesChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            // This uses the same 10-character cut as the first calendar.
-            textBoxDateFrom2.Text = calendarFrom2.SelectedDate.ToString().Substring(0, 10);
+            // This writes the date the same way as the first calendar.
+            textBoxDateFrom2.Text = calendarFrom2.SelectedDate?.ToString(GlobalInfo.DateOnlyFormat) ?? "";
             gbDateFrom2.Visibility = Visibility.Hidden;
             textBoxDateFrom2.Focus();
         }
@@ -91,13 +90,13 @@ namespace Ixbenix.Pages
         {
             if (e.Key == Key.Return && textBoxDateFrom.Text == "d")
             {
-                textBoxDateFrom.Text = DateTime.Now.AddYears(1).ToString().Substring(0, 10);
+                textBoxDateFrom.Text = DateTime.Now.AddYears(1).ToString(GlobalInfo.DateOnlyFormat);
             }
             // The else below belongs only to this if. Focus moves on when the first date is
             // non-empty and not "d", and the second date was not just expanded.
             if (e.Key == Key.Return && textBoxDateFrom2.Text == "d")
             {
-                textBoxDateFrom2.Text = DateTime.Now.AddYears(1).ToString().Substring(0, 10);
+                textBoxDateFrom2.Text = DateTime.Now.AddYears(1).ToString(GlobalInfo.DateOnlyFormat);
             }
             else
           if (e.Key == Key.Return && textBoxDateFrom.Text != "d" && textBoxDateFrom.Text != "")

@@ -103,7 +103,7 @@ namespace Ixbenix.Pages
             var result = true;
             // A lone decimal separator is let through so one can be typed. Any other text passes
             // only if every character is a digit, and an empty string passes.
-            if (str == NumberFormatInfo.CurrentInfo.PercentDecimalSeparator) return true;
+            if (str == NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) return true;
             for (int i = 0, n = str.Length; i < n; i++)
             {
                 var c = str[i];
@@ -547,9 +547,9 @@ namespace Ixbenix.Pages
 
         private void CalendarFrom_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Keeps the first 10 characters of the selected date's text, which is the date part
-            // only when the current culture prints a 10-character date first, e.g. dd-MM-yyyy.
-            tbDateFrom.Text = calendarFrom.SelectedDate.ToString().Substring(0, 10);
+            // The picker takes the date itself, so no text has to be cut or parsed; a cleared
+            // selection clears it.
+            tbDateFrom.SelectedDate = calendarFrom.SelectedDate;
             // The pop-up closes and focus returns to the picker so keyboard entry can continue.
             gbDateFrom.Visibility = Visibility.Collapsed;
             tbDateFrom.Focus();
@@ -562,14 +562,14 @@ namespace Ixbenix.Pages
 
         private void CalendarTo_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
         {
-            tbDateTo.Text = calendarTo.SelectedDate.ToString().Substring(0, 10);
+            tbDateTo.SelectedDate = calendarTo.SelectedDate;
             gbDateTo.Visibility = Visibility.Collapsed;
             tbDateTo.Focus();
         }
 
         private void CalendarFrom2_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
         {
-            tbDateFrom2.Text = calendarFrom2.SelectedDate.ToString().Substring(0, 10);
+            tbDateFrom2.SelectedDate = calendarFrom2.SelectedDate;
             gbDateFrom2.Visibility = Visibility.Collapsed;
             tbDateFrom2.Focus();
         }
@@ -581,7 +581,7 @@ namespace Ixbenix.Pages
 
         private void CalendarTo2_SelectedDatesChanged(object sender, SelectionChangedEventArgs e)
         {
-            tbDateTo2.Text = calendarTo2.SelectedDate.ToString().Substring(0, 10);
+            tbDateTo2.SelectedDate = calendarTo2.SelectedDate;
             gbDateTo2.Visibility = Visibility.Collapsed;
             tbDateTo2.Focus();
         }
