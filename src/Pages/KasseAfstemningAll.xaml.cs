@@ -90,7 +90,7 @@ namespace Ixbenix.Pages
             bool ret = true;
             // The separator passes only when typed on its own. Mixed input such as "1a" fails
             // because every character must be a digit.
-            if (str == CultureInfo.CurrentCulture.NumberFormat.PercentDecimalSeparator)
+            if (str == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)
             {
                 return ret;
             }
@@ -107,7 +107,7 @@ namespace Ixbenix.Pages
         {
             bool ret = true;
             // Same rule as above, but a lone negative sign is also accepted.
-            if (str == CultureInfo.CurrentCulture.NumberFormat.PercentDecimalSeparator || str == CultureInfo.CurrentCulture.NumberFormat.NegativeSign)
+            if (str == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator || str == CultureInfo.CurrentCulture.NumberFormat.NegativeSign)
             {
                 return ret;
             }

@@ -197,7 +197,7 @@ namespace Ixbenix.Pages
         {
             bool ret = true;
 
-            if (str == NumberFormatInfo.CurrentInfo.PercentDecimalSeparator)
+            if (str == NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator)
                 return ret;
 
             int len = str.Length;
