@@ -233,6 +233,10 @@ namespace Ixbenix.Pages
                     totalPages = 0;
                 }
 
+                // The page's font, pen and format hold GDI handles, so they are freed here.
+                font.Dispose();
+                bluePen.Dispose();
+                rightAlign.Dispose();
 
             }
             catch (System.Exception ex)
@@ -396,8 +400,8 @@ namespace Ixbenix.Pages
                         string[] test = currentListBoxItem.Split(charArray);
 
 
-                        // An entry with too few fields throws IndexOutOfRangeException, and the
-                        // empty catch ignores it. The form may then be filled only in part.
+                        // An entry with too few fields throws IndexOutOfRangeException, which the
+                        // catch shows. The form may then be filled only in part.
                         tbMaxKredit.Text = test[10];
                         tbNavn.Text = test[0];
                         tbAdd.Text = test[1];
@@ -438,7 +442,7 @@ namespace Ixbenix.Pages
             }
             catch (System.Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 
