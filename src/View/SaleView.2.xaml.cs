@@ -220,7 +220,7 @@ namespace Ixbenix.View
                     _dankort = _dankort * -1;
                 }
 
-                string dk = _dankort.ToString().Replace(".", "").Replace(",", "");
+                string dk = ((int)(_dankort * 100)).ToString();
 
                 if (textBoxDankort.Text.Return2DecimalFromText() != 0)
                 {
@@ -228,8 +228,10 @@ namespace Ixbenix.View
                     terminalPaymentStarted = true;
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                MessageBoxCustom messageBoxCustom = new MessageBoxCustom(e.Message, MessageType.Error);
+                messageBoxCustom.ShowDialog();
             }
         }
 
@@ -538,8 +540,7 @@ namespace Ixbenix.View
 
                 var paymentRequestModel = new MP_PaymentRequestModel(
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency
-                               ?? "", _dankort.ToString().Replace(",",
-                            "").Replace(".", "").ReturnIntFromText()),
+                               ?? "", (int)(_dankort * 100)),
                     new PaymentMethod("WALLET"),
                     reference ?? "",
                     "https://developer.vippsmobilepay.com/docs/example-pages/result-page",
@@ -550,7 +551,7 @@ namespace Ixbenix.View
                    
                 var captureModel = new MP_PaymentRequestModel(
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency ?? "",
-                        _dankort.ToString().Replace(",", "").Replace(".", "").ReturnIntFromText())
+                        (int)(_dankort * 100))
                 );
 
 
@@ -639,7 +640,7 @@ namespace Ixbenix.View
                 var paymentRequestModel = new MP_PaymentRequestModel
                 (
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency ?? "",
-                        _dankort.ToString().Replace(",", "").Replace(".", "").ReturnIntFromText()),
+                        (int)(_dankort * 100)),
                     new PaymentMethod("WALLET"),
                     reference,
                     "https://developer.vippsmobilepay.com/docs/example-pages/result-page",
@@ -650,7 +651,7 @@ namespace Ixbenix.View
                 var captureModel = new MP_PaymentRequestModel
                 (
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency ?? "",
-                        _dankort.ToString().Replace(",", "").Replace(".", "").ReturnIntFromText())
+                        (int)(_dankort * 100))
                 );
          
 
@@ -716,8 +717,7 @@ namespace Ixbenix.View
                 });
 
                 flatPayConnectTransactionRequestModel.amount =
-                    _dankort.ToString()
-                        .Replace(",", "").Replace(".", "").ReturnIntFromText();
+                    (int)(_dankort * 100);
 
                 flatPayConnectTransactionRequestModel.transactionType = "SALE";
                 flatPayConnectTransactionRequestModel.reference = $"{Guid.NewGuid()}";

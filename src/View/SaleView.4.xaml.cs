@@ -60,7 +60,9 @@ namespace Ixbenix.View
                 if (tbInput.Text.Contains('*'))
                 {
                     var split = tbInput.Text.Split('*');
-                    amount = int.Parse(split[0]);
+                    amount = TryParse.ReturnIntFromText(split[0]);
+                    if (amount == 0)
+                        amount = 1;
                     if(GlobalInfo.CompanyInfo.Tax == false || IsExportInvoice == true)
                     {
                         // When the company Tax flag is off or the invoice is an export, the typed
@@ -186,9 +188,8 @@ namespace Ixbenix.View
 
                 VexelPayTransactionResponsModel startResult = null;
                 var saleRequest = new VexelPayTransactionRequestModel();
-                // The amount is sent in minor units by stripping the decimal separators, so 125.50
-                // becomes 12550.
-                saleRequest.amountTrans = TryParse.ReturnIntFromText(_dankort.ToString().Replace(",","").Replace(".",""));
+                // The amount is sent in minor units, so 125.50 becomes 12550 and 100 becomes 10000.
+                saleRequest.amountTrans = (int)(_dankort * 100);
                 saleRequest.transType = "SALE";
                 saleRequest.reference = refession;
                 startResult = await vexelPayApi.PostTransactionAsync(saleRequest);
@@ -229,7 +230,7 @@ namespace Ixbenix.View
                         vexelPayDialogBox.Status = result?.GetStatusesList()?.LastOrDefault()?.statusDescription ?? "Please Wait...";
 
                         // Status 12 also ends polling.
-                        if (result.GetStatusesList().Any(x => x.statusValue == 12))
+                        if (result?.GetStatusesList().Any(x => x.statusValue == 12) == true)
                             break;
 
                         await Task.Delay(200);
@@ -238,7 +239,7 @@ namespace Ixbenix.View
                     // Only status 2 saves the invoice, with the full result JSON, the card scheme
                     // and the transaction id. Every other outcome is logged and the sale is
                     // stopped.
-                    if (result.GetStatusesList().Any(x => x.statusValue == 2))
+                    if (result?.GetStatusesList().Any(x => x.statusValue == 2) == true)
                         await SaveInvoice(false, JsonConvert.SerializeObject(result), result.CardScheme, startResult.uti);
                     else
                     {
