@@ -38,6 +38,7 @@ namespace Ixbenix.View
         public static extern bool SetDefaultPrinter(string Name);
 
         private List<MoneyModel> moneyList = new List<MoneyModel>();
+        private Task moneyTextBoxsCreated;
         private Dictionary<string, string> messageName = new Dictionary<string, string>();
 
         public DailyReportEditView()
@@ -55,7 +56,7 @@ namespace Ixbenix.View
             _thread.Start();
 
             textBoxDateFrom.Text = DateTime.Today.ToString() ?? "";
-            CreateMoneyTextBoxs();
+            moneyTextBoxsCreated = CreateMoneyTextBoxs();
             btnPrintOne.Click += Buttun_Print_Click;
             textBoxUdenLandskValutae.TextChanged += Texte_TextChanged;
             textBoxValutaTypee.TextChanged += Texte_TextChanged;
@@ -117,6 +118,7 @@ namespace Ixbenix.View
             {
                 if (obj is TextBox)
                 {
+                    ((TextBox)obj).GotFocus -= TextBox_GotFocus;
                     ((TextBox)obj).GotFocus += TextBox_GotFocus;
                     if (isReset)
                     {
@@ -130,6 +132,7 @@ namespace Ixbenix.View
             {
                 if (obj is TextBox)
                 {
+                    ((TextBox)obj).GotFocus -= TextBox_GotFocus;
                     ((TextBox)obj).GotFocus += TextBox_GotFocus;
                     if (isReset)
                     {
@@ -149,6 +152,7 @@ namespace Ixbenix.View
             {
                 if (obj is TextBox)
                 {
+                    ((TextBox)obj).GotFocus -= TextBox_GotFocus;
                     ((TextBox)obj).GotFocus += TextBox_GotFocus;
                     if (isReset)
                     {
@@ -291,8 +295,7 @@ namespace Ixbenix.View
         /// Builds one input box per denomination and per revenue payment, plus a read-only box per
         /// active payment. Each item takes a star column followed by a narrow spacer column, so the
         /// item columns are 0, 2, 4 and so on. Box names are registered so that FindName can reach
-        /// them later. The constructor does not await this method, so a SearchFunc that runs
-        /// immediately may find no boxes yet.
+        /// them later. SearchFunc waits for this method, so a report loads into the boxes.
         /// </summary>
         private async Task CreateMoneyTextBoxs()
         {
@@ -308,12 +311,13 @@ namespace Ixbenix.View
             var countMax = moneyCoinCount > moneyBankNoteCount ? moneyCoinCount : moneyBankNoteCount;
             countMax = countMax > paymentInCount ? countMax : paymentInCount;
 
-            // Only the revenue grid gets explicit columns here. The non-revenue grid has none
-            // added, so every box placed in it falls into its single column.
+            // The revenue and non-revenue grids get one star column and one spacer per payment.
             for (int index = 0; index < paymentInCount; index++)
             {
                 gridDigitalReadedFromDB.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
                 gridDigitalReadedFromDB.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(5) });
+                gridDigitalReadedFromDBNotRevenue.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
+                gridDigitalReadedFromDBNotRevenue.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(5) });
             }
 
             for (int index = 0; index < countMax; index++)
@@ -383,6 +387,8 @@ namespace Ixbenix.View
                 countMax = countMax + 2;
             }
 
+            // The non-revenue read-only boxes start at column 0.
+            paymentInCount = 0;
             foreach (var paymentIn in GlobalInfo.ActivePayments.Where(x => !x.IsRevenue))
             {
                 TextBox tbRegister = new TextBox();
@@ -390,8 +396,6 @@ namespace Ixbenix.View
                 HintAssist.SetHint(tbRegister, paymentIn.Name);
                 tbRegister.Name = "TextBoxDigitalReadedFromSystem_" + paymentIn.Id.ToString();
                 RegisterName("TextBoxDigitalReadedFromSystem_" + paymentIn.Id.ToString(), tbRegister);
-                // paymentInCount still holds the column-count value, so non-revenue boxes start at
-                // that column index rather than at 0.
                 Grid.SetColumn(tbRegister, paymentInCount);
                 gridDigitalReadedFromDBNotRevenue.Children.Add(tbRegister);
                 paymentInCount = paymentInCount + 2;
@@ -553,7 +557,7 @@ namespace Ixbenix.View
                     kasseTotale = TryParse.Return2DecimalFromText(TextBlockKAsseTotale.Text) + TryParse.Return2DecimalFromText(TextBlockStartBelobe.Text);
                     // This difference uses the stored counted total. For an itemised count Beregne
                     // runs again at the end of the method and recomputes it from moneyList.
-                    textBoxDifIAlte.Text = TryParse.NumberFormat(total - sale.TotalDagensSalg - sale.TotalKreditBetaling);
+                    textBoxDifIAlte.Text = TryParse.NumberFormat(total - (sale?.TotalDagensSalg ?? 0) - (sale?.TotalKreditBetaling ?? 0));
 
                     var test = await _getData.KasseAfstemningPaymentAsync(kasseAfstemningId, computerId);
                     decimal notRevenue = 0;
@@ -583,9 +587,9 @@ namespace Ixbenix.View
 
         /// <summary>
         /// Writes the recount back only when a report is loaded (pengOptalingId &gt; 0). The header
-        /// gets the sum of all rows, including digital ones, with the foreign amount parsed as an
-        /// integer. The existing detail rows are then updated in place, and the counted rows not
-        /// stored yet are inserted.
+        /// gets the sum of all rows, including digital ones, with the foreign amount rounded to
+        /// whole units, as the count stores it. The existing detail rows are then updated in
+        /// place, and the counted rows not stored yet are inserted.
         /// </summary>
         private async void BtnSave_Click(object sender, RoutedEventArgs e)
         {
@@ -593,7 +597,7 @@ namespace Ixbenix.View
             {
                 if (pengOptalingId > 0)
                 {
-                    await _updateData.PengOptalingAsync(pengOptalingId, moneyList.Sum(x => x.Amount), textBoxValutaTypee.Text, TryParse.ReturnIntFromText(textBoxUdenLandskValutae.Text), moneyList.Where(x => x.PaymentId > 0).Sum(x => x.Amount), textBoxKommontare.Text);
+                    await _updateData.PengOptalingAsync(pengOptalingId, moneyList.Sum(x => x.Amount), textBoxValutaTypee.Text, (int)Math.Round(TryParse.ReturnDecimalFromText(textBoxUdenLandskValutae.Text), MidpointRounding.AwayFromZero), moneyList.Where(x => x.PaymentId > 0).Sum(x => x.Amount), textBoxKommontare.Text);
                     var pengOptalingMoneys = await _getData.PengOptalingMoneyAsync(pengOptalingId);
                     // Only stored cash rows whose denomination still exists in moneyList are
                     // updated.
@@ -709,6 +713,8 @@ namespace Ixbenix.View
         {
             try
             {
+                // The boxes and money rows are made before a report is loaded into them.
+                await moneyTextBoxsCreated;
                 // ResetAll does not clear the date box, but the text is saved and restored around
                 // it anyway.
                 var dato = textBoxDateFrom.Text;
@@ -764,21 +770,19 @@ namespace Ixbenix.View
 
         private void TextBoxSearch_KeyDown(object sender, KeyEventArgs e)
         {
-            // Typing "d" and pressing Enter fills in today's date as the first 10 characters of
-            // its string form.
+            // Typing "d" and pressing Enter fills in today's date.
             if (textBoxDateFrom.Text == "d")
             {
                 if (e.Key == Key.Return)
                 {
-                    textBoxDateFrom.Text = DateTime.Today.ToString().Substring(0, 10);
+                    textBoxDateFrom.Text = DateTime.Today.ToShortDateString();
                 }
             }
         }
 
         /// <summary>
         /// Zeroes every moneyList row without removing it, so the generated boxes and names stay
-        /// registered. ResetMoneyTextBoxs subscribes GotFocus again on every call, so the handlers
-        /// accumulate.
+        /// registered.
         /// </summary>
         private void ResetAll()
         {
@@ -1060,14 +1064,18 @@ namespace Ixbenix.View
 
         private void BtnPreviews_Click(object sender, RoutedEventArgs e)
         {
-            // DateTime.Parse uses the current culture and throws on text it cannot read.
-            textBoxDateFrom.Text = DateTime.Parse(textBoxDateFrom.Text).AddDays(-1).ToShortDateString(); ;
+            // The date is read in the current culture; text it cannot read leaves the box as it is.
+            if (!DateTime.TryParse(textBoxDateFrom.Text, out var date))
+                return;
+            textBoxDateFrom.Text = date.AddDays(-1).ToShortDateString(); ;
             SearchFunc();
         }
 
         private void BtnNext_Click(object sender, RoutedEventArgs e)
         {
-            textBoxDateFrom.Text = DateTime.Parse(textBoxDateFrom.Text).AddDays(1).ToShortDateString(); ;
+            if (!DateTime.TryParse(textBoxDateFrom.Text, out var date))
+                return;
+            textBoxDateFrom.Text = date.AddDays(1).ToShortDateString(); ;
             SearchFunc();
         }
 
