@@ -112,7 +112,7 @@ namespace Ixbenix.View
                 // ignores the rest.
                 Messenger.Register<string>(this,ChangeTab);
                 Messenger.Register<string>(this,MoveTableToAnotherTable);
-                LoadDataAsync();
+                LoadDataAsync().ContinueWith(t => Dispatcher.Invoke(() => new MessageBoxCustom(t.Exception.InnerException.Message, MessageType.Error).ShowDialog()), TaskContinuationOptions.OnlyOnFaulted);
                 // _posPlusApi is only created when CountryId is 2. For any other country it stays
                 // null, so code that uses it must be limited to that country.
                 if (GlobalInfo.CompanyInfo.CountryId == 2)
@@ -150,7 +150,7 @@ namespace Ixbenix.View
         /// </summary>
         public async Task<bool> LoadDataAsync()
         {
-            await Task.Run(async () =>
+            return await Task.Run(async () =>
             {
                 // Only Yomani terminals get a watcher. It raises OnYomaniAnswerChanged whenever
                 // svar.txt in the PointWare folder is written or changed.
@@ -325,7 +325,6 @@ namespace Ixbenix.View
                 });
                 return true;
             });
-            return false;
         }
         /// <summary>
         /// Only the first header and the first line list in the dictionary are used. The basket is
