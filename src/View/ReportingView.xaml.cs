@@ -22,7 +22,7 @@ namespace Ixbenix.View
         /// </summary>
         private Dictionary<string, string> messageName;
         private readonly RepportPurchaseHelper purchaseReport = new RepportPurchaseHelper();
-        private readonly GlobalFunctions gf = new GlobalFunctions();
+        private readonly GlobalFunctions globalFunctions = new GlobalFunctions();
 
         public ReportingView()
         {
@@ -70,7 +70,7 @@ namespace Ixbenix.View
         /// </summary>
         private async void BtnSale_Click(object sender, RoutedEventArgs e)
         {
-            dgSale.ItemsSource = await gf.GetSalesForAccounting(FromDate, ToDate, false);
+            dgSale.ItemsSource = await globalFunctions.GetSalesForAccounting(FromDate, ToDate, false);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Ixbenix.View
         /// </summary>
         private async void BtnAccounting_Click(object sender, RoutedEventArgs e)
         {
-            var files = await new Services.Accountant.AccountingReportService().CreateFiles(FromDate, ToDate, await gf.GetSalesForAccounting(FromDate, ToDate, false));
+            var files = await new Services.Accountant.AccountingReportService().CreateFiles(FromDate, ToDate, await globalFunctions.GetSalesForAccounting(FromDate, ToDate, false));
             tbAccountingFiles.Text = string.Join(Environment.NewLine, files);
         }
     }

@@ -68,7 +68,7 @@ namespace Ixbenix.View
 
                 if (line.OfferId > 0)
                 {
-                    var discount = await gf.TestOffer(line.ItemId, line.OfferId.Value, quantity, line.PriceWithTax, true);
+                    var discount = await globalFunctions.TestOffer(line.ItemId, line.OfferId.Value, quantity, line.PriceWithTax, true);
                     if (discount < 0)
                     {
                         var offerLine = new SaleLineModel(Offer.First()) { IsOffer = true, TaxId = line.TaxId, TaxPercent = line.TaxPercent, PriceAsIs = discount.ToString() };
@@ -84,7 +84,7 @@ namespace Ixbenix.View
                 await UpdateTotalPrice();
                 await UpdateOrderTransactionOnAddItem();
                 if (GlobalInfo.CompanyInfo.SerialPortOfLED?.StartsWith("COM") == true)
-                    serialPortComunication.writeTextToLedDisplay(line.Description, gf.ShowAmount(line.TotalPriceAsIs, false), LabelTotalBelob.Text);
+                    ledDisplay.writeTextToLedDisplay(line.Description, globalFunctions.ShowAmount(line.TotalPriceAsIs, false), LabelTotalBelob.Text);
             }
             catch (Exception ex)
             {
@@ -119,10 +119,10 @@ namespace Ixbenix.View
             var total = SaleItemsList.Sum(x => x.TotalPriceWithTax);
             var vat = SaleItemsList.Sum(x => x.TotalTaxValue);
             GlobalTotal = total;
-            tbTotalIkkeAfrund.Text = gf.ShowAmount(total, false);
-            LabelTotalBelob.Text = gf.ShowAmount(total, true);
-            TextBoxMoms.Text = gf.ShowAmount(vat, false);
-            tbSubTotalNetto.Text = gf.ShowAmount(total - vat, false);
+            tbTotalIkkeAfrund.Text = globalFunctions.ShowAmount(total, false);
+            LabelTotalBelob.Text = globalFunctions.ShowAmount(total, true);
+            TextBoxMoms.Text = globalFunctions.ShowAmount(vat, false);
+            tbSubTotalNetto.Text = globalFunctions.ShowAmount(total - vat, false);
             textBoxKontant.Text = "0";
             textBoxDankort.Text = "0";
             tbKreditTotal.Text = "0";
@@ -131,8 +131,8 @@ namespace Ixbenix.View
             btnKontantOneOne.IsEnabled = true;
             OnPropertyChanged(nameof(SaleItemsList));
             BtnSaleEnable();
-            if (cd != null)
-                cd.LabelTotalBelob.Text = LabelTotalBelob.Text;
+            if (customerDisplay != null)
+                customerDisplay.LabelTotalBelob.Text = LabelTotalBelob.Text;
             return Task.CompletedTask;
         }
 
@@ -273,7 +273,7 @@ namespace Ixbenix.View
             SaleItemsList.Remove(line);
             if (line.OfferId > 0)
             {
-                await gf.TestOffer(line.ItemId, line.OfferId.Value, 0, line.PriceWithTax, false);
+                await globalFunctions.TestOffer(line.ItemId, line.OfferId.Value, 0, line.PriceWithTax, false);
                 foreach (var offerLine in SaleItemsList.Where(x => x.IsOffer).ToList())
                     SaleItemsList.Remove(offerLine);
             }
@@ -418,7 +418,7 @@ namespace Ixbenix.View
             Customer = new CustomerModel();
             OnPropertyChanged(nameof(Customer));
             GlobalInfo.SpecialPriceLevel = 0;
-            gf.ResetOfferIndo();
+            globalFunctions.ResetOfferIndo();
             IsExportInvoice = false;
             FiskalyTransaction = new FiskalyModel();
             openOrderId = 0;
@@ -485,7 +485,7 @@ namespace Ixbenix.View
 
         private void WriteLog(string text)
         {
-            gf.WriteLog(text, null);
+            globalFunctions.WriteLog(text, null);
         }
 
         /// <summary>
@@ -524,7 +524,7 @@ namespace Ixbenix.View
         {
             var last = await _getData.HeaderLastSavedAsync(GlobalInfo.ComputerId);
             if (last?.InvoiceOrOrder == SupportedPrint.Invoice.ToString())
-                await gf.CreateAndSendEmailPDF(last.Id);
+                await globalFunctions.CreateAndSendEmailPDF(last.Id);
         }
 
         /// <summary>
@@ -597,10 +597,10 @@ namespace Ixbenix.View
         private async Task DrawTables()
         {
             ListBoxItems.Children.Clear();
-            TableDictionart = new Dictionary<int, string>();
+            TableDictionary = new Dictionary<int, string>();
             foreach (var table in await _getData.TablesAsync())
             {
-                TableDictionart[table.Id] = table.TableName;
+                TableDictionary[table.Id] = table.TableName;
                 var button = new Button { Name = "bt" + table.Id, Content = table.TableName, Width = 90, Height = 70, Margin = new Thickness(2) };
                 button.Click += (sender, e) => Messenger.Send("ClickOnDistinationTable_" + table.Id);
                 ListBoxItems.Children.Add(button);
@@ -621,7 +621,7 @@ namespace Ixbenix.View
         /// </summary>
         private async Task TableClick(Button button, bool moveBasket)
         {
-            var tableName = TableDictionart[button.Name.Substring(2).ReturnIntFromText()];
+            var tableName = TableDictionary[button.Name.Substring(2).ReturnIntFromText()];
             var addBasket = SaleItemsList.Count > 0 && string.IsNullOrEmpty(tbTableNo.Text);
             if (SaleItemsList.Count > 0 && !addBasket)
                 await ParkOnTable(tbTableNo.Text);
@@ -754,11 +754,11 @@ namespace Ixbenix.View
         private void OnYomaniAnswerChanged(object sender, FileSystemEventArgs e)
         {
             string result;
-            lock (point)
+            lock (pointWare)
             {
                 if (!terminalPaymentStarted || !File.Exists(GlobalInfo.VeriFoneSvarFile))
                     return;
-                result = point.ReadResult();
+                result = pointWare.ReadResult();
                 if (result == "")
                     return;
                 File.Delete(GlobalInfo.VeriFoneSvarFile);

@@ -71,7 +71,7 @@ namespace Ixbenix.View
       SaleItemsList = new ObservableCollection<SaleLineModel>(list.ToList().OrderBy(x => x.Id));
 
       if (GlobalInfo.CompanyInfo.ShowCustomerDisplay)
-        cd.listViewItems.DataContext = SaleItemsList;
+        customerDisplay.listViewItems.DataContext = SaleItemsList;
       await UpdateTotalPrice();
     }
   }

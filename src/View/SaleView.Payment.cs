@@ -45,7 +45,7 @@ namespace Ixbenix.View
             // ShowAmount's flag.
             if (tbInput.Text == "" && GlobalTotal != 0)
             {
-                textBoxKontant.Text = gf.ShowAmount(GlobalTotal, true);
+                textBoxKontant.Text = globalFunctions.ShowAmount(GlobalTotal, true);
                 BtnSaleEnable();
 
                 return;
@@ -54,13 +54,13 @@ namespace Ixbenix.View
             // The typed cash is rounded before use. The remainder goes back into the input; an
             // overpayment becomes change due, for example 100 given against 87.50 gives 12.50
             // change.
-            var afrundetKontantFromInput = gf.Afrunding(tbInput.Text.Return2DecimalFromText());
-            textBoxKontant.Text = gf.ShowAmount(afrundetKontantFromInput, false);
+            var afrundetKontantFromInput = globalFunctions.Afrunding(tbInput.Text.Return2DecimalFromText());
+            textBoxKontant.Text = globalFunctions.ShowAmount(afrundetKontantFromInput, false);
             var total = GlobalTotal - afrundetKontantFromInput;
 
             if (total > 0)
             {
-                tbInput.Text = gf.ShowAmount(total, false);
+                tbInput.Text = globalFunctions.ShowAmount(total, false);
             }
             else if (total == 0)
             {
@@ -71,7 +71,7 @@ namespace Ixbenix.View
             if (total < 0)
             {
                 tbInput.Text = "";
-                LabTilbagB.Text = gf.ShowAmount(total * -1, true);
+                LabTilbagB.Text = globalFunctions.ShowAmount(total * -1, true);
             }
 
             BtnSaleEnable();
@@ -93,7 +93,7 @@ namespace Ixbenix.View
             }
             else
             {
-                totalToPay = gf.Afrunding(GlobalTotal);
+                totalToPay = globalFunctions.Afrunding(GlobalTotal);
             }
 
             btnSale.IsEnabled = (totalInput > 0 && totalInput >= totalToPay && GlobalTotal != 0) ||
@@ -161,7 +161,7 @@ namespace Ixbenix.View
             if (tbInput.Text == "" && GlobalTotal != 0)
             {
                 textBoxKontant.Text = "0";
-                textBoxDankort.Text = gf.ShowAmount(GlobalTotal, false);
+                textBoxDankort.Text = globalFunctions.ShowAmount(GlobalTotal, false);
                 BtnSaleEnable();
                 return;
             }
@@ -181,12 +181,12 @@ namespace Ixbenix.View
             if (textBoxDankort.Text.ReturnDecimalFromText() == 0)
             {
                 // if there is no cash or No Kort input text box
-                total = textBoxKontant.Text.ReturnDecimalFromText() - gf.AfrundingTilbagBetaling(GlobalTotal);
+                total = textBoxKontant.Text.ReturnDecimalFromText() - globalFunctions.AfrundingTilbagBetaling(GlobalTotal);
             }
             else
             {
                 // if there is cash or card input text box
-                total = gf.AfrundingTilbagBetaling(-GlobalTotal + textBoxKontant.Text.ReturnDecimalFromText() +
+                total = globalFunctions.AfrundingTilbagBetaling(-GlobalTotal + textBoxKontant.Text.ReturnDecimalFromText() +
                                                    (textBoxDankort.Text.ReturnDecimalFromText()));
             }
 
@@ -197,7 +197,7 @@ namespace Ixbenix.View
 
             if (total > 0)
             {
-                LabTilbagB.Text = gf.ShowAmount(total, false);
+                LabTilbagB.Text = globalFunctions.ShowAmount(total, false);
             }
             else if (total < 0)
             {
@@ -206,7 +206,7 @@ namespace Ixbenix.View
                 messageBoxCustom.ShowDialog();
             }
 
-            textBoxDankort.Text = gf.ShowAmount(textBoxDankort.Text.Return2DecimalFromText(), false);
+            textBoxDankort.Text = globalFunctions.ShowAmount(textBoxDankort.Text.Return2DecimalFromText(), false);
             tbInput.Text = "";
             BtnSaleEnable();
         }
@@ -224,7 +224,7 @@ namespace Ixbenix.View
 
                 if (textBoxDankort.Text.Return2DecimalFromText() != 0)
                 {
-                    point.StartTransaction(transactionType, dk);
+                    pointWare.StartTransaction(transactionType, dk);
                     terminalPaymentStarted = true;
                 }
             }
@@ -373,7 +373,7 @@ namespace Ixbenix.View
             string transactionId = string.Empty;
             // A table number found in the table dictionary makes this an order rather than a
             // receipt.
-            var receiptType = TableDictionart.ContainsValue(tbTableNo.Text.ToString())
+            var receiptType = TableDictionary.ContainsValue(tbTableNo.Text.ToString())
                 ? FiskalyProcessDataStandardV1ReceiptReceipt_type.ORDER
                 : FiskalyProcessDataStandardV1ReceiptReceipt_type.RECEIPT;
             transactionId = await FiskalyAPI.StartTransactionAsync(receiptType);
@@ -398,7 +398,7 @@ namespace Ixbenix.View
             }
 
 
-            if (!TableDictionart.ContainsValue(tbTableNo.Text.ToString()))
+            if (!TableDictionary.ContainsValue(tbTableNo.Text.ToString()))
             {
                 // No order register
                 return true;
@@ -426,7 +426,7 @@ namespace Ixbenix.View
 
                 if (GlobalInfo.CompanyInfo.SerialPortOfLED.StartsWith("COM"))
                 {
-                    serialPortComunication.writeTextToLedDisplay("(Total)", tbTotalIkkeAfrund.Text,
+                    ledDisplay.writeTextToLedDisplay("(Total)", tbTotalIkkeAfrund.Text,
                         LabelTotalBelob.Text);
                 }
 

@@ -46,15 +46,15 @@ namespace Ixbenix.View
         private MobilePayQRView mobilePayQRView = new MobilePayQRView();
         private EventModel eventModel;
         private DBConnection dbconnection = new DBConnection();
-        private GlobalFunctions gf = new GlobalFunctions();
+        private GlobalFunctions globalFunctions = new GlobalFunctions();
         private MediaPlayer mediaPlayer;
         private readonly PosPlusApi _posPlusApi;
-        private bool tbtxtFoucuse = true;
-        private RADWAG_Weight serialPortComunication = new RADWAG_Weight(GlobalInfo.CompanyInfo.SerialPortOfLED);
-        private PointWareEkspedient point = new PointWareEkspedient();
-        private Dictionary<int, string> TableDictionart = new Dictionary<int, string>();
+        private bool tbtxtFocus = true;
+        private RADWAG_Weight ledDisplay = new RADWAG_Weight(GlobalInfo.CompanyInfo.SerialPortOfLED);
+        private PointWareEkspedient pointWare = new PointWareEkspedient();
+        private Dictionary<int, string> TableDictionary = new Dictionary<int, string>();
         public string xmlFile = @"D:\myXmlFile.xml";
-        private CustomerDisplayView cd;
+        private CustomerDisplayView customerDisplay;
         private bool changeFromUpdateBTN;
         private int touchHeaderId;
         private TextBox focusedControl;
@@ -222,9 +222,9 @@ namespace Ixbenix.View
                         // changes appear there live.
                         Window w = Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.Name.Equals("CustomerDisp"));
                         w?.Close();
-                        cd = new CustomerDisplayView();
-                        cd.listViewItems.DataContext = SaleItemsList;
-                        cd.Show();
+                        customerDisplay = new CustomerDisplayView();
+                        customerDisplay.listViewItems.DataContext = SaleItemsList;
+                        customerDisplay.Show();
                     }
 
                     TextBlockSubTotalNetto.Visibility = Visibility.Collapsed;
@@ -252,7 +252,7 @@ namespace Ixbenix.View
                     // "COM".
                     if (GlobalInfo.CompanyInfo.SerialPortOfLED.StartsWith("COM"))
                     {
-                        serialPortComunication.clearnDisplay();
+                        ledDisplay.clearnDisplay();
                     }
                     messageName = await Helper.Language.GetUserLanguage(this,$"{Models.Language.LanguageForm.kasse}", $"");
 
