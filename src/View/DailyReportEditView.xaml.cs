@@ -47,13 +47,13 @@ namespace Ixbenix.View
             _addData = new AddData();
             _getData = new GetData();
             _updateData = new UpdateData();
-            Thread _thread = new Thread(() =>
+            Thread languageThread = new Thread(() =>
             {
                 // The language lookup runs through the dispatcher, so messageName may still be
                 // empty when it is first read.
                 Dispatcher.Invoke(new Action(async () => messageName = await Helper.Language.GetUserLanguage(this, "KasseAfstemning", "")));
             });
-            _thread.Start();
+            languageThread.Start();
 
             textBoxDateFrom.Text = DateTime.Today.ToString() ?? "";
             moneyTextBoxsCreated = CreateMoneyTextBoxs();
@@ -505,8 +505,8 @@ namespace Ixbenix.View
                                 // The stored MoneyId is mapped to the sanitised denomination name,
                                 // because UpdateMoneyList and the text box names are keyed by that
                                 // name.
-                                var id = moneyList.Where(x => x.Id == item.MoneyId)?.FirstOrDefault()?.Name;
-                                UpdateMoneyList(id, item.Qty);
+                                var name = moneyList.Where(x => x.Id == item.MoneyId)?.FirstOrDefault()?.Name;
+                                UpdateMoneyList(name, item.Qty);
                             }
                             else if (item.PaymentId > 0)
                             {
@@ -559,17 +559,17 @@ namespace Ixbenix.View
                     // runs again at the end of the method and recomputes it from moneyList.
                     textBoxDifIAlte.Text = TryParse.NumberFormat(total - (sale?.TotalDagensSalg ?? 0) - (sale?.TotalKreditBetaling ?? 0));
 
-                    var test = await _getData.KasseAfstemningPaymentAsync(kasseAfstemningId, computerId);
+                    var payments = await _getData.KasseAfstemningPaymentAsync(kasseAfstemningId, computerId);
                     decimal notRevenue = 0;
                     foreach (var payment in GlobalInfo.ActivePayments)
                     {
                         // A payment with no stored amount shows as empty, because zero is not
                         // displayed.
-                        decimal amount = test.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
+                        decimal amount = payments.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
                         UpdateDegitalReadedValueFromDBTextboxs(payment.Id, amount);
                         if (!payment.IsRevenue)
                         {
-                            notRevenue += test.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
+                            notRevenue += payments.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
                         }
                     }
                     TextBlockNotRevenueTotale.Text = TryParse.NumberFormat(notRevenue);
@@ -669,14 +669,14 @@ namespace Ixbenix.View
                 docName = "kasseafstemning";
             }
 
-            var grideWidth = printGrid.Width;
+            var gridWidth = printGrid.Width;
             var margin = printGrid.Margin;
             printGrid.Width = 750;
             printGrid.Margin = new Thickness(20, 0, 0, 0);
             printGrid.HorizontalAlignment = HorizontalAlignment.Left;
             printDialog.PrintVisual(printGrid, docName);
             printGrid.HorizontalAlignment = HorizontalAlignment.Stretch;
-            printGrid.Width = grideWidth;
+            printGrid.Width = gridWidth;
             printGrid.Margin = margin;
         }
 
@@ -722,11 +722,11 @@ namespace Ixbenix.View
                 textBoxDateFrom.Text = dato;
                 this.DataContext = null;
                 var date = TryParse.ReturnDateTimeFromText(textBoxDateFrom.Text);
-                var line = await _getData.KasseAfstemningSearchAsync(date);
+                var results = await _getData.KasseAfstemningSearchAsync(date);
                 List<string> list = new List<string>();
-                if (line.Count() > 0)
+                if (results.Count() > 0)
                 {
-                    foreach (var result in line)
+                    foreach (var result in results)
                     {
                         var kasseAfstemningResult = await _getData.KasseAfstemningTableByIdAsync(result.KasseAfstemningId);
                         if (kasseAfstemningResult.KasserapportId > 0)
@@ -735,7 +735,7 @@ namespace Ixbenix.View
                             {
                                 // With one result, the detail view opens and the method returns
                                 // before the list box is shown.
-                                if (line.Count() == 1)
+                                if (results.Count() == 1)
                                 {
                                     ShowKasseAfstemningDetalis(kasseAfstemningResult.KasserapportId, kasseAfstemningResult.Kasenr);
                                     return;
@@ -1056,9 +1056,9 @@ namespace Ixbenix.View
                         break;
                 }
             }
-            catch (Exception xx)
+            catch (Exception ex)
             {
-                new MessageBoxCustom(xx.Message, MessageType.Error, MessageButtons.Ok).ShowDialog();
+                new MessageBoxCustom(ex.Message, MessageType.Error, MessageButtons.Ok).ShowDialog();
             }
         }
 

@@ -20,14 +20,14 @@ namespace Ixbenix.View
             {
                 // The pattern matches any extension for this name; if several files match, only
                 // the first returned is shown, and the order is not guaranteed.
-                var dirs = Directory.GetFiles(GlobalInfo.CompanyInfo.PurchaseFolder, fileName + ".*");
+                var files = Directory.GetFiles(GlobalInfo.CompanyInfo.PurchaseFolder, fileName + ".*");
 
                 // Subscribed before navigating so the handler sees the first navigation; with no
                 // match nothing loads and the window stays open.
                 pdfWebViewer.Navigated += pdfWebViewer_Navigated;
-                if (dirs.Length > 0)
+                if (files.Length > 0)
                 {
-                    pdfWebViewer.Navigate(dirs[0]);
+                    pdfWebViewer.Navigate(files[0]);
 
                 }
             }

@@ -31,7 +31,7 @@ namespace Ixbenix.View
             dpFrom.SelectedDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
             dpTo.SelectedDate = DateTime.Today;
 
-            Thread _Thread = new Thread(() =>
+            Thread languageThread = new Thread(() =>
             {
                 // Invoke runs the lambda on the UI thread, and the async lambda returns at its
                 // first await, so the thread ends before the texts arrive.
@@ -40,7 +40,7 @@ namespace Ixbenix.View
                     messageName = await Helper.Language.GetUserLanguage(this, "Rapportering", "");
                 }));
             });
-            _Thread.Start();
+            languageThread.Start();
 
 
 

@@ -170,7 +170,7 @@ namespace Ixbenix.View
         /// Runs a card sale on the terminal for the given amount, polls it until it ends, and saves
         /// the invoice only when status 2 is reported.
         /// </summary>
-        public async Task StartSale(decimal _dankort)
+        public async Task StartSale(decimal amount)
         {
             try
             {
@@ -184,14 +184,14 @@ namespace Ixbenix.View
                 // Each sale gets a new reference so the terminal treats it as a separate
                 // transaction.
                 var guid = Guid.NewGuid();
-                var refession = guid.ToString();
+                var reference = guid.ToString();
 
                 VexelPayTransactionResponsModel startResult = null;
                 var saleRequest = new VexelPayTransactionRequestModel();
                 // The amount is sent in minor units, so 125.50 becomes 12550 and 100 becomes 10000.
-                saleRequest.amountTrans = (int)(_dankort * 100);
+                saleRequest.amountTrans = (int)(amount * 100);
                 saleRequest.transType = "SALE";
-                saleRequest.reference = refession;
+                saleRequest.reference = reference;
                 startResult = await vexelPayApi.PostTransactionAsync(saleRequest);
 
                 VexelPayStatusesModel result = new VexelPayStatusesModel();

@@ -211,20 +211,20 @@ namespace Ixbenix.View
             BtnSaleEnable();
         }
 
-        private void CallDankort(string transactionType, decimal _dankort)
+        private void CallDankort(string transactionType, decimal amount)
         {
             try
             {
-                if (_dankort < 0)
+                if (amount < 0)
                 {
-                    _dankort = _dankort * -1;
+                    amount = amount * -1;
                 }
 
-                string dk = ((int)(_dankort * 100)).ToString();
+                string amountInMinorUnits = ((int)(amount * 100)).ToString();
 
                 if (textBoxDankort.Text.Return2DecimalFromText() != 0)
                 {
-                    pointWare.StartTransaction(transactionType, dk);
+                    pointWare.StartTransaction(transactionType, amountInMinorUnits);
                     terminalPaymentStarted = true;
                 }
             }
@@ -305,8 +305,8 @@ namespace Ixbenix.View
                     // Looks up any transaction still stored for this computer's header and cancels
                     // it. A missing header means a null id, which the overload treats as nothing
                     // to cancel.
-                    var t1 = await _getData.FiskalySaleHeaderAsync(GlobalInfo.ComputerId);
-                    await FiskalyCancelOldTransaction(t1?.TransactionId);
+                    var saleHeader = await _getData.FiskalySaleHeaderAsync(GlobalInfo.ComputerId);
+                    await FiskalyCancelOldTransaction(saleHeader?.TransactionId);
                 }
                 catch (Exception e)
                 {
@@ -430,10 +430,10 @@ namespace Ixbenix.View
                         LabelTotalBelob.Text);
                 }
 
-                decimal _dankort = textBoxDankort.Text.Return2DecimalFromText();
-                if (_dankort < 0)
+                decimal amount = textBoxDankort.Text.Return2DecimalFromText();
+                if (amount < 0)
                 {
-                    _dankort = _dankort * -1;
+                    amount = amount * -1;
                 }
 
                 switch (this.PaymentId)
@@ -441,18 +441,18 @@ namespace Ixbenix.View
                     case 2:
                     case 10:
                     case 13:
-                        if (_dankort != 0 && GlobalInfo.CompanyInfo.IsMobilePayIntegrated)
+                        if (amount != 0 && GlobalInfo.CompanyInfo.IsMobilePayIntegrated)
                         {
                             if (GlobalInfo.ActivePayments.FirstOrDefault(x => x.Id == PaymentId)?.IsInternalPayment ??
                                 false)
                             {
                                 if (PaymentId == 2 || PaymentId == 13)
                                 {
-                                    await PayWithMobilePayQr(_dankort);
+                                    await PayWithMobilePayQr(amount);
                                 }
                                 else if(PaymentId == 10)
                                 {
-                                    await PayWithMobilePayWebRedirect(_dankort);
+                                    await PayWithMobilePayWebRedirect(amount);
                                 }
 
                                 return;
@@ -464,7 +464,7 @@ namespace Ixbenix.View
                     case 4:
                     case 5:
                     case 12:
-                        if (_dankort != 0 && GlobalInfo.CompanyInfo.IsDankortIntegrated)
+                        if (amount != 0 && GlobalInfo.CompanyInfo.IsDankortIntegrated)
                         {
                             if (GlobalInfo.ActivePayments.FirstOrDefault(x => x.Id == PaymentId)?.IsInternalPayment ??
                                 false)
@@ -476,15 +476,15 @@ namespace Ixbenix.View
                                 }
                                 else if (GlobalInfo.CompanyInfo.TerminalId == 1)
                                 {
-                                    PayWithVerifoneP400(_dankort);
+                                    PayWithVerifoneP400(amount);
                                 }
                                 else if (GlobalInfo.CompanyInfo.TerminalId == 3)
                                 {
-                                    await PayWithFlatpay(_dankort);
+                                    await PayWithFlatpay(amount);
                                 }
                                 else if (GlobalInfo.CompanyInfo.TerminalId == 4)
                                 {
-                                    await StartSale(_dankort);
+                                    await StartSale(amount);
                                 }
 
                                 return;
@@ -504,7 +504,7 @@ namespace Ixbenix.View
             }
         }
 
-        private async Task PayWithMobilePayQr(decimal _dankort)
+        private async Task PayWithMobilePayQr(decimal amount)
         {
           
             string reference;
@@ -540,7 +540,7 @@ namespace Ixbenix.View
 
                 var paymentRequestModel = new MP_PaymentRequestModel(
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency
-                               ?? "", (int)(_dankort * 100)),
+                               ?? "", (int)(amount * 100)),
                     new PaymentMethod("WALLET"),
                     reference ?? "",
                     "https://developer.vippsmobilepay.com/docs/example-pages/result-page",
@@ -551,7 +551,7 @@ namespace Ixbenix.View
                    
                 var captureModel = new MP_PaymentRequestModel(
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency ?? "",
-                        (int)(_dankort * 100))
+                        (int)(amount * 100))
                 );
 
 
@@ -609,7 +609,7 @@ namespace Ixbenix.View
             }
         }
 
-        private async Task PayWithMobilePayWebRedirect(decimal _dankort)
+        private async Task PayWithMobilePayWebRedirect(decimal amount)
         {
           
             string reference;
@@ -640,7 +640,7 @@ namespace Ixbenix.View
                 var paymentRequestModel = new MP_PaymentRequestModel
                 (
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency ?? "",
-                        (int)(_dankort * 100)),
+                        (int)(amount * 100)),
                     new PaymentMethod("WALLET"),
                     reference,
                     "https://developer.vippsmobilepay.com/docs/example-pages/result-page",
@@ -651,7 +651,7 @@ namespace Ixbenix.View
                 var captureModel = new MP_PaymentRequestModel
                 (
                     new Amount(GlobalInfo.CompanyInfo.CountryCurrency ?? "",
-                        (int)(_dankort * 100))
+                        (int)(amount * 100))
                 );
          
 
@@ -704,7 +704,7 @@ namespace Ixbenix.View
             }
         }
 
-        private async Task PayWithFlatpay(decimal _dankort)
+        private async Task PayWithFlatpay(decimal amount)
         {
             try
             {
@@ -717,7 +717,7 @@ namespace Ixbenix.View
                 });
 
                 flatPayConnectTransactionRequestModel.amount =
-                    (int)(_dankort * 100);
+                    (int)(amount * 100);
 
                 flatPayConnectTransactionRequestModel.transactionType = "SALE";
                 flatPayConnectTransactionRequestModel.reference = $"{Guid.NewGuid()}";
@@ -748,7 +748,7 @@ namespace Ixbenix.View
             }
         }
 
-        private void PayWithVerifoneP400(decimal _dankort)
+        private void PayWithVerifoneP400(decimal amount)
         {
             try
             {
@@ -765,7 +765,7 @@ namespace Ixbenix.View
                     .EcrId(GlobalInfo.EcrId)
                     .ForceOffline(false)
                     .EcrTransactionId(new TransactionId(GlobalInfo.EcrId, DateTime.Now))
-                    .Amount(_dankort)
+                    .Amount(amount)
                     .Currency(currencyType)
                     .AddTokenRequest(tokenReq)
                     .Build();

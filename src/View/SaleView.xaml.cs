@@ -133,12 +133,12 @@ namespace Ixbenix.View
         {
             if (input.StartsWith("ClickOnDistinationTable_"))
             {
-                foreach (Button R in ListBoxItems.Children)
+                foreach (Button button in ListBoxItems.Children)
                 {
                     int id = TryParse.ReturnIntFromText(input.Substring(("ClickOnDistinationTable_").Length));
-                    if (R.Name == ("bt" + id))
+                    if (button.Name == ("bt" + id))
                     {
-                        await TableClick(R, false);
+                        await TableClick(button, false);
                         return;
                     }
                 }
