@@ -31,7 +31,7 @@ namespace Ixbenix.View
         private UpdateData _updateData;
         private int pengOptalingId;
         private decimal totale, kontante, uLValutae, kasseTotale, dife, totalMontere, kontantTotale, startBelobe;
-        private int globalKasseAfstemninId;
+        private int globalKasseAfstemningId;
         private TextBox focusedControl;
 
         [DllImport("winspool.drv", CharSet = CharSet.Auto, SetLastError = true)]
@@ -57,7 +57,7 @@ namespace Ixbenix.View
 
             textBoxDateFrom.Text = DateTime.Today.ToString() ?? "";
             moneyTextBoxsCreated = CreateMoneyTextBoxs();
-            btnPrintOne.Click += Buttun_Print_Click;
+            btnPrintOne.Click += ButtonPrint_Click;
             textBoxUdenLandskValutae.TextChanged += Texte_TextChanged;
             textBoxValutaTypee.TextChanged += Texte_TextChanged;
             textBoxKommontare.TextChanged += Texte_TextChanged;
@@ -192,9 +192,9 @@ namespace Ixbenix.View
             base.OnPreviewTextInput(e);
         }
 
-        private void TextBox_TextinputNigativ(object sender, TextCompositionEventArgs e)
+        private void TextBox_TextinputNegative(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = !AreAllValidNumericCharsAndSymbolAndNigative(e.Text);
+            e.Handled = !AreAllValidNumericCharsAndSymbolAndNegative(e.Text);
             base.OnPreviewTextInput(e);
         }
 
@@ -210,7 +210,7 @@ namespace Ixbenix.View
             return ret;
         }
 
-        private static bool AreAllValidNumericCharsAndSymbolAndNigative(string str)
+        private static bool AreAllValidNumericCharsAndSymbolAndNegative(string str)
         {
             bool ret = true;
             if (str == NumberFormatInfo.CurrentInfo.PercentDecimalSeparator || str == NumberFormatInfo.CurrentInfo.NegativeSign) return ret;
@@ -271,7 +271,7 @@ namespace Ixbenix.View
             }
         }
 
-        private void UpdateDegitalMoneyList(int paymentId, decimal amount)
+        private void UpdateDigitalMoneyList(int paymentId, decimal amount)
         {
             moneyList.Where(x => x.PaymentId == paymentId).Update(x => x.Amount = amount);
             var textBox = (TextBox)FindName("TextBoxDigital_" + paymentId.ToString());
@@ -282,7 +282,7 @@ namespace Ixbenix.View
             }
         }
 
-        private void UpdateDegitalReadedValueFromDBTextboxs(int paymentId, decimal amount)
+        private void UpdateDigitalReadedValueFromDBTextboxs(int paymentId, decimal amount)
         {
             var textBox = (TextBox)FindName("TextBoxDigitalReadedFromSystem_" + paymentId.ToString());
             if (textBox != null)
@@ -379,7 +379,7 @@ namespace Ixbenix.View
                 RegisterName("TextBoxDigital_" + paymentIn.Id.ToString(), tbRegister);
                 tbRegister.TextChanged += Texte_TextChanged;
                 // A payment's count may be negative when its refunds exceed its sales.
-                tbRegister.PreviewTextInput += TextBox_TextinputNigativ;
+                tbRegister.PreviewTextInput += TextBox_TextinputNegative;
                 tbRegister.GotFocus += Tb_GotFocus;
                 tbRegister.LostFocus += Tb_LostFocus;
                 Grid.SetColumn(tbRegister, countMax);
@@ -428,7 +428,7 @@ namespace Ixbenix.View
             totale = moneyList.Sum(x => x.Amount) + uLValutae;
             kontante = moneyList.Where(x => x.PaymentId == 0).Sum(x => x.Amount) + uLValutae;
             totalMontere = moneyList.Where(x => x.IsCoin == true && x.PaymentId == 0).Sum(x => x.Amount);
-            // kasseTotale already contains the start amount, as set in ShowKasseAfstemningDetalis.
+            // kasseTotale already contains the start amount, as set in ShowKasseAfstemningDetails.
             // The credit-payment total is read back from its formatted text, so that box must be
             // filled before this runs.
             dife = totale - kasseTotale - TryParse.Return2DecimalFromText(TextBlockBetalKreditTotal.Text);
@@ -450,10 +450,10 @@ namespace Ixbenix.View
         /// per-payment system amounts. It is async void, so exceptions surface only through the
         /// message box in this method.
         /// </summary>
-        private async void ShowKasseAfstemningDetalis(int kasseAfstemningId, int computerId)
+        private async void ShowKasseAfstemningDetails(int kasseAfstemningId, int computerId)
         {
             ResetAll();
-            globalKasseAfstemninId = kasseAfstemningId;
+            globalKasseAfstemningId = kasseAfstemningId;
             decimal kontantOptalt = new decimal();
             decimal kontantDB = new decimal();
             string optaltAfNavn = "";
@@ -510,7 +510,7 @@ namespace Ixbenix.View
                             }
                             else if (item.PaymentId > 0)
                             {
-                                UpdateDegitalMoneyList(item.PaymentId, item.Amount);
+                                UpdateDigitalMoneyList(item.PaymentId, item.Amount);
                             }
                         }
 
@@ -566,7 +566,7 @@ namespace Ixbenix.View
                         // A payment with no stored amount shows as empty, because zero is not
                         // displayed.
                         decimal amount = payments.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
-                        UpdateDegitalReadedValueFromDBTextboxs(payment.Id, amount);
+                        UpdateDigitalReadedValueFromDBTextboxs(payment.Id, amount);
                         if (!payment.IsRevenue)
                         {
                             notRevenue += payments.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
@@ -636,7 +636,7 @@ namespace Ixbenix.View
             }
         }
 
-        private void Buttun_Print_Click(object sender, RoutedEventArgs e)
+        private void ButtonPrint_Click(object sender, RoutedEventArgs e)
         {
             PrintA4();
         }
@@ -737,7 +737,7 @@ namespace Ixbenix.View
                                 // before the list box is shown.
                                 if (results.Count() == 1)
                                 {
-                                    ShowKasseAfstemningDetalis(kasseAfstemningResult.KasserapportId, kasseAfstemningResult.Kasenr);
+                                    ShowKasseAfstemningDetails(kasseAfstemningResult.KasserapportId, kasseAfstemningResult.Kasenr);
                                     return;
                                 }
                                 else
@@ -790,7 +790,7 @@ namespace Ixbenix.View
             moneyList.Update(x => x.Amount = 0);
             listboxList.Visibility = Visibility.Hidden;
             listboxList.ItemsSource = null;
-            globalKasseAfstemninId = 0;
+            globalKasseAfstemningId = 0;
             grid2e.IsEnabled = false;
             BtnsSaveAndPrint.IsEnabled = false;
             pengOptalingId = 0;
@@ -844,7 +844,7 @@ namespace Ixbenix.View
                     string[] namesList = text.Split(param);
                     // Fields 3 and 4 of the "|"-separated line are the report id and register
                     // number. Short or malformed lines throw, and the empty catch ignores that.
-                    ShowKasseAfstemningDetalis(TryParse.ReturnIntFromText(namesList[3]), TryParse.ReturnIntFromText(namesList[4]));
+                    ShowKasseAfstemningDetails(TryParse.ReturnIntFromText(namesList[3]), TryParse.ReturnIntFromText(namesList[4]));
                     listboxList.Visibility = Visibility.Hidden;
                     listboxList.ItemsSource = null;
                 }
@@ -868,7 +868,7 @@ namespace Ixbenix.View
                 var text = listboxList.SelectedItem?.ToString() ?? "";
                 char param = '|';
                 string[] namesList = text.Split(param);
-                ShowKasseAfstemningDetalis(TryParse.ReturnIntFromText(namesList[3]), TryParse.ReturnIntFromText(namesList[4]));
+                ShowKasseAfstemningDetails(TryParse.ReturnIntFromText(namesList[3]), TryParse.ReturnIntFromText(namesList[4]));
                 listboxList.Visibility = Visibility.Hidden;
                 listboxList.ItemsSource = null;
             }
@@ -1081,8 +1081,8 @@ namespace Ixbenix.View
 
         private async void BtnZbonPrint_Click(object sender, RoutedEventArgs e)
         {
-            // globalKasseAfstemninId is 0 when no report is loaded.
-            await PrintFunctions.Print_Z(globalKasseAfstemninId);
+            // globalKasseAfstemningId is 0 when no report is loaded.
+            await PrintFunctions.Print_Z(globalKasseAfstemningId);
         }
 
         private void BtnShowKeyboard_Click(object sender, RoutedEventArgs e)

@@ -206,7 +206,7 @@ namespace Ixbenix.View
         /// <summary>
         /// A discount of the percent typed on the current line, as a line of the Divers item.
         /// </summary>
-        private void BtnDicount_Click(object sender, RoutedEventArgs e)
+        private void BtnDiscount_Click(object sender, RoutedEventArgs e)
         {
             var line = CurrentLine;
             var percent = tbInput.Text.ReturnDecimalFromText();
@@ -689,7 +689,7 @@ namespace Ixbenix.View
         /// The width of the basket column as the cashier left it, kept as its ratio to the touch
         /// menu's width.
         /// </summary>
-        private void SetGridWithFromProperties()
+        private void SetGridWidthFromProperties()
         {
             var grid = (Grid)mainGridSplitter.Parent;
             if (Properties.Settings.Default.SaleGridWidth > 0)
@@ -741,7 +741,7 @@ namespace Ixbenix.View
             });
         }
 
-        private void GetDisplaydisplayRequest(DisplayRequestData request)
+        private void GetVerifoneP400DisplayRequest(DisplayRequestData request)
         {
             Dispatcher.Invoke(() => verifoneDialogBox.tbTerminalDisplayMessage.Text = request.Content?.Text?.PlainText ?? "");
         }

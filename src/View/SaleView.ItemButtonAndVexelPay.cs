@@ -170,7 +170,7 @@ namespace Ixbenix.View
         /// Runs a card sale on the terminal for the given amount, polls it until it ends, and saves
         /// the invoice only when status 2 is reported.
         /// </summary>
-        public async Task StartSale(decimal amount)
+        public async Task PayWithVexelPay(decimal amount)
         {
             try
             {

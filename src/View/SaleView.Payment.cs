@@ -484,7 +484,7 @@ namespace Ixbenix.View
                                 }
                                 else if (GlobalInfo.CompanyInfo.TerminalId == 4)
                                 {
-                                    await StartSale(amount);
+                                    await PayWithVexelPay(amount);
                                 }
 
                                 return;

@@ -95,19 +95,19 @@ namespace Ixbenix.View
                 _selectedItem = new SaleLineModel();
                 SelectedItem = new SaleLineModel();
 				// The flag is static, so only one SaleView at a time subscribes
-				// StartTransActionOnOpenOrder, and one "StartTransAction" message starts one
+				// StartTransactionOnMessage, and one "StartTransAction" message starts one
 				// transaction; Leave frees it for the next sale screen.
 				if (!isRegistered)
 				{
-					Messenger.Register<string>(this,StartTransActionOnOpenOrder);
+					Messenger.Register<string>(this,StartTransactionOnMessage);
 					isRegistered = true;
 				}
 				
                 Messenger.Register<TransactionResult>(this, GetVerifoneP400TransactionResult);
                 Messenger.Register<TransactionFailureResult>(this, GetVerifoneP400TransactionFailureResult);
-                Messenger.Register<DisplayRequestData>(this, GetDisplaydisplayRequest);
+                Messenger.Register<DisplayRequestData>(this, GetVerifoneP400DisplayRequest);
                 Messenger.Register<Dictionary<List<SaleLineModel>, SaleHeaderModel>>(this, OpenOrder);
-                // ChangeTab, MoveTableToAnotherTable and StartTransActionOnOpenOrder all receive
+                // ChangeTab, MoveTableToAnotherTable and StartTransactionOnMessage all receive
                 // every string message. Each handler acts only on the text it recognises and
                 // ignores the rest.
                 Messenger.Register<string>(this,ChangeTab);
@@ -173,7 +173,7 @@ namespace Ixbenix.View
                 await this.Dispatcher.Invoke(async () =>
                 {
                     tbInput.Focus();
-                    SetGridWithFromProperties();
+                    SetGridWidthFromProperties();
                     if (!GlobalInfo.CompanyInfo.IsRounding)
                     {
                         TextBlockTotalIkkeAfrund.Visibility = Visibility.Hidden;
@@ -348,7 +348,7 @@ namespace Ixbenix.View
                 SaleTabControl.SelectedValue = TabItemSale;
             }
         }
-		private async void StartTransActionOnOpenOrder(string action)
+		private async void StartTransactionOnMessage(string action)
         {
             if(action== "StartTransAction")
             {
@@ -380,7 +380,7 @@ namespace Ixbenix.View
                     btnThermalPrinter.IsEnabled = saleItemsList != null ? saleItemsList.Count == 0 : true;
                     btnPrintA4One.IsEnabled = saleItemsList != null ? saleItemsList.Count == 0 : true;
                     btnEmail.IsEnabled = saleItemsList != null ? saleItemsList.Count == 0 : true;
-                    btnDicount.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
+                    btnDiscount.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
                     btnSaleComment.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
                     btnUpdateLines.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
                     btnSaveAll.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
