@@ -1,5 +1,6 @@
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
+using Ixbenix.Enums;
 using Ixbenix.Helper;
 using Ixbenix.Models;
 using Ixbenix.Models.VexelPay;
@@ -32,7 +33,7 @@ namespace Ixbenix.View
             var item = await _getData.ItemByIdAsync(id);
             // For UnitId 2, an entered price is divided by 1000 to give the unit price, so 12.50
             // becomes 0.0125.
-            var pricedivider = item.UnitId == 2 ? 1000 : 1;
+            var pricedivider = item.UnitId == (int)UnitMainModel.Weight ? 1000 : 1;
             var priceSelected = false;
 
             // A zero price at the customer's price level marks an open-price item, whose price

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Newtonsoft.Json;
 using Ixbenix.FlatPayApi;
+using Ixbenix.Common;
 using Ixbenix.Helper;
 using Ixbenix.Models;
 using Ixbenix.Models.FlatPay;
@@ -136,7 +137,7 @@ namespace Ixbenix.View
                 {
                     // Item 105 marks a gift card already in the basket, and only one is allowed
                     // per invoice.
-                    if (SaleItemsList.Any(X => X.ItemNumber == 105))
+                    if (SaleItemsList.Any(X => X.ItemNumber == GiftCardPayment))
                     {
                         MessageBoxCustom messageBoxCustom = new MessageBoxCustom(
                             "Only one Gift card can be used in each invoice.", MessageType.Error);
@@ -438,19 +439,19 @@ namespace Ixbenix.View
 
                 switch (this.PaymentId)
                 {
-                    case 2:
-                    case 10:
-                    case 13:
+                    case (int)SupportedPayments.MobilePayDenmark:
+                    case (int)SupportedPayments.MobilePayWeb:
+                    case (int)SupportedPayments.MobilePaySweden:
                         if (amount != 0 && GlobalInfo.CompanyInfo.IsMobilePayIntegrated)
                         {
                             if (GlobalInfo.ActivePayments.FirstOrDefault(x => x.Id == PaymentId)?.IsInternalPayment ??
                                 false)
                             {
-                                if (PaymentId == 2 || PaymentId == 13)
+                                if (PaymentId == (int)SupportedPayments.MobilePayDenmark || PaymentId == (int)SupportedPayments.MobilePaySweden)
                                 {
                                     await PayWithMobilePayQr(amount);
                                 }
-                                else if(PaymentId == 10)
+                                else if(PaymentId == (int)SupportedPayments.MobilePayWeb)
                                 {
                                     await PayWithMobilePayWebRedirect(amount);
                                 }
@@ -460,29 +461,29 @@ namespace Ixbenix.View
                         }
 
                         break;
-                    case 1:
-                    case 4:
-                    case 5:
-                    case 12:
+                    case (int)SupportedPayments.DankortDenmark:
+                    case (int)SupportedPayments.DankortGermany:
+                    case (int)SupportedPayments.DankortFinland:
+                    case (int)SupportedPayments.DankortSweden:
                         if (amount != 0 && GlobalInfo.CompanyInfo.IsDankortIntegrated)
                         {
                             if (GlobalInfo.ActivePayments.FirstOrDefault(x => x.Id == PaymentId)?.IsInternalPayment ??
                                 false)
                             {
-                                if (GlobalInfo.CompanyInfo.TerminalId == 2)
+                                if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.Verifone_VX820_Yomani)
                                 {
                                     CallDankort(GlobalInfo.CompanyInfo.DanType,
                                         textBoxDankort.Text.Return2DecimalFromText());
                                 }
-                                else if (GlobalInfo.CompanyInfo.TerminalId == 1)
+                                else if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VerifoneP400)
                                 {
                                     PayWithVerifoneP400(amount);
                                 }
-                                else if (GlobalInfo.CompanyInfo.TerminalId == 3)
+                                else if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.FlatPay)
                                 {
                                     await PayWithFlatpay(amount);
                                 }
-                                else if (GlobalInfo.CompanyInfo.TerminalId == 4)
+                                else if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VexelPay)
                                 {
                                     await PayWithVexelPay(amount);
                                 }

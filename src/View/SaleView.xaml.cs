@@ -115,7 +115,7 @@ namespace Ixbenix.View
                 LoadDataAsync().ContinueWith(t => Dispatcher.Invoke(() => new MessageBoxCustom(t.Exception.InnerException.Message, MessageType.Error).ShowDialog()), TaskContinuationOptions.OnlyOnFaulted);
                 // _posPlusApi is only created when CountryId is 2. For any other country it stays
                 // null, so code that uses it must be limited to that country.
-                if (GlobalInfo.CompanyInfo.CountryId == 2)
+                if (GlobalInfo.CompanyInfo.CountryId == (int)Enums.SupportedCountries.Sweden)
                 {
                     _posPlusApi = new PosPlusApi();
                 }
