@@ -438,7 +438,7 @@ namespace Ixbenix.View
 
             // Because startBelobe is negative, the displayed counted total is net of the start
             // amount.
-            textBoxTotale.Text = TryParse.NumberFormat(totale + startBelobe).ToString();
+            textBoxTotale.Text = TryParse.NumberFormat(totale + startBelobe);
             textBoxDifIAlte.Text = TryParse.NumberFormat(dife);
             textBoxTotalConis.Text = TryParse.NumberFormat(totalMontere);
             textBoxTotalBankNote.Text = TryParse.NumberFormat(moneyList.Where(x => x.IsCoin == false && x.PaymentId == 0).Sum(x => x.Amount));

@@ -374,7 +374,7 @@ namespace Ixbenix.View
             string transactionId = string.Empty;
             // A table number found in the table dictionary makes this an order rather than a
             // receipt.
-            var receiptType = TableDictionary.ContainsValue(tbTableNo.Text.ToString())
+            var receiptType = TableDictionary.ContainsValue(tbTableNo.Text)
                 ? FiskalyProcessDataStandardV1ReceiptReceipt_type.ORDER
                 : FiskalyProcessDataStandardV1ReceiptReceipt_type.RECEIPT;
             transactionId = await FiskalyAPI.StartTransactionAsync(receiptType);
@@ -399,7 +399,7 @@ namespace Ixbenix.View
             }
 
 
-            if (!TableDictionary.ContainsValue(tbTableNo.Text.ToString()))
+            if (!TableDictionary.ContainsValue(tbTableNo.Text))
             {
                 // No order register
                 return true;
@@ -522,7 +522,7 @@ namespace Ixbenix.View
                                  $"{ticks}";
 
 
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     mobilePayQRView = new Ixbenix.View.Terminals.MobilePayQRView();
                     mobilePayQRView.amount.Text = textBoxDankort.Text;
@@ -536,7 +536,7 @@ namespace Ixbenix.View
                         mobilePayDialogBox.IdempotencyKey = idempotencyKey;
                         mobilePayDialogBox.amount.Text = textBoxDankort.Text;
                     }
-                }));
+                });
                 var api = new MobilePayApi();
 
                 var paymentRequestModel = new MP_PaymentRequestModel(
@@ -582,11 +582,11 @@ namespace Ixbenix.View
                         StopSale();
                     }
 
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                     {
                         mobilePayDialogBox.DialogHost.IsOpen = false;
                         mobilePayQRView.Close();
-                    }));
+                    });
                 }
                 else
                 {
@@ -595,7 +595,7 @@ namespace Ixbenix.View
             }
             catch (Exception e)
             {
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     mobilePayDialogBox.DialogHost.IsOpen = false;
                     // The window may never have been created, or may already be closed, when the
@@ -604,7 +604,7 @@ namespace Ixbenix.View
                     {
                         mobilePayQRView.Close();
                     }
-                }));
+                });
                 MessageBoxCustom messageBoxCustom = new MessageBoxCustom(e.Message, MessageType.Error);
                 messageBoxCustom.ShowDialog();
             }
@@ -626,7 +626,7 @@ namespace Ixbenix.View
                                  $"{GlobalInfo.ComputerId}-" +
                                  $"{ticks}";
 
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
 
                     mobilePayWebRedirectDialogBox.DialogHost.IsOpen = true;
@@ -634,7 +634,7 @@ namespace Ixbenix.View
                     mobilePayWebRedirectDialogBox.IdempotencyKey = idempotencyKey;
                     mobilePayWebRedirectDialogBox.amount.Text = textBoxDankort.Text;
 
-                }));
+                });
 
                 var api = new MobilePayApi();
 
@@ -680,12 +680,12 @@ namespace Ixbenix.View
                         StopSale();
                     }
 
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                     {
                         mobilePayDialogBox.DialogHost.IsOpen = false;
                         mobilePayWebRedirectDialogBox.DialogHost.IsOpen = false;
                         mobilePayWebRedirectDialogBox.ResetPage();
-                    }));
+                    });
                 }
                 else
                 {
@@ -694,12 +694,12 @@ namespace Ixbenix.View
             }
             catch (Exception e)
             {
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     mobilePayDialogBox.DialogHost.IsOpen = false;
                     mobilePayWebRedirectDialogBox.DialogHost.IsOpen = false;
                     mobilePayWebRedirectDialogBox.ResetPage();
-                }));
+                });
                 MessageBoxCustom messageBoxCustom = new MessageBoxCustom(e.Message, MessageType.Error);
                 messageBoxCustom.ShowDialog();
             }
@@ -797,7 +797,7 @@ namespace Ixbenix.View
         private async void StopSale()
         {
             PlayMp3File(false);
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 try
                 {
@@ -815,7 +815,7 @@ namespace Ixbenix.View
 
                 mobilePayWebRedirectDialogBox.ResetPage();
                 mobilePayWebRedirectDialogBox.DialogHost.IsOpen = false;
-            }));
+            });
 
             await PosPlusRefund();
         }

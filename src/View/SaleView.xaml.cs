@@ -289,10 +289,10 @@ namespace Ixbenix.View
                     // The divers and offer items are looked up by the numeric identity taken from
                     // the MainWindow values. They are kept as templates for manual and offer
                     // lines.
-                    ItemModel item = await _getData.ItemByIdentityAsync(((int)MainWindow.Divers).ToString() ?? "");
+                    ItemModel item = await _getData.ItemByIdentityAsync(MainWindow.Divers.ToString() ?? "");
                     DiversItem = new SaleLineModel(item);
 
-                    ItemModel item2 = await _getData.ItemByIdentityAsync(((int)MainWindow.Offer).ToString() ?? "");
+                    ItemModel item2 = await _getData.ItemByIdentityAsync(MainWindow.Offer.ToString() ?? "");
                     Offer = new ObservableCollection<ItemModel>();
                     Offer.Add(item2);
 
