@@ -836,7 +836,6 @@ namespace Ixbenix.View
         {
             try
             {
-                var item = e.OriginalSource;
                 var text = listboxList.SelectedItem?.ToString() ?? "";
                 if (e.Key == Key.Return)
                 {
@@ -864,7 +863,6 @@ namespace Ixbenix.View
         {
             try
             {
-                var item = e.OriginalSource;
                 var text = listboxList.SelectedItem?.ToString() ?? "";
                 char param = '|';
                 string[] namesList = text.Split(param);

@@ -184,8 +184,7 @@ namespace Ixbenix.View
 
                 // Each sale gets a new reference so the terminal treats it as a separate
                 // transaction.
-                var guid = Guid.NewGuid();
-                var reference = guid.ToString();
+                var reference = Guid.NewGuid().ToString();
 
                 VexelPayTransactionResponsModel startResult = null;
                 var saleRequest = new VexelPayTransactionRequestModel();
