@@ -38,7 +38,7 @@ namespace Ixbenix.View
         public static extern bool SetDefaultPrinter(string Name);
 
         private List<MoneyModel> moneyList = new List<MoneyModel>();
-        private Task moneyTextBoxsCreated;
+        private Task moneyTextBoxesCreated;
         private Dictionary<string, string> messageName = new Dictionary<string, string>();
 
         public DailyReportEditView()
@@ -56,7 +56,7 @@ namespace Ixbenix.View
             languageThread.Start();
 
             textBoxDateFrom.Text = DateTime.Today.ToString() ?? "";
-            moneyTextBoxsCreated = CreateMoneyTextBoxs();
+            moneyTextBoxesCreated = CreateMoneyTextBoxes();
             btnPrintOne.Click += ButtonPrint_Click;
             textBoxUdenLandskValutae.TextChanged += Texte_TextChanged;
             textBoxValutaTypee.TextChanged += Texte_TextChanged;
@@ -109,7 +109,7 @@ namespace Ixbenix.View
         }
 
         #region Resets
-        private void ResetMoneyTextBoxs(bool isFocusable, bool isReset = false)
+        private void ResetMoneyTextBoxes(bool isFocusable, bool isReset = false)
         {
             gridInputs.Visibility = isFocusable ? Visibility.Visible : Visibility.Collapsed;
             BtnsSaveAndPrint.Visibility = isFocusable ? Visibility.Visible : Visibility.Collapsed;
@@ -282,7 +282,7 @@ namespace Ixbenix.View
             }
         }
 
-        private void UpdateDigitalReadedValueFromDBTextboxs(int paymentId, decimal amount)
+        private void UpdateDigitalReadedValueFromDBTextboxes(int paymentId, decimal amount)
         {
             var textBox = (TextBox)FindName("TextBoxDigitalReadedFromSystem_" + paymentId.ToString());
             if (textBox != null)
@@ -297,13 +297,13 @@ namespace Ixbenix.View
         /// item columns are 0, 2, 4 and so on. Box names are registered so that FindName can reach
         /// them later. SearchFunc waits for this method, so a report loads into the boxes.
         /// </summary>
-        private async Task CreateMoneyTextBoxs()
+        private async Task CreateMoneyTextBoxes()
         {
-            var moneysList = await _getData.MoneyByCountryIdAsync();
+            var denominations = await _getData.MoneyByCountryIdAsync();
             moneyList.Clear();
 
-            var moneyCoinCount = moneysList.Where(x => x.IsCoin == true).Count();
-            var moneyBankNoteCount = moneysList.Where(x => x.IsCoin == false).Count();
+            var moneyCoinCount = denominations.Where(x => x.IsCoin == true).Count();
+            var moneyBankNoteCount = denominations.Where(x => x.IsCoin == false).Count();
             var paymentInCount = GlobalInfo.ActivePayments.Where(x => x.IsRevenue).Count();
             var paymentInNotRevenueCount = GlobalInfo.ActivePayments.Where(x => !x.IsRevenue).Count();
             // The payment column count is the larger of the revenue and non-revenue counts.
@@ -333,7 +333,7 @@ namespace Ixbenix.View
             int coinCount = 0;
             int bankNoteCount = 0;
 
-            foreach (var money in moneysList)
+            foreach (var money in denominations)
             {
                 // Spaces and dots are removed so the name is valid as part of a registered element
                 // name. Two denominations that become equal after this would make RegisterName
@@ -522,11 +522,11 @@ namespace Ixbenix.View
 
                         kontantOptalt += moneyList.Where(x => x.PaymentId == 0).Sum(x => x.Amount);
 
-                        ResetMoneyTextBoxs(true, false);
+                        ResetMoneyTextBoxes(true, false);
                     }
                     else
                     {
-                        ResetMoneyTextBoxs(false, false);
+                        ResetMoneyTextBoxes(false, false);
                         kontantOptalt = reader.CountedCash;
                     }
 
@@ -566,7 +566,7 @@ namespace Ixbenix.View
                         // A payment with no stored amount shows as empty, because zero is not
                         // displayed.
                         decimal amount = payments.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
-                        UpdateDigitalReadedValueFromDBTextboxs(payment.Id, amount);
+                        UpdateDigitalReadedValueFromDBTextboxes(payment.Id, amount);
                         if (!payment.IsRevenue)
                         {
                             notRevenue += payments.FirstOrDefault(x => x.Id == payment.Id)?.Amount ?? 0;
@@ -714,7 +714,7 @@ namespace Ixbenix.View
             try
             {
                 // The boxes and money rows are made before a report is loaded into them.
-                await moneyTextBoxsCreated;
+                await moneyTextBoxesCreated;
                 // ResetAll does not clear the date box, but the text is saved and restored around
                 // it anyway.
                 var dato = textBoxDateFrom.Text;
@@ -803,7 +803,7 @@ namespace Ixbenix.View
             TextBlockKontanttKreditBetalt.Text = "";
             TextBlockKAsseTotale.Text = "";
             textBoxTotale.Text = "";
-            ResetMoneyTextBoxs(false, isReset: true);
+            ResetMoneyTextBoxes(false, isReset: true);
             textBoxTotalConis.Text = "";
             textBoxTotalBankNote.Text = "";
             textBoxTotalDigitalPayment.Text = "";

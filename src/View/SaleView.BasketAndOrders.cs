@@ -546,9 +546,9 @@ namespace Ixbenix.View
         /// </summary>
         private async Task DrawTouchHeaders()
         {
-            ToucheadersList = await _getData.TouchHeadersAsync();
+            TouchHeadersList = await _getData.TouchHeadersAsync();
             GMenu.Children.Clear();
-            foreach (var header in ToucheadersList.Where(x => x.Show))
+            foreach (var header in TouchHeadersList.Where(x => x.Show))
             {
                 var button = TouchButton("th" + header.Id, header.Name, header.Image);
                 button.Click += async (sender, e) => await DrawTouchLines(header.Id);

@@ -58,7 +58,7 @@ namespace Ixbenix.View
         private bool changeFromUpdateBTN;
         private int touchHeaderId;
         private TextBox focusedControl;
-        private List<TouchHeaderModel> ToucheadersList;
+        private List<TouchHeaderModel> TouchHeadersList;
         private List<SaleLineModel> TableItems = new List<SaleLineModel>();
         private ObservableCollection<SaleLineModel> saleItemsList;
         private bool _showPrice;
@@ -261,14 +261,14 @@ namespace Ixbenix.View
                     // Touch lines are drawn only for the first header marked Show. The header menu
                     // is hidden when fewer than two headers are shown, because there is nothing to
                     // switch between.
-                    if (ToucheadersList?.Count > 0)
+                    if (TouchHeadersList?.Count > 0)
                     {
-                        if (ToucheadersList.FirstOrDefault(x => x.Show)?.Id > 0)
+                        if (TouchHeadersList.FirstOrDefault(x => x.Show)?.Id > 0)
                         {
-                            await DrawTouchLines(ToucheadersList.FirstOrDefault(x => x.Show).Id);
+                            await DrawTouchLines(TouchHeadersList.FirstOrDefault(x => x.Show).Id);
                         }
                     }
-                    if (ToucheadersList.Where(x => x.Show).Count() < 2)
+                    if (TouchHeadersList.Where(x => x.Show).Count() < 2)
                     {
                         GMenu.Visibility = Visibility.Collapsed;
 
@@ -292,9 +292,9 @@ namespace Ixbenix.View
                     ItemModel item = await _getData.ItemByIdentityAsync(MainWindow.Divers.ToString() ?? "");
                     DiversItem = new SaleLineModel(item);
 
-                    ItemModel item2 = await _getData.ItemByIdentityAsync(MainWindow.Offer.ToString() ?? "");
+                    ItemModel offerItem = await _getData.ItemByIdentityAsync(MainWindow.Offer.ToString() ?? "");
                     Offer = new ObservableCollection<ItemModel>();
-                    Offer.Add(item2);
+                    Offer.Add(offerItem);
 
                     // DataContext is set after DiversItem and Offer are loaded, so bindings
                     // evaluated at that point already see them.
