@@ -462,21 +462,21 @@ namespace Ixbenix.View
 
             try
             {
-                var reader = await _getData.DailyReportAsync(kasseAfstemningId);
-                if (reader != null)
+                var report = await _getData.DailyReportAsync(kasseAfstemningId);
+                if (report != null)
                 {
                     grid2e.IsEnabled = true;
                     BtnsSaveAndPrint.IsEnabled = true;
-                    pengOptalingId = reader.PengOptalingId;
-                    TextBlockStartBelobe.Text = TryParse.NumberFormat(reader.StartAmount);
+                    pengOptalingId = report.PengOptalingId;
+                    TextBlockStartBelobe.Text = TryParse.NumberFormat(report.StartAmount);
                     // kontantOptalt starts at minus the start amount, so the counted cash computed
                     // below is net of the float.
-                    kontantOptalt -= reader.StartAmount;
-                    OpenAfNavn = reader.OpenName;
-                    optaltAfNavn = reader.CloseName;
-                    ComputerId = reader.ComputerId;
+                    kontantOptalt -= report.StartAmount;
+                    OpenAfNavn = report.OpenName;
+                    optaltAfNavn = report.CloseName;
+                    ComputerId = report.ComputerId;
 
-                    var sale = await _getData.MoneyInBoxAsync(reader.OpenDate, reader.CloseDate, computerId);
+                    var sale = await _getData.MoneyInBoxAsync(report.OpenDate, report.CloseDate, computerId);
                     if (sale != null)
                     {
                         TextBlockKAsseKontante.Text = TryParse.NumberFormat(sale.Kontant);
@@ -489,16 +489,16 @@ namespace Ixbenix.View
                     }
                     // Substring(0, 16) assumes the culture's date string is at least 16 characters
                     // long and throws otherwise.
-                    TextBlockDatoTile.Text = reader.CloseDate.ToString().Substring(0, 16);
-                    TextBlockDatoFrae.Text = reader.OpenDate.ToString().Substring(0, 16);
-                    textBoxKommontare.Text = reader.Comment;
+                    TextBlockDatoTile.Text = report.CloseDate.ToString().Substring(0, 16);
+                    TextBlockDatoFrae.Text = report.OpenDate.ToString().Substring(0, 16);
+                    textBoxKommontare.Text = report.Comment;
 
                     // A CountedCash of zero means the recount is itemised, so the coin, note and
                     // digital rows are loaded back and the inputs are shown. Otherwise only the
                     // stored cash total is used and the inputs stay hidden.
-                    if (reader.CountedCash == 0)
+                    if (report.CountedCash == 0)
                     {
-                        foreach (var item in await _getData.PengOptalingMoneyAsync(reader.PengOptalingId))
+                        foreach (var item in await _getData.PengOptalingMoneyAsync(report.PengOptalingId))
                         {
                             if (item.PaymentId == 0)
                             {
@@ -514,10 +514,10 @@ namespace Ixbenix.View
                             }
                         }
 
-                        if (reader.UdenlandskeValutaValue > 0)
+                        if (report.UdenlandskeValutaValue > 0)
                         {
-                            textBoxUdenLandskValutae.Text = reader.UdenlandskeValutaValue.ToString();
-                            kontantOptalt += reader.UdenlandskeValutaValue;
+                            textBoxUdenLandskValutae.Text = report.UdenlandskeValutaValue.ToString();
+                            kontantOptalt += report.UdenlandskeValutaValue;
                         }
 
                         kontantOptalt += moneyList.Where(x => x.PaymentId == 0).Sum(x => x.Amount);
@@ -527,10 +527,10 @@ namespace Ixbenix.View
                     else
                     {
                         ResetMoneyTextBoxes(false, false);
-                        kontantOptalt = reader.CountedCash;
+                        kontantOptalt = report.CountedCash;
                     }
 
-                    kontantDB = reader.CountedDankort;
+                    kontantDB = report.CountedDankort;
                     decimal total = new decimal();
                     // Both branches currently compute the same total.
                     if (GlobalInfo.CompanyInfo.KasseAfstemningMedKredit)
@@ -544,14 +544,14 @@ namespace Ixbenix.View
 
                     // The start amount is kept as a negative number so that adding it in Beregne
                     // subtracts the float from the counted cash.
-                    startBelobe = decimal.MinusOne * reader.StartAmount;
+                    startBelobe = decimal.MinusOne * report.StartAmount;
                     textBoxTotale.Text = TryParse.NumberFormat(total);
                     TextBlockOptaltAfNavne.Text = optaltAfNavn;
                     TextBlockOpentAfNavne.Text = OpenAfNavn;
                     textBoxTotalConis.Text = TryParse.NumberFormat(moneyList.Where(x => x.IsCoin == true && x.PaymentId == 0).Sum(x => x.Amount));
                     textBoxTotalBankNote.Text = TryParse.NumberFormat(moneyList.Where(x => x.IsCoin == false && x.PaymentId == 0).Sum(x => x.Amount));
                     TextBlockComputerIdNavne.Text = ComputerId.ToString() ?? "";
-                    textBoxValutaTypee.Text = reader.UdenlandskeValutaType;
+                    textBoxValutaTypee.Text = report.UdenlandskeValutaType;
                     // Register total plus start amount is the figure that the counted total is
                     // compared against in Beregne.
                     kasseTotale = TryParse.Return2DecimalFromText(TextBlockKAsseTotale.Text) + TryParse.Return2DecimalFromText(TextBlockStartBelobe.Text);
@@ -742,8 +742,8 @@ namespace Ixbenix.View
                                 }
                                 else
                                 {
-                                    var reader = await _getData.DailyReportAsync(kasseAfstemningResult.KasserapportId);
-                                    list.Add(result.Name + " | " + result.Date.ToString().Substring(0, 16) + " | " + reader.PengOptalingId.ToString() + " | " + kasseAfstemningResult.KasserapportId.ToString() + " | " + kasseAfstemningResult.Kasenr.ToString());
+                                    var report = await _getData.DailyReportAsync(kasseAfstemningResult.KasserapportId);
+                                    list.Add(result.Name + " | " + result.Date.ToString().Substring(0, 16) + " | " + report.PengOptalingId.ToString() + " | " + kasseAfstemningResult.KasserapportId.ToString() + " | " + kasseAfstemningResult.Kasenr.ToString());
                                 }
                             }
                             catch (Exception ex)
