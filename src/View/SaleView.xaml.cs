@@ -380,7 +380,7 @@ namespace Ixbenix.View
                     btnThermalPrinter.IsEnabled = saleItemsList != null ? saleItemsList.Count == 0 : true;
                     btnPrintA4One.IsEnabled = saleItemsList != null ? saleItemsList.Count == 0 : true;
                     btnEmail.IsEnabled = saleItemsList != null ? saleItemsList.Count == 0 : true;
-                    btnDiscount.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
+                    btnDicount.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
                     btnSaleComment.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
                     btnUpdateLines.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
                     btnSaveAll.IsEnabled = saleItemsList != null ? saleItemsList.Count > 0 : false;
