@@ -1,3 +1,4 @@
+using Ixbenix.Common;
 using Ixbenix.Dankort;
 using Ixbenix.Helper;
 using Ixbenix.Models;
@@ -130,7 +131,7 @@ namespace Ixbenix.Pages
         {
             if (await CheckUser())
             {
-                if ((GlobalInfo.CompanyInfo.TerminalId == 2) && (GlobalInfo.CompanyInfo.IsDankortIntegrated)) // PointWar
+                if ((GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.Verifone_VX820_Yomani) && (GlobalInfo.CompanyInfo.IsDankortIntegrated)) // PointWare
                 {
                     var pointWareEkspedient = new PointWareEkspedient();
                     var errorMessage = pointWareEkspedient.AdministrationCommand("endofday", GlobalInfo.CompanyInfo.DanPassword);
@@ -141,7 +142,7 @@ namespace Ixbenix.Pages
                 }
 
 
-                if ((GlobalInfo.CompanyInfo.TerminalId == 1) && (GlobalInfo.CompanyInfo.IsDankortIntegrated))//Verifone
+                if ((GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VerifoneP400) && (GlobalInfo.CompanyInfo.IsDankortIntegrated))//Verifone
                 {
                     try
                     {
