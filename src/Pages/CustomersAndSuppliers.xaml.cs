@@ -25,7 +25,7 @@ namespace Ixbenix.Pages
     {
         BackGroundFunctions backGroundFunctions;
         PrintDocument printDocument = new PrintDocument();
-        int maxLinesPerPager = 48;
+        int maxLinesPerPage = 48;
         int linesPerPage = 0;
         Dictionary<string, string> messageName = new Dictionary<string, string>();
 
@@ -137,7 +137,7 @@ namespace Ixbenix.Pages
         {
             try
             {
-                string fount = "Tahoma";
+                string fontName = "Tahoma";
                 float fontSize = 10;
 
                 // Each row is 20 units high. Row n sits at y = tblTop + 20 * n, so row 0 is at 50
@@ -156,7 +156,7 @@ namespace Ixbenix.Pages
                 StringFormat rightAlign = new StringFormat();
                 rightAlign.Alignment = StringAlignment.Far;
 
-                Font font = new Font(fount, fontSize);
+                Font font = new Font(fontName, fontSize);
                 Pen bluePen = new Pen(Brushes.Blue, 2);
 
                 e.Graphics.DrawLine(bluePen, 20, tblTop, 800, tblTop);
@@ -190,9 +190,9 @@ namespace Ixbenix.Pages
                     e.Graphics.DrawString(item.Kommentar, font, System.Drawing.Brushes.Black, kommentar, tblTop + lines * linesPerPage);
 
 
-                    // The check comes after drawing, so the line at maxLinesPerPager is still
+                    // The check comes after drawing, so the line at maxLinesPerPage is still
                     // printed before the loop stops.
-                    if (linesPerPage == maxLinesPerPager)
+                    if (linesPerPage == maxLinesPerPage)
                         break;
                     linesPerPage++;
                 }
@@ -288,18 +288,18 @@ namespace Ixbenix.Pages
         private async void UpdateAndInsert()
         {
 
-            int custumerId = TryParse.ReturnIntFromText(tbnr.Text);
+            int customerId = TryParse.ReturnIntFromText(tbnr.Text);
             try
             {
                 // A card id that fails the check stops the save, and the form keeps its other
                 // values.
-                if (!CheckKortId(tbKortId.Text, custumerId))
+                if (!CheckKortId(tbKortId.Text, customerId))
                     return;
 
                 var customer = new CustomerModel
                 {
-                    Id = customers.FirstOrDefault(c => c.CustomerId == custumerId)?.Id ?? 0,
-                    CustomerId = custumerId,
+                    Id = customers.FirstOrDefault(c => c.CustomerId == customerId)?.Id ?? 0,
+                    CustomerId = customerId,
                     Name = tbNavn.Text,
                     Address = tbAdd.Text,
                     City = tbBy.Text,
@@ -317,7 +317,7 @@ namespace Ixbenix.Pages
                 };
                 var supplier = new SupplierModel
                 {
-                    Id = custumerId,
+                    Id = customerId,
                     Name = tbNavn.Text,
                     Address = tbAdd.Text,
                     City = tbBy.Text,
@@ -329,7 +329,7 @@ namespace Ixbenix.Pages
                     Email = tbEmail.Text,
                     IsActive = true
                 };
-                if (custumerId > 0)
+                if (customerId > 0)
                 {
 
 
@@ -337,12 +337,12 @@ namespace Ixbenix.Pages
                     if (chooseId == 1)
                     {
                         await new UpdateData().CustomerAsync(customer);
-                        CleareAll();
+                        ClearAll();
                     }
                     else
                     {
                         await new UpdateData().SupplierAsync(supplier);
-                        CleareAll();
+                        ClearAll();
                     }
                 }
                 else
@@ -350,12 +350,12 @@ namespace Ixbenix.Pages
                     if (chooseId == 1)
                     {
                         await new AddData().CustomerAsync(customer);
-                        CleareAll();
+                        ClearAll();
                     }
                     else
                     {
                         await new AddData().SupplierAsync(supplier);
-                        CleareAll();
+                        ClearAll();
                     }
                 }
                 await LoadCustomersAndSuppliers();
@@ -554,7 +554,7 @@ namespace Ixbenix.Pages
 
         private void BtDelete_Click(object sender, RoutedEventArgs e)
         {
-            CleareAll();
+            ClearAll();
 
         }
 
@@ -562,7 +562,7 @@ namespace Ixbenix.Pages
         /// Totals reset to "0" and the price level to the first item. The lines list is emptied, so
         /// print and export report nothing to output until lines are loaded again.
         /// </summary>
-        private void CleareAll()
+        private void ClearAll()
         {
             tbnr.Text = "";
             tbNavn.Text = "";
@@ -606,10 +606,10 @@ namespace Ixbenix.Pages
                         SetDefaultPrinter(GlobalInfo.CompanyInfo.PrinterNameA4);
                     }
 
-                    // A page holds maxLinesPerPager - 1 = 47 lines, so 100 lines give 3 pages.
+                    // A page holds maxLinesPerPage - 1 = 47 lines, so 100 lines give 3 pages.
                     // PrintPage stops when this count runs out.
                     printLines = linesList.ToList();
-                    pageAntal = (linesList.Count() + maxLinesPerPager - 2) / (maxLinesPerPager - 1);
+                    pageAntal = (linesList.Count() + maxLinesPerPage - 2) / (maxLinesPerPage - 1);
                     totalPages = pageAntal;
                     printDocument.Print();
                 }

@@ -55,7 +55,7 @@ namespace Ixbenix.Pages
             }
 
             // The print button is wired here, not in the XAML.
-            btnPrintOne3.Click += Buttun_Print3_Click;
+            btnPrintOne3.Click += Button_Print3_Click;
 
             // A failure reading the company info is swallowed, which leaves both header blocks
             // empty.
@@ -79,9 +79,9 @@ namespace Ixbenix.Pages
             base.OnPreviewTextInput(e);
         }
 
-        private void TextBox_TextinputNigativ(object sender, TextCompositionEventArgs e)
+        private void TextBox_TextinputNegative(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = !AreAllValidNumericCharsAndSymbolAndNigative(e.Text); ;
+            e.Handled = !AreAllValidNumericCharsAndSymbolAndNegative(e.Text); ;
             base.OnPreviewTextInput(e);
         }
 
@@ -103,7 +103,7 @@ namespace Ixbenix.Pages
             return ret;
         }
 
-        private static bool AreAllValidNumericCharsAndSymbolAndNigative(string str)
+        private static bool AreAllValidNumericCharsAndSymbolAndNegative(string str)
         {
             bool ret = true;
             // Same rule as above, but a lone negative sign is also accepted.
@@ -121,7 +121,7 @@ namespace Ixbenix.Pages
         }
 
 
-        private void Buttun_Print3_Click(object sender, RoutedEventArgs e)
+        private void Button_Print3_Click(object sender, RoutedEventArgs e)
         {
             PrintDialog pdialog2 = new PrintDialog();
 

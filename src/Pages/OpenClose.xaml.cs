@@ -33,7 +33,7 @@ namespace Ixbenix.Pages
             textBoxStartBelob.PreviewTextInput += textBoxStartB_Textinput;
 
             Closing += gf.Window_Closing;
-            ClosOpenTabel();
+            ShowOpenOrCloseButton();
         }
 
         #region Declaration and Globale varheabnler
@@ -56,7 +56,7 @@ namespace Ixbenix.Pages
         /// <summary>
         /// An open till can only be closed, a closed one only opened with a start amount.
         /// </summary>
-        private async void ClosOpenTabel()
+        private async void ShowOpenOrCloseButton()
         {
             var isOpen = await new GetData().KasseAfstemningStatusAsync();
             btnClose.Visibility = isOpen ? Visibility.Visible : Visibility.Hidden;

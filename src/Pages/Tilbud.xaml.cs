@@ -21,9 +21,9 @@ namespace Ixbenix.Pages
     public partial class Tilbud : UserControl, Helper.ISwitchable
     {
         /// <summary>
-        /// This is the upper bound for the offer id fields, and only GetLastOferId assigns it.
+        /// This is the upper bound for the offer id fields, and only GetLastOfferId assigns it.
         /// </summary>
-        private int glubaleOfferId;
+        private int lastOfferId;
         private readonly List<VarePris> varePrisList = new List<VarePris>();
         private readonly GlobalFunctions gf = new GlobalFunctions();
         private Dictionary<string, string> messageName = new Dictionary<string, string>();
@@ -74,17 +74,17 @@ namespace Ixbenix.Pages
             textBoxStregkode.PreviewKeyDown += TextBoxStregVarenr_PreviewKeyDown;
             textBoxStregkode.TextChanged += TextBoxStregVarenr_TextChanged;
 
-            Loaded += async (sender, e) => tbOfferId.Text = (await GetLastOferId()).ToString();
+            Loaded += async (sender, e) => tbOfferId.Text = (await GetLastOfferId()).ToString();
         }
 
         /// <summary>
         /// The highest stored offer id, which also becomes the ceiling TbOfferId_TextChanged
         /// enforces.
         /// </summary>
-        private async Task<int> GetLastOferId()
+        private async Task<int> GetLastOfferId()
         {
             var quotationId = await new GetData().OfferLastIdAsync();
-            glubaleOfferId = quotationId;
+            lastOfferId = quotationId;
             return quotationId;
         }
 
@@ -146,7 +146,7 @@ namespace Ixbenix.Pages
         {
             try
             {
-                var allredyExist = false;
+                var alreadyExists = false;
                 // check if line exist
                 if (varePrisList.Count > 0)
                     foreach (var vp in varePrisList)
@@ -154,14 +154,14 @@ namespace Ixbenix.Pages
                             || vp.Modelnr == textBoxStregkode.Text
                             || vp.Varenr == TryParse.ReturnIntFromText(textBoxStregkode.Text))
                         {
-                            allredyExist = true;
+                            alreadyExists = true;
                             MessageBox.Show(
                                 "Du har allered tilføjet varen, hvis du skal indre tilbud skal du slet linjen og tilføje den igen!"
                             );
                             // Stop at the first match so the warning appears only once.
                             break;
                         }
-                if (allredyExist) return;
+                if (alreadyExists) return;
 
                 var item = await new GetData().ItemByIdentityAsync(textBoxStregkode.Text);
                 if (item.Id == 0)
@@ -301,7 +301,7 @@ namespace Ixbenix.Pages
                                 StartDate = s.StartDato,
                                 EndDate = s.SlutDato
                             });
-                            tbOfferId.Text = (await GetLastOferId()).ToString();
+                            tbOfferId.Text = (await GetLastOfferId()).ToString();
                         }
                         catch (Exception exception)
                         {
@@ -435,10 +435,10 @@ namespace Ixbenix.Pages
             // Text that does not parse goes through TryParse.ReturnIntFromText, and any result
             // above the ceiling is replaced with the ceiling.
             var offerIdBox = (TextBox)sender;
-            if (TryParse.ReturnIntFromText(offerIdBox.Text) > glubaleOfferId)
+            if (TryParse.ReturnIntFromText(offerIdBox.Text) > lastOfferId)
             {
-                offerIdBox.Text = glubaleOfferId.ToString();
-                MessageBox.Show("Tilbud id må ikke være > " + glubaleOfferId.ToString());
+                offerIdBox.Text = lastOfferId.ToString();
+                MessageBox.Show("Tilbud id må ikke være > " + lastOfferId.ToString());
             }
         }
 
@@ -510,7 +510,7 @@ namespace Ixbenix.Pages
                     StartDate = tbDateFrom2.SelectedDate ?? DateTime.Today,
                     EndDate = tbDateTo2.SelectedDate
                 });
-                await GetLastOferId();
+                await GetLastOfferId();
             }
 
             if (offerId >= 0 && await new UpdateData().ItemOfferAsync(adjustItemId, offerId))
