@@ -44,7 +44,7 @@ namespace Ixbenix.Pages
         }
 
         
-        private void Item_GotFocus2(object sender, RoutedEventArgs e)
+        private void AllGaveKortItem_GotFocus(object sender, RoutedEventArgs e)
         {
             
         }
@@ -125,7 +125,7 @@ namespace Ixbenix.Pages
             searchedCard = (await new GetData().GiftCardsAsync(tbSearch.Text.Trim())).FirstOrDefault();
             if (searchedCard == null)
             {
-                DeleteAll2();
+                ClearSearchTab();
                 return;
             }
             list = await new GetData().GiftCardLinesAsync(searchedCard.Number);
@@ -155,7 +155,7 @@ namespace Ixbenix.Pages
                 TryParse.ReturnDateTimeFromText(textBoxDateFrom2.Text));
         }
         /// <summary>
-        /// This clears the issue tab plus the shared search, result and list state. DeleteAll2 does
+        /// This clears the issue tab plus the shared search, result and list state. ClearSearchTab does
         /// the same for the search tab and also refocuses search.
         /// </summary>
         private void DeleteAll()
@@ -169,7 +169,7 @@ namespace Ixbenix.Pages
             list.Clear();
             this.DataContext = null;
         }
-        private void DeleteAll2()
+        private void ClearSearchTab()
         {
             tbId2.Text = "";
             tbPris2.Text = "";
@@ -252,7 +252,7 @@ namespace Ixbenix.Pages
                 return;
             await new DeleteData().GiftCardAsync(searchedCard.Id);
             searchedCard = null;
-            DeleteAll2();
+            ClearSearchTab();
         }
 
         private async void btnUdfore2_Click(object sender, RoutedEventArgs e)
@@ -265,7 +265,7 @@ namespace Ixbenix.Pages
                     await update();
                     // After an update the button stays disabled until the next card is found.
                     btnUdfore2.IsEnabled = false;
-                    // This repeats DeleteAll2's clearing, but leaves tbSearch focused.
+                    // This repeats ClearSearchTab's clearing, but leaves tbSearch focused.
                     tbId2.Text ="";
                     tbPris2.Text = "";
                     tbSearch.Text = "";

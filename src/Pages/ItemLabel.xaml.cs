@@ -51,9 +51,9 @@ namespace Ixbenix.Pages
                 SetDefaultPrinter(GlobalInfo.CompanyInfo.PrinterNameSmall);
             }
             // The whole grid is printed as it is laid out on screen, rotation included.
-            System.Windows.Controls.PrintDialog printDialog1 = new System.Windows.Controls.PrintDialog();
+            System.Windows.Controls.PrintDialog printDialog = new System.Windows.Controls.PrintDialog();
             // Print the visual to the printer.
-            printDialog1.PrintVisual(GridToPrint, $"Skilt");
+            printDialog.PrintVisual(GridToPrint, $"Skilt");
         }
     }
 }

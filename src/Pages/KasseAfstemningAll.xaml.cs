@@ -123,7 +123,7 @@ namespace Ixbenix.Pages
 
         private void Button_Print3_Click(object sender, RoutedEventArgs e)
         {
-            PrintDialog pdialog2 = new PrintDialog();
+            PrintDialog printDialog = new PrintDialog();
 
             string name = "kasseafstemning";
             try
@@ -136,11 +136,11 @@ namespace Ixbenix.Pages
             {
             }
 
-            if ((pdialog2.ShowDialog() == true))
+            if ((printDialog.ShowDialog() == true))
             {
                 // Only printGrid3 is printed, so the date picker, buttons and calendar column stay
                 // off the sheet.
-                pdialog2.PrintVisual(printGrid3, name);
+                printDialog.PrintVisual(printGrid3, name);
             }
         }
 
