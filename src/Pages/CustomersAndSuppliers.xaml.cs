@@ -29,7 +29,7 @@ namespace Ixbenix.Pages
         int linesPerPage = 0;
         Dictionary<string, string> messageName = new Dictionary<string, string>();
 
-        GlobalFunctions gf = new GlobalFunctions();
+        GlobalFunctions globalFunctions = new GlobalFunctions();
         int chooseId;
         int pageAntal;
         int pageNumber;
@@ -397,34 +397,34 @@ namespace Ixbenix.Pages
                     {
 
                         char[] charArray = new char[] { '|' };
-                        string[] test = currentListBoxItem.Split(charArray);
+                        string[] fields = currentListBoxItem.Split(charArray);
 
 
                         // An entry with too few fields throws IndexOutOfRangeException, which the
                         // catch shows. The form may then be filled only in part.
-                        tbMaxKredit.Text = test[10];
-                        tbNavn.Text = test[0];
-                        tbAdd.Text = test[1];
-                        tbBy.Text = test[2];
-                        tbPost.Text = test[3];
-                        tbTlf.Text = test[4];
-                        tbCPRR_CVR.Text = test[5];
-                        tbKommentar.Text = test[6];
-                        tbHjemmeside.Text = test[7];
-                        tbEmail.Text = test[8];
+                        tbMaxKredit.Text = fields[10];
+                        tbNavn.Text = fields[0];
+                        tbAdd.Text = fields[1];
+                        tbBy.Text = fields[2];
+                        tbPost.Text = fields[3];
+                        tbTlf.Text = fields[4];
+                        tbCPRR_CVR.Text = fields[5];
+                        tbKommentar.Text = fields[6];
+                        tbHjemmeside.Text = fields[7];
+                        tbEmail.Text = fields[8];
                         if (chooseId == 1)
                         {
-                            tbnr.Text = test[14];
-                            tbPassword.Password = test[11];
-                            tbKortId.Text = test[12];
+                            tbnr.Text = fields[14];
+                            tbPassword.Password = fields[11];
+                            tbKortId.Text = fields[12];
                             // A price level outside the four combo items is not among its indexes,
                             // so SelectedIndex would not point to any of them.
-                            ComboBoxPriceLevel.SelectedIndex = TryParse.ReturnIntFromText(test[13] ?? "");
-                            GetCustomersLines(TryParse.ReturnIntFromText(test[14]));
+                            ComboBoxPriceLevel.SelectedIndex = TryParse.ReturnIntFromText(fields[13] ?? "");
+                            GetCustomersLines(TryParse.ReturnIntFromText(fields[14]));
                         }
                         else if (chooseId == 2)
                         {
-                            tbnr.Text = test[9];
+                            tbnr.Text = fields[9];
                         }
                         tbSearch.Text = "";
                         listboxItemAuto.Visibility = Visibility.Collapsed;
@@ -457,30 +457,30 @@ namespace Ixbenix.Pages
 
                 char[] charArray = new char[] { '|' };
                 // A null current item becomes an empty string. Splitting it gives one field, so
-                // test[10] throws and the catch ignores it.
-                string[] test = (currentListBoxItem?.ToString() ?? "").Split(charArray);
+                // fields[10] throws and the catch ignores it.
+                string[] fields = (currentListBoxItem?.ToString() ?? "").Split(charArray);
 
-                tbMaxKredit.Text = test[10];
-                tbNavn.Text = test[0];
-                tbAdd.Text = test[1];
-                tbBy.Text = test[2];
-                tbPost.Text = test[3];
-                tbTlf.Text = test[4];
-                tbCPRR_CVR.Text = test[5];
-                tbKommentar.Text = test[6];
-                tbHjemmeside.Text = test[7];
-                tbEmail.Text = test[8];
+                tbMaxKredit.Text = fields[10];
+                tbNavn.Text = fields[0];
+                tbAdd.Text = fields[1];
+                tbBy.Text = fields[2];
+                tbPost.Text = fields[3];
+                tbTlf.Text = fields[4];
+                tbCPRR_CVR.Text = fields[5];
+                tbKommentar.Text = fields[6];
+                tbHjemmeside.Text = fields[7];
+                tbEmail.Text = fields[8];
                 if (chooseId == 1)
                 {
-                    tbnr.Text = test[14];
-                    tbPassword.Password = test[11];
-                    tbKortId.Text = test[12];
-                    ComboBoxPriceLevel.SelectedIndex = TryParse.ReturnIntFromText(test[13] ?? "");
-                    GetCustomersLines(TryParse.ReturnIntFromText(test[14]));
+                    tbnr.Text = fields[14];
+                    tbPassword.Password = fields[11];
+                    tbKortId.Text = fields[12];
+                    ComboBoxPriceLevel.SelectedIndex = TryParse.ReturnIntFromText(fields[13] ?? "");
+                    GetCustomersLines(TryParse.ReturnIntFromText(fields[14]));
                 }
                 else if (chooseId == 2)
                 {
-                    tbnr.Text = test[9];
+                    tbnr.Text = fields[9];
                 }
 
 
@@ -534,20 +534,20 @@ namespace Ixbenix.Pages
 
             if (chooseId == 1)
             {
-                listboxItemAuto = gf.TxtBox_TextChanged(listboxItemAuto, tbSearch.Text, GlobalInfo.CustomerNameList);
+                listboxItemAuto = globalFunctions.TxtBox_TextChanged(listboxItemAuto, tbSearch.Text, GlobalInfo.CustomerNameList);
 
             }
             if (chooseId == 2)
             {
 
-                listboxItemAuto = gf.TxtBox_TextChanged(listboxItemAuto, tbSearch.Text, GlobalInfo.SupplierNameList);
+                listboxItemAuto = globalFunctions.TxtBox_TextChanged(listboxItemAuto, tbSearch.Text, GlobalInfo.SupplierNameList);
 
             }
         }
 
         private void TbSearch_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            listboxItemAuto = gf.TxtBox_PreviewKeyDown(sender, e, listboxItemAuto);
+            listboxItemAuto = globalFunctions.TxtBox_PreviewKeyDown(sender, e, listboxItemAuto);
 
         }
 
@@ -761,14 +761,14 @@ namespace Ixbenix.Pages
                     string text = ";";
                     var csv = new StringBuilder();
 
-                    foreach (CustomersLines var in linesList)
+                    foreach (CustomersLines line in linesList)
                     {
 
 
                         // Substring(0, 10) keeps the first 10 characters of the date. A shorter
                         // date throws ArgumentOutOfRangeException, which the catch shows as a
                         // message, and no file is written.
-                        csv.AppendLine(tbnr.Text + text + var.Dato.ToString().Substring(0, 10) + text + var.Bilagnr + text + var.Title + text + var.Belob);
+                        csv.AppendLine(tbnr.Text + text + line.Dato.ToString().Substring(0, 10) + text + line.Bilagnr + text + line.Title + text + line.Belob);
 
                     }
 

@@ -19,7 +19,7 @@ namespace Ixbenix.Pages
     {
         private List<GaveKortClass> list = new List<GaveKortClass>();
         Dictionary<string, string> messageName = new Dictionary<string, string>();
-        private readonly GlobalFunctions gf = new GlobalFunctions();
+        private readonly GlobalFunctions globalFunctions = new GlobalFunctions();
         List<AllGaveKortClass> allGavekortList = new List<AllGaveKortClass>();
         /// <summary>
         /// The gift card found by the search, which change and delete act on.

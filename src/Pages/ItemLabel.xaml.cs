@@ -43,10 +43,10 @@ namespace Ixbenix.Pages
 
         private void btnPrinSkilt_Click(object sender, RoutedEventArgs e)
         {
-            System.Drawing.Printing.PrinterSettings printertest = new System.Drawing.Printing.PrinterSettings();
+            System.Drawing.Printing.PrinterSettings printerSettings = new System.Drawing.Printing.PrinterSettings();
             // PrintVisual without ShowDialog prints to the Windows default printer, so the small
             // label printer is made the default first. It stays the default afterwards.
-            if (printertest.PrinterName != GlobalInfo.CompanyInfo.PrinterNameSmall)
+            if (printerSettings.PrinterName != GlobalInfo.CompanyInfo.PrinterNameSmall)
             {
                 SetDefaultPrinter(GlobalInfo.CompanyInfo.PrinterNameSmall);
             }

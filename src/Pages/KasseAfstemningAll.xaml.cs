@@ -18,7 +18,7 @@ namespace Ixbenix.Pages
         public static extern bool SetDefaultPrinter(string Name);
         private PrintDocument printZ = new PrintDocument();
 
-        GlobalFunctions gf = new GlobalFunctions();
+        GlobalFunctions globalFunctions = new GlobalFunctions();
 
         private int globalKasseAfstemninId;
 

@@ -32,14 +32,14 @@ namespace Ixbenix.Pages
             textBoxStartBelob.KeyDown += textBoxStartB_keyDown;
             textBoxStartBelob.PreviewTextInput += textBoxStartB_Textinput;
 
-            Closing += gf.Window_Closing;
+            Closing += globalFunctions.Window_Closing;
             ShowOpenOrCloseButton();
         }
 
         #region Declaration and Globale varheabnler
 
         readonly Dictionary<string, string> messageName = new();
-        readonly GlobalFunctions gf = new();
+        readonly GlobalFunctions globalFunctions = new();
         /// <summary>
         /// The user whose name and password were checked last.
         /// </summary>

@@ -71,14 +71,14 @@ namespace Ixbenix.Pages
 
                 outerStackPanel.Children.Add(image);
 
-                TextBlock fjern1 = new TextBlock();
-                fjern1.Text = "Quantity     Description     Enhedspris     Total";
-                fjern1.TextAlignment = TextAlignment.Left;
-                outerStackPanel.Children.Add(fjern1);
+                TextBlock headerText = new TextBlock();
+                headerText.Text = "Quantity     Description     Enhedspris     Total";
+                headerText.TextAlignment = TextAlignment.Left;
+                outerStackPanel.Children.Add(headerText);
 
                 //PRINT RECIPIT DESCRIPTION
-                TextBlock fjern = new TextBlock();
-                fjern.TextAlignment = TextAlignment.Left;
+                TextBlock rowsText = new TextBlock();
+                rowsText.TextAlignment = TextAlignment.Left;
 
 
 
@@ -87,17 +87,17 @@ namespace Ixbenix.Pages
                 // printed. An empty table leaves only the logo and header.
                 foreach (DataRow row in dataTable.Rows)
                 {
-                    fjern.Text += row[0].ToString();
+                    rowsText.Text += row[0].ToString();
 
-                    fjern.Text +=   "           " + row[2].ToString();
+                    rowsText.Text +=   "           " + row[2].ToString();
 
 
-                    fjern.Text += "           " + row[3].ToString();
-                    fjern.Text += "           " + row[4].ToString();
+                    rowsText.Text += "           " + row[3].ToString();
+                    rowsText.Text += "           " + row[4].ToString();
 
-                    fjern.Text += "\n";
+                    rowsText.Text += "\n";
                 }
-                outerStackPanel.Children.Add(fjern);
+                outerStackPanel.Children.Add(rowsText);
 
 
                 // The panel is never placed in a window, so it gets no layout pass; Measure and

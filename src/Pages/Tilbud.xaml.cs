@@ -25,7 +25,7 @@ namespace Ixbenix.Pages
         /// </summary>
         private int lastOfferId;
         private readonly List<VarePris> varePrisList = new List<VarePris>();
-        private readonly GlobalFunctions gf = new GlobalFunctions();
+        private readonly GlobalFunctions globalFunctions = new GlobalFunctions();
         private Dictionary<string, string> messageName = new Dictionary<string, string>();
         /// <summary>
         /// The item found on the adjustment tab; 0 before a search finds one.
@@ -402,7 +402,7 @@ namespace Ixbenix.Pages
         {
             // The helper returns the list box it worked on, and the field is reassigned from that
             // result.
-            listboxItemAuto = gf.TxtBox_PreviewKeyDown(sender, e, listboxItemAuto);
+            listboxItemAuto = globalFunctions.TxtBox_PreviewKeyDown(sender, e, listboxItemAuto);
         }
 
         /// <summary>
@@ -421,7 +421,7 @@ namespace Ixbenix.Pages
 
             // The items whose description holds the text after "s " are offered; otherwise the
             // list is hidden.
-            listboxItemAuto = gf.TxtBox_TextChanged(listboxItemAuto, txtBox.Text,
+            listboxItemAuto = globalFunctions.TxtBox_TextChanged(listboxItemAuto, txtBox.Text,
                 len > 0 ? await new GetData().ItemNamesAsync(txtBox.Text.Substring(2)) : new List<string>());
         }
 

@@ -27,8 +27,8 @@ namespace Ixbenix.Pages
         {
             // Each click builds a new DankortP400Core and drops the reference once InitialiseVim
             // returns.
-            var de = new DankortP400Core();
-            de.InitialiseVim();
+            var dankortCore = new DankortP400Core();
+            dankortCore.InitialiseVim();
         }
 
         /// <summary>
