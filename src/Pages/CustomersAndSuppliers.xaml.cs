@@ -116,7 +116,7 @@ namespace Ixbenix.Pages
                 ttMaxKredit.Visibility = System.Windows.Visibility.Hidden;
                 tbMaxKredit.Visibility = System.Windows.Visibility.Hidden;
                 TotalLoan.Visibility = System.Windows.Visibility.Hidden;
-                gridCutomerLines.Visibility = System.Windows.Visibility.Hidden;
+                gridCustomerLines.Visibility = System.Windows.Visibility.Hidden;
                 ttPassword.Visibility = System.Windows.Visibility.Hidden;
                 tbPassword.Visibility = System.Windows.Visibility.Hidden;
                 ttKortId.Text = messageName["m40"];

@@ -35,7 +35,7 @@ namespace Ixbenix.Pages
         /// Purchase in DKK that also asks the terminal for a loyalty token; the refund handler
         /// sends no token request.
         /// </summary>
-        private void StartTransactioinButton_Click(object sender, RoutedEventArgs e)
+        private void StartTransactionButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -108,7 +108,7 @@ namespace Ixbenix.Pages
         /// Refund of the amount typed in tbAmount, under a new transaction id built from the same
         /// EcrId and the current time.
         /// </summary>
-        private void Refound_Click(object sender, RoutedEventArgs e)
+        private void Refund_Click(object sender, RoutedEventArgs e)
         {
             try
             {
