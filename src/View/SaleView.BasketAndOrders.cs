@@ -59,7 +59,7 @@ namespace Ixbenix.View
                 if (!await StartTransactionOnAddItem())
                     return;
                 if (line.UnitId == (int)UnitMainModel.Weight && GlobalInfo.CompanyInfo.AutoWeight)
-                    quantity = (int)new Wieght(GlobalInfo.CompanyInfo.SerialPortOfWeifgt, GlobalInfo.CompanyInfo.WeightName).getWeight();
+                    quantity = (int)new Weight(GlobalInfo.CompanyInfo.SerialPortOfWeifgt, GlobalInfo.CompanyInfo.WeightName).getWeight();
                 line.Quantity = quantity;
                 line.PriceWithTax = line.DecimalPriceAsIs;
                 CalculateLine(line);

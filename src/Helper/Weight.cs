@@ -11,7 +11,7 @@ namespace Ixbenix.Helper
     /// Weight class, reads value of a serial weight scale
     /// </summary>
     // ************************************************************
-    class Wieght
+    class Weight
     {
         private string pName;
         private string wName;
@@ -22,7 +22,7 @@ namespace Ixbenix.Helper
         private SerialPort sp = new SerialPort("COM15", 4800);
         private string ACS_A_Date = "";
         private readonly GlobalFunctions _globalFunctions;
-        public Wieght(String portName, String weightName)
+        public Weight(String portName, String weightName)
         {
             pName = portName;
             wName = weightName;
