@@ -21,7 +21,7 @@ namespace Ixbenix.View
         /// Null until the language load finishes, which may be after the constructor returns.
         /// </summary>
         private Dictionary<string, string> messageName;
-        private readonly RepportPurchaseHelper purchaseReport = new RepportPurchaseHelper();
+        private readonly ReportPurchaseHelper purchaseReport = new ReportPurchaseHelper();
         private readonly GlobalFunctions globalFunctions = new GlobalFunctions();
 
         public ReportingView()

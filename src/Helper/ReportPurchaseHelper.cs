@@ -12,7 +12,7 @@ namespace Ixbenix.Helper
     /// Bindable state for the purchase report screen. Every setter raises PropertyChanged, even
     /// when the value is unchanged.
     /// </summary>
-    public class RepportPurchaseHelper : PropertyChangedBase, INotifyDataSourceHit
+    public class ReportPurchaseHelper : PropertyChangedBase, INotifyDataSourceHit
     {
         private bool busy;
         private InvoiceHeader _selectedItem;
@@ -21,7 +21,7 @@ namespace Ixbenix.Helper
         /// Starts non-null so bindings to Items never see null before a query runs.
         /// </summary>
         private TrulyObservableCollection<InvoiceHeader> items;
-        public RepportPurchaseHelper()
+        public ReportPurchaseHelper()
         {
             this.items = new TrulyObservableCollection<InvoiceHeader>();
         }
