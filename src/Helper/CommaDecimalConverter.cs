@@ -9,7 +9,7 @@ namespace Ixbenix.Helper
    /// Values are shown as text; ConvertBack only lets through numbers that use a comma decimal
    /// separator.
    /// </summary>
-   public class YourConverter : IValueConverter
+   public class CommaDecimalConverter : IValueConverter
    {
       public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
       {
