@@ -45,7 +45,7 @@ namespace Ixbenix
             if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VerifoneP400 && GlobalInfo.CompanyInfo.IsDankortIntegrated)
                 new DankortP400Core().InitialiseVim();
             await background.RunWordPressApis();
-            await background.RunAccountentService();
+            await background.RunAccountantService();
             CashDrawerHelper.Start();
         }
     }

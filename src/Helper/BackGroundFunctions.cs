@@ -354,7 +354,7 @@ namespace Ixbenix.Helper
          }
       }
 
-      public async Task RunAccountentService()
+      public async Task RunAccountantService()
       {
          try
          {

@@ -70,12 +70,12 @@ namespace Ixbenix.Helper
             public ushort Milliseconds;
         }
 
-        #region OfferIndo
+        #region OfferInfo
 
         System.Drawing.Printing.PrintDocument printA4 = new System.Drawing.Printing.PrintDocument();
         List<OfferItems> offerList = new List<OfferItems>();
 
-        #endregion OfferIndo
+        #endregion OfferInfo
 
         #region Global functions
 
@@ -471,7 +471,7 @@ namespace Ixbenix.Helper
         /// Clears every offer tally, for example when a sale ends. Counts from the previous sale
         /// would otherwise carry over.
         /// </summary>
-        public void ResetOfferIndo()
+        public void ResetOfferInfo()
         {
             offerList.Clear();
         }
@@ -1077,7 +1077,7 @@ namespace Ixbenix.Helper
         /// <summary>
         /// Same as GetImageFromDBImage, but the placeholder is the "no image" picture.
         /// </summary>
-        public BitmapImage GetImageFromDBImageEleseEmpty(Binary binaryImage)
+        public BitmapImage GetImageFromDBImageElseEmpty(Binary binaryImage)
         {
             try
             {
@@ -1112,7 +1112,7 @@ namespace Ixbenix.Helper
             return GetBitmapImageFromPath("pack://application:,,,/Ixbenix;component/Images/add_image.png", 96, 96);
         }
 
-        public string GetIEmptyImagePath()
+        public string GetEmptyImagePath()
         {
             return "pack://application:,,,/Ixbenix;component/Images/add_image.png";
         }

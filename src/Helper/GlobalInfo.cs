@@ -102,7 +102,7 @@ namespace Ixbenix.Helper
             get;
             set;
         }
-        public static List<string> UserListSrting
+        public static List<string> UserListString
         {
             get;
             set;

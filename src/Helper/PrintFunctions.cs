@@ -2034,7 +2034,7 @@ namespace Ixbenix.Helper
                 }
                 // Sending to PosPlus comes after the printed flag update and inside the same try,
                 // so a failed send only shows a message.
-                await SendInoviceToPosPlusAndLog(salesHeader, SalesLinesList);
+                await SendInvoiceToPosPlusAndLog(salesHeader, SalesLinesList);
             }
             catch (Exception ex)
             {
@@ -2048,7 +2048,7 @@ namespace Ixbenix.Helper
         /// is the value read before this print marked the document, so only reprints are sent.
         /// Returns false when nothing is sent or the service does not answer with success.
         /// </summary>
-        private static async Task<bool> SendInoviceToPosPlusAndLog(SaleHeaderModel saleHeader, List<SaleLineModel> SalesLinesList)
+        private static async Task<bool> SendInvoiceToPosPlusAndLog(SaleHeaderModel saleHeader, List<SaleLineModel> SalesLinesList)
         {
             if (GlobalInfo.CompanyInfo.CountryId == 2 && saleHeader.IsPrinted)
             {

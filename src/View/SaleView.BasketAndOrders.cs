@@ -418,7 +418,7 @@ namespace Ixbenix.View
             Customer = new CustomerModel();
             OnPropertyChanged(nameof(Customer));
             GlobalInfo.SpecialPriceLevel = 0;
-            globalFunctions.ResetOfferIndo();
+            globalFunctions.ResetOfferInfo();
             IsExportInvoice = false;
             FiskalyTransaction = new FiskalyModel();
             openOrderId = 0;
