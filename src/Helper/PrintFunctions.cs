@@ -127,12 +127,12 @@ namespace Ixbenix.Helper
             decimal giftCardAmount = SalesHeader.Kommentar2.Return2DecimalFromText();
             // Total unit count printed in the totals block. It is summed before the list is
             // shortened page by page.
-            int invoiceItemsQuntity = SalesLinesList.Sum(x => x.UnitQuantity);
+            int invoiceItemsQuantity = SalesLinesList.Sum(x => x.UnitQuantity);
             if (SalesLinesList != null && SalesLinesList.Count > 0)
             {
                 double creditCard = SalesHeader.Dankort;
                 double cash = SalesHeader.Kontant;
-                double credeitCardAndCashTotal = creditCard + cash;
+                double creditCardAndCashTotal = creditCard + cash;
 
                 // Base capacity of the first page. One line is taken off when card and cash are
                 // both used, and one more when any payment is recorded, because the totals block
@@ -143,7 +143,7 @@ namespace Ixbenix.Helper
                     LINES_PER_SIDE--;
                 }
 
-                if (credeitCardAndCashTotal != 0)
+                if (creditCardAndCashTotal != 0)
                 {
                     LINES_PER_SIDE--;
                 }
@@ -202,7 +202,7 @@ namespace Ixbenix.Helper
                 int firstCol = 30;
                 int secondCol = 210;
                 int lineSeperatorFileTextTop = 1028;
-                int copmimagePositionY = 40;
+                int companyImagePositionY = 40;
                 string fontFamily = "Times New Roman";
                 float fontSize = 12f;
                 int fontSize10 = 40;
@@ -246,7 +246,7 @@ namespace Ixbenix.Helper
                     if (companyInfo.Image != null)
                     {
                         using Image image = Image.FromStream(companyInfo.Image);
-                        e.Graphics.DrawImage(image, 220, copmimagePositionY, 300, 110);
+                        e.Graphics.DrawImage(image, 220, companyImagePositionY, 300, 110);
                     }
                     e.Graphics.DrawLine(lineThick, firstCol, lineSeperatorFileTextTop, 790,
                         lineSeperatorFileTextTop);
@@ -418,14 +418,14 @@ namespace Ixbenix.Helper
 
                     double creditCard = SalesHeader.Dankort;
                     double cash = SalesHeader.Kontant;
-                    double credeitCardAndCashTotal = creditCard + cash;
+                    double creditCardAndCashTotal = creditCard + cash;
                     int linesPerSheet = 35;
 
                     if (creditCard > 0 && cash > 0)
                     {
                         linesPerSheet--;
                     }
-                    if (credeitCardAndCashTotal != 0)
+                    if (creditCardAndCashTotal != 0)
                     {
                         linesPerSheet--;
                     }
@@ -595,7 +595,7 @@ namespace Ixbenix.Helper
                         // for the rest of this page.
                         quantity_left.Alignment = StringAlignment.Near;
                         e.Graphics.DrawString(
-                            GlobalInfo.CountryLanguage["ItemQuantity"] + invoiceItemsQuntity,
+                            GlobalInfo.CountryLanguage["ItemQuantity"] + invoiceItemsQuantity,
                             fonnt, Brushes.Black, totalQtyPoint, quantity_left);
 
                         totalQtyPoint.X = amountTopY;
@@ -869,12 +869,12 @@ namespace Ixbenix.Helper
             CustomerModel customer = await _getData.CustomerByIdAsync(SalesHeader.CustomerLineId);
             CustomerLine = customer;
             decimal giftCardAmount = SalesHeader.Kommentar2.Return2DecimalFromText();
-            int invoiceItemsQuntity = SalesLinesList.Sum(x => x.UnitQuantity);
+            int invoiceItemsQuantity = SalesLinesList.Sum(x => x.UnitQuantity);
             if (SalesLinesList != null && SalesLinesList.Count > 0)
             {
                 double creditCard = SalesHeader.Dankort;
                 double cash = SalesHeader.Kontant;
-                double credeitCardAndCashTotal = creditCard + cash;
+                double creditCardAndCashTotal = creditCard + cash;
 
                 int LINES_PER_SIDE = 33;
                 if (creditCard > 0 && cash > 0)
@@ -882,7 +882,7 @@ namespace Ixbenix.Helper
                     LINES_PER_SIDE--;
                 }
 
-                if (credeitCardAndCashTotal != 0)
+                if (creditCardAndCashTotal != 0)
                 {
                     LINES_PER_SIDE--;
                 }
@@ -939,7 +939,7 @@ namespace Ixbenix.Helper
                     int firstCol = 30;
                     int secondCol = 210;
                     int lineSeperatorFileTextTop = 1028;
-                    int copmimagePositionY = 30;
+                    int companyImagePositionY = 30;
                     string fontFamily = "Times New Roman";
                     float fontSize = 14f;
                     int companyCol = 40;
@@ -968,7 +968,7 @@ namespace Ixbenix.Helper
                     if (companyInfo.Image != null)
                     {
                         XImage image = XImage.FromStream(companyInfo.Image);
-                        e.DrawImage(image, 220, copmimagePositionY, 300, 150);
+                        e.DrawImage(image, 220, companyImagePositionY, 300, 150);
                     }
 
                     e.DrawLine(lineThick, firstCol, lineSeperatorFileTextTop, 790, lineSeperatorFileTextTop);
@@ -1129,14 +1129,14 @@ namespace Ixbenix.Helper
 
                     double creditCard = SalesHeader.Dankort;
                     double cash = SalesHeader.Kontant;
-                    double credeitCardAndCashTotal = creditCard + cash;
+                    double creditCardAndCashTotal = creditCard + cash;
                     int linesPerSheet = 35;
 
                     if (creditCard > 0 && cash > 0)
                     {
                         linesPerSheet--;
                     }
-                    if (credeitCardAndCashTotal != 0)
+                    if (creditCardAndCashTotal != 0)
                     {
                         linesPerSheet--;
                     }
@@ -1297,7 +1297,7 @@ namespace Ixbenix.Helper
                         // again because qtyQty is created anew for each page.
                         qtyQty.Alignment = XStringAlignment.Near;
                         e.DrawString(
-                            GlobalInfo.CountryLanguage["ItemQuantity"] + invoiceItemsQuntity,
+                            GlobalInfo.CountryLanguage["ItemQuantity"] + invoiceItemsQuantity,
                             fonnt, XBrushes.Black, totalQtyPoint, qtyQty);
                         qtyQty.Alignment = XStringAlignment.Far;
 
@@ -1550,12 +1550,12 @@ namespace Ixbenix.Helper
 
             customerModel = customer;
             decimal giftCardAmount = salesHeader.Kommentar2.Return2DecimalFromText();
-            int invoiceItemsQuntity = SalesLinesList.Sum(x => x.UnitQuantity);
+            int invoiceItemsQuantity = SalesLinesList.Sum(x => x.UnitQuantity);
             if (SalesLinesList != null && SalesLinesList.Count > 0)
             {
                 double creditCard = salesHeader.Dankort;
                 double cash = salesHeader.Kontant;
-                double credeitCardAndCashTotal = creditCard + cash;
+                double creditCardAndCashTotal = creditCard + cash;
 
                 int LINES_PER_SIDE = 33;
                 if (creditCard > 0 && cash > 0)
@@ -1563,7 +1563,7 @@ namespace Ixbenix.Helper
                     LINES_PER_SIDE--;
                 }
 
-                if (credeitCardAndCashTotal != 0)
+                if (creditCardAndCashTotal != 0)
                 {
                     LINES_PER_SIDE--;
                 }
@@ -1611,7 +1611,7 @@ namespace Ixbenix.Helper
                     float fontSize = 9f;
                     string fontFamily = "Tahoma";
                     int firstColDownLineInc = 15;
-                    int copmimagePositionY = 60;
+                    int companyImagePositionY = 60;
                     // A logo that cannot be decoded is skipped silently, and the text starts at y
                     // = 60 as if there were no logo.
                     try
@@ -1622,12 +1622,12 @@ namespace Ixbenix.Helper
                             e.Graphics.DrawImage(image, 10, 10, 300, 200);
                             // With a logo drawn 200 points high from y = 10, the text starts at y
                             // = 260.
-                            copmimagePositionY = 260;
+                            companyImagePositionY = 260;
                         }
                     }
                     catch (Exception)
                     { }
-                    var customHeaderPoint = new PointF(8, copmimagePositionY);
+                    var customHeaderPoint = new PointF(8, companyImagePositionY);
                     fonnt = new Font(fontFamily, fontSize);
                     e.Graphics.DrawString(companyInfo.Navn,
                         fonnt, Brushes.Black, customHeaderPoint);
@@ -1647,7 +1647,7 @@ namespace Ixbenix.Helper
                     e.Graphics.DrawString(companyInfo.Hjemmeside,
                         fonnt, Brushes.Black, customHeaderPoint);
                     customHeaderPoint.Y += firstColDownLineInc;
-                    string invofter = "";
+                    string documentTitle = "";
                     customHeaderPoint.X = 160;
                     // The customer block goes in a second column at x = 160, starting at the same
                     // y as the company block. It ends two rows lower so the label below clears
@@ -1655,7 +1655,7 @@ namespace Ixbenix.Helper
                     if (customerModel?.CustomerId > 0)
                     {
                         customHeaderPoint.X = 160;
-                        customHeaderPoint.Y = copmimagePositionY;
+                        customHeaderPoint.Y = companyImagePositionY;
                         e.Graphics.DrawString(GlobalInfo.CountryLanguage["CustomerNo"] + customerModel.CustomerId.ToString(),
                             fonnt, Brushes.Black, customHeaderPoint);
                         customHeaderPoint.Y += firstColDownLineInc;
@@ -1685,32 +1685,32 @@ namespace Ixbenix.Helper
                     {
                         if (salesHeader.Kommentar2.ReturnDecimalFromText() == 0)
                         {
-                            invofter = salesHeader.Kommentar2 + GlobalInfo.CountryLanguage["No"];
+                            documentTitle = salesHeader.Kommentar2 + GlobalInfo.CountryLanguage["No"];
                         }
                         else
                         {
                             if (salesHeader.IsPrinted)
                             {
-                                invofter = GlobalInfo.CountryLanguage["CopyInvoiceNo"];
+                                documentTitle = GlobalInfo.CountryLanguage["CopyInvoiceNo"];
                                 isInvoice = false;
                             }
                             else if (salesHeader.CreditId > 0)
                             {
                                 if (salesHeader.Id < salesHeader.CreditId)
                                 {
-                                    invofter = GlobalInfo.CountryLanguage["InvliceNo"];
+                                    documentTitle = GlobalInfo.CountryLanguage["InvliceNo"];
                                 }
                                 else
                                 {
                                     var ggg = GlobalInfo.CountryLanguage["CreditNote"];
-                                    invofter = GlobalInfo.CountryLanguage["CreditNote"];
-                                    invofter = ggg;
+                                    documentTitle = GlobalInfo.CountryLanguage["CreditNote"];
+                                    documentTitle = ggg;
                                     isInvoice = false;
                                 }
                             }
                             else
                             {
-                                invofter = GlobalInfo.CountryLanguage["InvliceNo"];
+                                documentTitle = GlobalInfo.CountryLanguage["InvliceNo"];
                             }
                         }
                     }
@@ -1718,26 +1718,26 @@ namespace Ixbenix.Helper
                     {
                         if (salesHeader.IsPrinted)
                         {
-                            invofter = GlobalInfo.CountryLanguage["CopyInvoiceNo"];
+                            documentTitle = GlobalInfo.CountryLanguage["CopyInvoiceNo"];
                             isInvoice = false;
                         }
                         else if (salesHeader.CreditId > 0)
                         {
                             if (salesHeader.Id < salesHeader.CreditId)
                             {
-                                invofter = GlobalInfo.CountryLanguage["InvliceNo"];
+                                documentTitle = GlobalInfo.CountryLanguage["InvliceNo"];
                             }
                             else
                             {
                                 var ggg = GlobalInfo.CountryLanguage["CreditNote"];
-                                invofter = GlobalInfo.CountryLanguage["CreditNote"];
-                                invofter = ggg;
+                                documentTitle = GlobalInfo.CountryLanguage["CreditNote"];
+                                documentTitle = ggg;
                                 isInvoice = false;
                             }
                         }
                         else
                         {
-                            invofter = GlobalInfo.CountryLanguage["InvliceNo"];
+                            documentTitle = GlobalInfo.CountryLanguage["InvliceNo"];
                         }
                     }
                     customHeaderPoint.Y += firstColDownLineInc;
@@ -1746,14 +1746,14 @@ namespace Ixbenix.Helper
                     if (!isInvoice)
                     {
                         Font font80mm = new Font(fontFamily, fontSize * 2);
-                        e.Graphics.DrawString(invofter + salesHeader.Id.ToString(),
+                        e.Graphics.DrawString(documentTitle + salesHeader.Id.ToString(),
                         font80mm, Brushes.Black, customHeaderPoint);
                         customHeaderPoint.Y += firstColDownLineInc;
                         customHeaderPoint.Y += firstColDownLineInc;
                     }
                     else
                     {
-                        e.Graphics.DrawString(invofter + salesHeader.Id.ToString(),
+                        e.Graphics.DrawString(documentTitle + salesHeader.Id.ToString(),
                             fonnt, Brushes.Black, customHeaderPoint);
                     }
                     // Country 2 also prints the receipt number and the control unit serial.
@@ -1939,7 +1939,7 @@ namespace Ixbenix.Helper
                     // Makes the footer position the same whatever the payment rows. Up to three
                     // payment rows are drawn, each lowers this count by one, and the remainder is
                     // added as blank space below.
-                    int linesToSubstract = 4;
+                    int linesToSubtract = 4;
 
                     if (salesHeader.Kontant > 0)
                     {
@@ -1949,7 +1949,7 @@ namespace Ixbenix.Helper
                         e.Graphics.DrawString(salesHeader.Kontant.NumberFormat(), fonnt, Brushes.Black, customHeaderPoint, priceFormat);
                         customHeaderPoint.X = 8;
                         customHeaderPoint.Y += firstColDownLineInc;
-                        linesToSubstract--;
+                        linesToSubtract--;
                     }
                     if (salesHeader.Dankort > 0)
                     {
@@ -1960,7 +1960,7 @@ namespace Ixbenix.Helper
                         e.Graphics.DrawString(salesHeader.Dankort.NumberFormat(), fonnt, Brushes.Black, customHeaderPoint, priceFormat);
                         customHeaderPoint.X = 8;
                         customHeaderPoint.Y += firstColDownLineInc;
-                        linesToSubstract--;
+                        linesToSubtract--;
                     }
 
                     // The refund row appears when cash plus card, rounded by Afrunding, is more
@@ -1973,14 +1973,14 @@ namespace Ixbenix.Helper
                         e.Graphics.DrawString(gf.Afrunding((decimal)salesHeader.Refund).NumberFormat(),
                             fonnt, Brushes.Black, customHeaderPoint, priceFormat);
                         customHeaderPoint.Y += firstColDownLineInc;
-                        linesToSubstract--;
+                        linesToSubtract--;
                     }
 
                     #endregion
 
 
                     customHeaderPoint.Y += firstColDownLineInc + 1;
-                    customHeaderPoint.Y += linesToSubstract * firstColDownLineInc;
+                    customHeaderPoint.Y += linesToSubtract * firstColDownLineInc;
                     customHeaderPoint.X = 8;
                     e.Graphics.DrawString("----------------------------------------------------------------------",
                          fonnt, Brushes.Black, customHeaderPoint);
@@ -2519,10 +2519,10 @@ namespace Ixbenix.Helper
                 {
                     string fontFamilyGetTotal = "Consolas";
                     float fontSize = 11f;
-                    int iyborder10 = 30;
+                    int lineSpacing = 30;
                     PointF pooint = new PointF(8, 60);
                     Font fonnt = new Font(fontFamilyGetTotal, fontSize, FontStyle.Bold);
-                    pooint.Y += iyborder10;
+                    pooint.Y += lineSpacing;
                     // Country 2 prints EvmeBexPosId as the register id here. Other countries
                     // print the licence value.
                     if (GlobalInfo.CompanyInfo.CountryId == 2)
@@ -2534,18 +2534,18 @@ namespace Ixbenix.Helper
 
                     if (!string.IsNullOrWhiteSpace(zReportLines))
                     {
-                        var zxBillvalueAmount = JsonConvert.DeserializeObject<JsonDataModel>(zReportLines);
+                        var zReport = JsonConvert.DeserializeObject<JsonDataModel>(zReportLines);
                         // Each report line holds a label and a value separated by '|'. The '|'
                         // becomes enough spaces to bring the whole line to 32 characters. Example:
                         // "Cash|100" (8 characters) gets 24 spaces. A line of 32 characters or
                         // more gets a single space.
-                        var firtsColText = 32; // how many chars in first col
-                        foreach (string item in zxBillvalueAmount.Lines)
+                        var firstColText = 32; // how many chars in first col
+                        foreach (string item in zReport.Lines)
                         {
-                            pooint.Y += iyborder10;
+                            pooint.Y += lineSpacing;
                             // The padding is worked out from the full item length, value included,
                             // so values line up at the right end of a 32-character line.
-                            var space = new string(' ', (firtsColText - item.Length > 0 ? firtsColText - item.Length : 1));
+                            var space = new string(' ', (firstColText - item.Length > 0 ? firstColText - item.Length : 1));
                             var text = item.Replace("|", space);
                             e.Graphics.DrawString(
                                 text,
@@ -2668,9 +2668,9 @@ namespace Ixbenix.Helper
                     var terminalId = GlobalInfo.CompanyInfo.TerminalId;
                     if (terminalId >= 3 && terminalId <= 4)
                     {
-                        var rsponseReceipt = JsonConvert.DeserializeObject<FlatPayConnectTransactionResponseModel>(flatpay.FlatpayResponse);
+                        var responseReceipt = JsonConvert.DeserializeObject<FlatPayConnectTransactionResponseModel>(flatpay.FlatpayResponse);
                         curPoint.Y += 65;
-                        foreach (var line in rsponseReceipt.CardholderReceipt)
+                        foreach (var line in responseReceipt.CardholderReceipt)
                         {
                             curPoint.Y += 15f;
                             e.Graphics.DrawString(line, font, Brushes.Black, curPoint);

@@ -20,7 +20,7 @@ namespace Ixbenix.Helper
         /// every scale type except CAS-PRPLUS-B, which switches it to 9600.
         /// </summary>
         private SerialPort sp = new SerialPort("COM15", 4800);
-        private string ACS_A_Date = "";
+        private string ACS_A_Data = "";
         private readonly GlobalFunctions _globalFunctions;
         public Weight(String portName, String weightName)
         {
@@ -46,7 +46,7 @@ namespace Ixbenix.Helper
                 rData = "ingen ting";
                 if (wName == "ACS-A")
                 {
-                    ACS_A_Date = "";
+                    ACS_A_Data = "";
                     retVal = 0f;
                     try
                     {
@@ -57,13 +57,13 @@ namespace Ixbenix.Helper
                         s.DataReceived += SerialPort_DataReceived;
 
                         // Polls every 100 ms, up to 6 times. If the scale has not replied by then,
-                        // ACS_A_Date is still empty and Convert.ToSingle throws, which is caught
+                        // ACS_A_Data is still empty and Convert.ToSingle throws, which is caught
                         // and logged below.
-                        for (int i = 0; ACS_A_Date == "" && i < 6; i++)  // wait max 600 ms
+                        for (int i = 0; ACS_A_Data == "" && i < 6; i++)  // wait max 600 ms
                         {
                             Thread.Sleep(100);
                         }
-                        string[] array = ACS_A_Date.Split(' ');
+                        string[] array = ACS_A_Data.Split(' ');
                         if (array.Length > 0)
                         {
                             // Convert.ToSingle uses the current culture, so the decimal separator
@@ -130,9 +130,9 @@ namespace Ixbenix.Helper
                             break;
 
                     }
-                    // getCleanMaturence switches to a comma decimal separator, so this parse
+                    // getCleanMeasurement switches to a comma decimal separator, so this parse
                     // assumes a culture that uses comma decimals.
-                    retVal = Convert.ToSingle(getCleanMaturence(rData)) * 1000;
+                    retVal = Convert.ToSingle(getCleanMeasurement(rData)) * 1000;
                 }
             }
             catch (Exception e2)
@@ -195,7 +195,7 @@ namespace Ixbenix.Helper
         // Data internal use methods
         // ************************************************************
 
-        private string getCleanMaturence(string data)
+        private string getCleanMeasurement(string data)
         {
 
             String newData = "";
@@ -254,9 +254,9 @@ namespace Ixbenix.Helper
         private void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             SerialPort sp = (SerialPort)sender;
-            ACS_A_Date = sp.ReadExisting().Trim();
+            ACS_A_Data = sp.ReadExisting().Trim();
 
-            Console.WriteLine("Raw Data: " + ACS_A_Date);
+            Console.WriteLine("Raw Data: " + ACS_A_Data);
 
             // Close the port when done
             sp.Close();
