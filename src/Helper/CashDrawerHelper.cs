@@ -187,7 +187,7 @@ namespace Ixbenix.Helper
             int eventTypeId = status ? 3 : 4;
             Models.SAFT.EventModel newRecord = new Models.SAFT.EventModel();
             newRecord.EventTypeID = eventTypeId;
-            var result = await _addData.EventAsync(newRecord);
+            await _addData.EventAsync(newRecord);
          }
          catch (Exception ex)
          {

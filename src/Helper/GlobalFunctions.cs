@@ -756,8 +756,7 @@ namespace Ixbenix.Helper
         public bool IsConnectedToInternet()
         {
             int Description;
-            bool isConnected = InternetGetConnectedState(out Description, 0);
-            return isConnected;
+            return InternetGetConnectedState(out Description, 0);
         }
 
         /// <summary>
@@ -794,8 +793,7 @@ namespace Ixbenix.Helper
             {
                 GetSystemTime(out SYSTEMTIME systemTime);
 
-                DateTime biosDateTime = new DateTime(systemTime.Year, systemTime.Month, systemTime.Day, systemTime.Hour, systemTime.Minute, systemTime.Second, systemTime.Milliseconds);
-                return biosDateTime;
+                return new DateTime(systemTime.Year, systemTime.Month, systemTime.Day, systemTime.Hour, systemTime.Minute, systemTime.Second, systemTime.Milliseconds);
             }
             catch (Exception ex)
             {
@@ -1063,8 +1061,7 @@ namespace Ixbenix.Helper
                 }
                 else //default image
                 {
-                    var image = GetBitmapImageFromPath("pack://application:,,,/Ixbenix;component/Images/add_image.png", 96, 96);
-                    return image;
+                    return GetBitmapImageFromPath("pack://application:,,,/Ixbenix;component/Images/add_image.png", 96, 96);
                 }
             }
             catch (Exception ex)
@@ -1096,8 +1093,7 @@ namespace Ixbenix.Helper
                 }
                 else //default image
                 {
-                    var image = GetBitmapImageFromPath("pack://application:,,,/Ixbenix;component/Images/no_image.png", 96, 96);
-                    return image;
+                    return GetBitmapImageFromPath("pack://application:,,,/Ixbenix;component/Images/no_image.png", 96, 96);
                 }
             }
             catch (Exception ex)
@@ -1880,9 +1876,7 @@ namespace Ixbenix.Helper
         public DateTime CreateInvoiceDate(DateTime date)
         {
             var dateT = date.ToString("yyyy-MM-dd HH:mm:ss");
-            var origDate = DateTime.ParseExact(dateT, "yyyy-MM-dd HH:mm:ss", null);
-
-            return origDate;
+            return DateTime.ParseExact(dateT, "yyyy-MM-dd HH:mm:ss", null);
         }
 
         /// <summary>

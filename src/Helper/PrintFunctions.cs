@@ -1702,9 +1702,7 @@ namespace Ixbenix.Helper
                                 }
                                 else
                                 {
-                                    var ggg = GlobalInfo.CountryLanguage["CreditNote"];
                                     documentTitle = GlobalInfo.CountryLanguage["CreditNote"];
-                                    documentTitle = ggg;
                                     isInvoice = false;
                                 }
                             }
@@ -1729,9 +1727,7 @@ namespace Ixbenix.Helper
                             }
                             else
                             {
-                                var ggg = GlobalInfo.CountryLanguage["CreditNote"];
                                 documentTitle = GlobalInfo.CountryLanguage["CreditNote"];
-                                documentTitle = ggg;
                                 isInvoice = false;
                             }
                         }
@@ -2511,8 +2507,7 @@ namespace Ixbenix.Helper
             try
             {
                 GetData _getData = new GetData();
-                var lines = await _getData.KasseAfstemningZReportAsync(kasseAfstemningId);
-                string zReportLines = lines;
+                string zReportLines = await _getData.KasseAfstemningZReportAsync(kasseAfstemningId);
                 PrintDocument pdGetTotal = new PrintDocument();
                 pdGetTotal.PrinterSettings.PrinterName = GlobalInfo.CompanyInfo.PrinterNameSmall;
                 pdGetTotal.PrintPage += (object sender, PrintPageEventArgs e) =>
