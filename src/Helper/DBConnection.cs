@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Ixbenix.Common;
 using Ixbenix.Enums;
 using Ixbenix.Repository;
 using Ixbenix.Models;
@@ -41,8 +42,8 @@ namespace Ixbenix.Helper
             // Lines with UnitId 2 carry their quantity already in grams, so the quantity itself is
             // summed; other lines use Weight times Quantity. Both sums are divided by 1000, e.g.
             // 1500 g plus 2 items of 250 give 1.5 + 0.5 = 2.0.
-            totalVeagt = ((decimal)dataTable.Where(x => x.UnitId == 2).Sum(x => x.Quantity)) / 1000;
-            totalVeagt += ((decimal)dataTable.Where(x => x.UnitId != 2).Sum(x => (x.Weight * x.Quantity))) / 1000;
+            totalVeagt = ((decimal)dataTable.Where(x => x.UnitId == (int)UnitMainModel.Weight).Sum(x => x.Quantity)) / 1000;
+            totalVeagt += ((decimal)dataTable.Where(x => x.UnitId != (int)UnitMainModel.Weight).Sum(x => (x.Weight * x.Quantity))) / 1000;
             // Net is derived per line as price with tax minus tax, e.g. 125.00 - 25.00 = 100.00,
             // so header net, VAT and amount always add up from the same lines.
             var _netAmount = dataTable.Sum(x => (x.TotalPriceWithTax - x.TotalTaxValue));
@@ -171,7 +172,7 @@ namespace Ixbenix.Helper
             
             // Mobile payment details are saved only for payment ids 2, 10 (web) and 13 (MobilePay Sweden)
             // when that payment is active and marked internal; otherwise the card-terminal branch is tried.
-            if (dankort != 0 && (paymentId == 2 || paymentId == 10 || paymentId == 13) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
+            if (dankort != 0 && (paymentId == (int)SupportedPayments.MobilePayDenmark || paymentId == (int)SupportedPayments.MobilePayWeb || paymentId == (int)SupportedPayments.MobilePaySweden) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
             {
                 await _addData.MobilePaySaleHeaderAsync(localBilagnrId, paymentInfo, cardScheme);
             }
@@ -184,7 +185,7 @@ namespace Ixbenix.Helper
                         // Terminal details are stored only for terminal ids 1, 3 and 4; a missing
                         // card scheme is saved as Mastercard. Failures here are shown but do not
                         // undo the saved receipt.
-                        if (GlobalInfo.CompanyInfo.TerminalId == 1 || GlobalInfo.CompanyInfo.TerminalId == 3 || GlobalInfo.CompanyInfo.TerminalId == 4)
+                        if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VerifoneP400 || GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.FlatPay || GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VexelPay)
                         {
                             if (cardScheme == null)
                             {
@@ -235,8 +236,8 @@ namespace Ixbenix.Helper
             var localBilagnrId = 0;
 
             decimal totalVeagt;
-            totalVeagt = ((decimal)dataTable.Where(x => x.UnitId == 2).Sum(x => x.Quantity)) / 1000;
-            totalVeagt += ((decimal)dataTable.Where(x => x.UnitId != 2).Sum(x => (x.Weight * x.Quantity))) / 1000;
+            totalVeagt = ((decimal)dataTable.Where(x => x.UnitId == (int)UnitMainModel.Weight).Sum(x => x.Quantity)) / 1000;
+            totalVeagt += ((decimal)dataTable.Where(x => x.UnitId != (int)UnitMainModel.Weight).Sum(x => (x.Weight * x.Quantity))) / 1000;
             decimal _netAmount, vatAmount, totalbelob;
             // Sign flip makes the credit note's net, VAT and total negative while the lines still
             // hold positive values at this point.
@@ -383,7 +384,7 @@ namespace Ixbenix.Helper
                 return 0;
             }
 
-            if (dankort != 0 && (paymentId == 2 || paymentId == 10 || paymentId == 13) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
+            if (dankort != 0 && (paymentId == (int)SupportedPayments.MobilePayDenmark || paymentId == (int)SupportedPayments.MobilePayWeb || paymentId == (int)SupportedPayments.MobilePaySweden) && GlobalInfo.ActivePayments.Any(x => x.Id == paymentId && x.IsInternalPayment))
             {
                 await _addData.MobilePaySaleHeaderAsync(localBilagnrId, paymentInfo, cardScheme);
             }
@@ -393,7 +394,7 @@ namespace Ixbenix.Helper
                 {
                     try
                     {
-                        if (GlobalInfo.CompanyInfo.TerminalId == 1 || GlobalInfo.CompanyInfo.TerminalId == 3 || GlobalInfo.CompanyInfo.TerminalId == 4)
+                        if (GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VerifoneP400 || GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.FlatPay || GlobalInfo.CompanyInfo.TerminalId == (int)SupportedTerminals.VexelPay)
                         {
                             if (cardScheme == null)
                             {
@@ -437,8 +438,8 @@ namespace Ixbenix.Helper
             var localKundeId = 0;
             var localBilagnrId = 0;
             decimal totalVeagt;
-            totalVeagt = ((decimal)dataTable.Where(x => x.UnitId == 2).Sum(x => x.Quantity)) / 1000;
-            totalVeagt += ((decimal)dataTable.Where(x => x.UnitId != 2).Sum(x => (x.Weight * x.Quantity))) / 1000;
+            totalVeagt = ((decimal)dataTable.Where(x => x.UnitId == (int)UnitMainModel.Weight).Sum(x => x.Quantity)) / 1000;
+            totalVeagt += ((decimal)dataTable.Where(x => x.UnitId != (int)UnitMainModel.Weight).Sum(x => (x.Weight * x.Quantity))) / 1000;
             decimal _netAmount = totalbelob - vatAmount;
            
             localKundeId = customer.Id;
@@ -542,7 +543,7 @@ namespace Ixbenix.Helper
                 return 12001;
             }
 
-            if (paymentId == 1)
+            if (paymentId == (int)SupportedPayments.DankortDenmark)
             {
                 // Debit is tested before credit, so text containing both words maps to 12002.
                 if ((paymentInfo ?? "").ToLower().Contains("debit"))
@@ -558,22 +559,22 @@ namespace Ixbenix.Helper
                 return 12002;
             }
 
-            if (paymentId == 2 || paymentId == 10 || paymentId == 13)
+            if (paymentId == (int)SupportedPayments.MobilePayDenmark || paymentId == (int)SupportedPayments.MobilePayWeb || paymentId == (int)SupportedPayments.MobilePaySweden)
             {
                 return 12011;
             }
 
-            if (paymentId == 3)
+            if (paymentId == (int)SupportedPayments.Overførsel)
             {
                 return 12004;
             }
 
-            if (paymentId == 6)
+            if (paymentId == (int)SupportedPayments.Justeat)
             {
                 return 12999;
             }
 
-            if (paymentId == 7)
+            if (paymentId == (int)SupportedPayments.Gavekort)
             {
                 return 12005;
             }
@@ -649,15 +650,15 @@ namespace Ixbenix.Helper
             // setting leaves the lines' value unchanged.
             if (GlobalInfo.CompanyInfo.VarenrStegkodeModelnr == VarenrStegkodeModelnr.Varenr.ToString())
             {
-                dataTable.Update(x => x.VarenrStegkodeModelnr = 1);
+                dataTable.Update(x => x.VarenrStegkodeModelnr = (int)VarenrStegkodeModelnr.Varenr);
             }
             else if (GlobalInfo.CompanyInfo.VarenrStegkodeModelnr == VarenrStegkodeModelnr.Modelnr.ToString())
             {
-                dataTable.Update(x => x.VarenrStegkodeModelnr = 2);
+                dataTable.Update(x => x.VarenrStegkodeModelnr = (int)VarenrStegkodeModelnr.Modelnr);
             }
             else if (GlobalInfo.CompanyInfo.VarenrStegkodeModelnr == VarenrStegkodeModelnr.Stregkode.ToString())
             {
-                dataTable.Update(x => x.VarenrStegkodeModelnr = 3);
+                dataTable.Update(x => x.VarenrStegkodeModelnr = (int)VarenrStegkodeModelnr.Stregkode);
             }
 
             dataTable.Update(x => x.Id = localBilagnrId);

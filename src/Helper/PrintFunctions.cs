@@ -269,7 +269,7 @@ namespace Ixbenix.Helper
                     // The register id goes on the same row as the bank details (row 8). The
                     // leading spaces push it to the right half of the line. Country 2 uses the
                     // PosPlus register name, and every other country uses the licence value.
-                    if (GlobalInfo.CompanyInfo.CountryId == 2)
+                    if (GlobalInfo.CompanyInfo.CountryId == (int)SupportedCountries.Sweden)
                         e.Graphics.DrawString("                                                     Kasse ID.: " + GlobalInfo.PosPlusBaseInfo.CashRegisterName, fonnt,
                                         Brushes.Black, firstCol, firstColDown + (firstColDownLineInc * 8));
                     else
@@ -988,7 +988,7 @@ namespace Ixbenix.Helper
                         fonnt, XBrushes.Black, companyCol, firstColDown + (firstColDownLineInc * 7));
                     e.DrawString(companyInfo.Banknavn + "  " + companyInfo.Regnr + "  " + companyInfo.Kontonr,
                         fonnt, XBrushes.Black, companyCol, firstColDown + (firstColDownLineInc * 8));
-                    if (GlobalInfo.CompanyInfo.CountryId == 2)
+                    if (GlobalInfo.CompanyInfo.CountryId == (int)SupportedCountries.Sweden)
                         e.DrawString("                                                     Kasse ID.: " + GlobalInfo.PosPlusBaseInfo.CashRegisterName,
                             fonnt, XBrushes.Black, companyCol, firstColDown + (firstColDownLineInc * 8));
                     else
@@ -1753,7 +1753,7 @@ namespace Ixbenix.Helper
                             fonnt, Brushes.Black, customHeaderPoint);
                     }
                     // Country 2 also prints the receipt number and the control unit serial.
-                    if (GlobalInfo.CompanyInfo.CountryId == 2)
+                    if (GlobalInfo.CompanyInfo.CountryId == (int)SupportedCountries.Sweden)
                     {
                         customHeaderPoint.Y += firstColDownLineInc;
                         e.Graphics.DrawString(GlobalInfo.CountryLanguage["ReceiptNumber"] + " " + salesHeader.Id.ToString(),
@@ -1784,7 +1784,7 @@ namespace Ixbenix.Helper
                     e.Graphics.DrawString(GlobalInfo.CountryLanguage["ProcessedBy"] + salesHeader.SalerName,
                         fonnt, Brushes.Black, customHeaderPoint);
                     customHeaderPoint.Y += firstColDownLineInc;
-                    if (GlobalInfo.CompanyInfo.CountryId == 2)
+                    if (GlobalInfo.CompanyInfo.CountryId == (int)SupportedCountries.Sweden)
                         e.Graphics.DrawString("Kasse ID.: " + GlobalInfo.PosPlusBaseInfo.CashRegisterName,
                                 fonnt, Brushes.Black, customHeaderPoint);
                     else
@@ -2046,7 +2046,7 @@ namespace Ixbenix.Helper
         /// </summary>
         private static async Task<bool> SendInvoiceToPosPlusAndLog(SaleHeaderModel saleHeader, List<SaleLineModel> SalesLinesList)
         {
-            if (GlobalInfo.CompanyInfo.CountryId == 2 && saleHeader.IsPrinted)
+            if (GlobalInfo.CompanyInfo.CountryId == (int)SupportedCountries.Sweden && saleHeader.IsPrinted)
             {
                 GetData _getData = new GetData();
                 UpdateData _updateData = new UpdateData();
@@ -2520,7 +2520,7 @@ namespace Ixbenix.Helper
                     pooint.Y += lineSpacing;
                     // Country 2 prints EvmeBexPosId as the register id here. Other countries
                     // print the licence value.
-                    if (GlobalInfo.CompanyInfo.CountryId == 2)
+                    if (GlobalInfo.CompanyInfo.CountryId == (int)SupportedCountries.Sweden)
                         e.Graphics.DrawString("Kasse ID.: " + GlobalInfo.CompanyInfo.EvmeBexPosId, fonnt, Brushes.Black,
                             pooint);
                     else
@@ -2671,7 +2671,7 @@ namespace Ixbenix.Helper
                             e.Graphics.DrawString(line, font, Brushes.Black, curPoint);
                         }
                     }
-                    else if (GlobalInfo.CompanyInfo.TerminalId == 1)
+                    else if (GlobalInfo.CompanyInfo.TerminalId == (int)Common.SupportedTerminals.VerifoneP400)
                     {
                         curPoint.Y += 15f;
                         e.Graphics.DrawString(flatpay.FlatpayResponse, font, Brushes.Black, curPoint);
@@ -2694,7 +2694,7 @@ namespace Ixbenix.Helper
             {
                 if (flatpay != null)
                 {
-                    var receiptLines = GlobalInfo.CompanyInfo.TerminalId == 1
+                    var receiptLines = GlobalInfo.CompanyInfo.TerminalId == (int)Common.SupportedTerminals.VerifoneP400
                         ? flatpay.FlatpayResponse.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToList()
                         : JsonConvert.DeserializeObject<FlatPayConnectTransactionResponseModel>(flatpay.FlatpayResponse).CardholderReceipt;
                     foreach (var line in receiptLines)
