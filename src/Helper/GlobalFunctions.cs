@@ -1683,8 +1683,8 @@ namespace Ixbenix.Helper
                 int pageId = 530;
                 int bottomId = 820;
 
-                var rr = new PdfSharp.Drawing.XStringFormat();
-                rr.Alignment = PdfSharp.Drawing.XStringAlignment.Far;
+                var alignRight = new PdfSharp.Drawing.XStringFormat();
+                alignRight.Alignment = PdfSharp.Drawing.XStringAlignment.Far;
 
                 PdfSharp.Drawing.XFont drawFont = new PdfSharp.Drawing.XFont(fontFamily, fontSize);
                 PdfSharp.Drawing.XPen linePen = new PdfSharp.Drawing.XPen(PdfSharp.Drawing.XColor.FromArgb(0, 0, 0), 1);
@@ -1786,7 +1786,7 @@ namespace Ixbenix.Helper
                             }
 
                             // The amount is right-aligned at startPoint through the Far format.
-                            drawing.DrawString(oj.Amount.ToString(), drawFont, PdfSharp.Drawing.XBrushes.Black, startPoint, rr);
+                            drawing.DrawString(oj.Amount.ToString(), drawFont, PdfSharp.Drawing.XBrushes.Black, startPoint, alignRight);
 
                             idi++;
 

@@ -86,10 +86,10 @@ namespace Ixbenix.Helper
                             }
                             if (reader["Name"].ToString().StartsWith("btn"))
                             {
-                                Button bnt = (Button)userControl.FindName(reader["Name"].ToString());
-                                if (bnt != null)
+                                Button btn = (Button)userControl.FindName(reader["Name"].ToString());
+                                if (btn != null)
                                 {
-                                    bnt.Content = reader["Language"].ToString();
+                                    btn.Content = reader["Language"].ToString();
                                 }
                             }
                             // "cb" is treated as a CheckBox here. ComboBoxItem names begin with an
@@ -287,10 +287,10 @@ namespace Ixbenix.Helper
                             }
                             else if (reader["Name"].ToString().StartsWith("btn"))
                             {
-                                Button bnt = (Button)userControl.FindName(reader["Name"].ToString());
-                                if (bnt != null)
+                                Button btn = (Button)userControl.FindName(reader["Name"].ToString());
+                                if (btn != null)
                                 {
-                                    bnt.Content = reader["Language"].ToString();
+                                    btn.Content = reader["Language"].ToString();
                                 }
                             }
                             else if (reader["Name"].ToString().StartsWith("CheckBox"))
@@ -484,10 +484,10 @@ namespace Ixbenix.Helper
                             }
                             if (reader["Name"].ToString().StartsWith("btn"))
                             {
-                                Button bnt = (Button)window.FindName(reader["Name"].ToString());
-                                if (bnt != null)
+                                Button btn = (Button)window.FindName(reader["Name"].ToString());
+                                if (btn != null)
                                 {
-                                    bnt.Content = reader["Language"].ToString();
+                                    btn.Content = reader["Language"].ToString();
                                 }
                             }
                             if (reader["Name"].ToString().StartsWith("cb"))

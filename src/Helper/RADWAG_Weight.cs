@@ -18,7 +18,7 @@ namespace Ixbenix.Helper
             _portName = portName;
         }
 
-        public void clearnDisplay()
+        public void clearDisplay()
         {
             Write(ClearDisplay.ToString());
         }

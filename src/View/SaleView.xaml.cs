@@ -252,7 +252,7 @@ namespace Ixbenix.View
                     // "COM".
                     if (GlobalInfo.CompanyInfo.SerialPortOfLED.StartsWith("COM"))
                     {
-                        ledDisplay.clearnDisplay();
+                        ledDisplay.clearDisplay();
                     }
                     messageName = await Helper.Language.GetUserLanguage(this,$"{Models.Language.LanguageForm.kasse}", $"");
 
