@@ -1153,8 +1153,7 @@ namespace Ixbenix.Helper
         {
             using (Image image = Image.FromFile(filePath))
             {
-                int maxPixelSize = maxWidth;
-                int newWidth = maxPixelSize;
+                int newWidth = maxWidth;
                 int newHeight = (int)(image.Height * ((float)newWidth / (float)image.Width));
                 using (Bitmap newImage = new Bitmap(newWidth, newHeight, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
                 {
@@ -1195,8 +1194,7 @@ namespace Ixbenix.Helper
         {
             using (Image image = Image.FromFile(filePath))
             {
-                int maxPixelSize = maxWidth;
-                int newWidth = maxPixelSize;
+                int newWidth = maxWidth;
                 int newHeight = (int)(image.Height * ((float)newWidth / (float)image.Width));
                 using (Bitmap newImage = new Bitmap(newWidth, newHeight))
                 {

@@ -227,8 +227,7 @@ namespace Ixbenix.Helper
             Dictionary<string, string> messageName = new Dictionary<string, string>();
             try
             {
-                string info = GlobalInfo.ConnectionString;
-                using (var conn = new SqlConnection(info))
+                using (var conn = new SqlConnection(GlobalInfo.ConnectionString))
                 {
                     conn.Open();
 

@@ -723,9 +723,8 @@ namespace Ixbenix.Helper
                                 taxBottom += GlobalInfo.Taxs.FirstOrDefault(x => x.Id == tax.Key).Name + "  " + tax.Value.NumberFormat() +
                                 "        ";
                             }
-                            string value = taxBottom;
 
-                            e.Graphics.DrawString(value, fonnt, Brushes.Black, firstCol, lineSeperatorFileTextTop + firstColDownLineInc);
+                            e.Graphics.DrawString(taxBottom, fonnt, Brushes.Black, firstCol, lineSeperatorFileTextTop + firstColDownLineInc);
 
                         }
                     }
@@ -1404,11 +1403,10 @@ namespace Ixbenix.Helper
                                 taxBottom += GlobalInfo.Taxs.FirstOrDefault(x => x.Id == tax.Key).Name + "  " + tax.Value.NumberFormat() +
                                 "        ";
                             }
-                            string value = taxBottom;
 
                             // The per-rate tax row is drawn at 1052 (1030 + 22). This is the row
                             // the footer text moved down to clear.
-                            e.DrawString(value, fonnt, XBrushes.Black, companyCol, 1030 + firstColDownLineInc);
+                            e.DrawString(taxBottom, fonnt, XBrushes.Black, companyCol, 1030 + firstColDownLineInc);
                         }
                     }
                     pageAntal--;
