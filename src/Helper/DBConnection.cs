@@ -587,24 +587,24 @@ namespace Ixbenix.Helper
         /// Saves a table order under the table's name. An empty line list deletes that table's
         /// stored order instead and returns 0.
         /// </summary>
-        public async Task<int> SaveTableOrder(string customeName, List<SaleLineModel> dataTable, string orderType)
+        public async Task<int> SaveTableOrder(string tableName, List<SaleLineModel> dataTable, string orderType)
         {
             var localBilagnrId = 0;
 
 
             if (dataTable.Count() == 0)
             {
-                await _deleteData.TableByTableNameAsync(customeName);
+                await _deleteData.TableByTableNameAsync(tableName);
                 return localBilagnrId;
             }
             int customerId = 0;
             // The table must exist as a customer; an unknown name warns and stops, and so does a
             // lookup that throws.
-            if (!string.IsNullOrEmpty(customeName))
+            if (!string.IsNullOrEmpty(tableName))
             {
                 try
                 {
-                    var data = await _getData.CustomerByTableNameAsync(customeName);
+                    var data = await _getData.CustomerByTableNameAsync(tableName);
                     if (data != null)
                     {
                         customerId = data.Id;

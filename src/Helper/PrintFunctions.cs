@@ -201,7 +201,7 @@ namespace Ixbenix.Helper
 
                 int firstCol = 30;
                 int secondCol = 210;
-                int lineSeperatorFileTextTop = 1028;
+                int lineSeparatorFileTextTop = 1028;
                 int companyImagePositionY = 40;
                 string fontFamily = "Times New Roman";
                 float fontSize = 12f;
@@ -248,8 +248,8 @@ namespace Ixbenix.Helper
                         using Image image = Image.FromStream(companyInfo.Image);
                         e.Graphics.DrawImage(image, 220, companyImagePositionY, 300, 110);
                     }
-                    e.Graphics.DrawLine(lineThick, firstCol, lineSeperatorFileTextTop, 790,
-                        lineSeperatorFileTextTop);
+                    e.Graphics.DrawLine(lineThick, firstCol, lineSeparatorFileTextTop, 790,
+                        lineSeparatorFileTextTop);
                     e.Graphics.DrawString(companyInfo.Navn,
                         fonnt, Brushes.Black, firstCol, firstColDown + firstColDownLineInc);
                     e.Graphics.DrawString(companyInfo.CombinationAdresse,
@@ -282,12 +282,12 @@ namespace Ixbenix.Helper
                     if (pageAntal == 1 && GlobalInfo.Taxs.Count > 1)
                     {
                         e.Graphics.DrawString(GlobalInfo.CompanyInfo.ReceiptFoder, fonnt,
-                            Brushes.Black, firstCol, lineSeperatorFileTextTop + firstColDownLineInc);
+                            Brushes.Black, firstCol, lineSeparatorFileTextTop + firstColDownLineInc);
                     }
                     else
                     {
                         e.Graphics.DrawString(GlobalInfo.CompanyInfo.ReceiptFoder, fonnt,
-                            Brushes.Black, firstCol, lineSeperatorFileTextTop);
+                            Brushes.Black, firstCol, lineSeparatorFileTextTop);
                     }
                     #endregion
 
@@ -724,7 +724,7 @@ namespace Ixbenix.Helper
                                 "        ";
                             }
 
-                            e.Graphics.DrawString(taxBottom, fonnt, Brushes.Black, firstCol, lineSeperatorFileTextTop + firstColDownLineInc);
+                            e.Graphics.DrawString(taxBottom, fonnt, Brushes.Black, firstCol, lineSeparatorFileTextTop + firstColDownLineInc);
 
                         }
                     }
@@ -937,7 +937,7 @@ namespace Ixbenix.Helper
                     var e = XGraphics.FromPdfPage(pdfPage);
                     int firstCol = 30;
                     int secondCol = 210;
-                    int lineSeperatorFileTextTop = 1028;
+                    int lineSeparatorFileTextTop = 1028;
                     int companyImagePositionY = 30;
                     string fontFamily = "Times New Roman";
                     float fontSize = 14f;
@@ -970,7 +970,7 @@ namespace Ixbenix.Helper
                         e.DrawImage(image, 220, companyImagePositionY, 300, 150);
                     }
 
-                    e.DrawLine(lineThick, firstCol, lineSeperatorFileTextTop, 790, lineSeperatorFileTextTop);
+                    e.DrawLine(lineThick, firstCol, lineSeparatorFileTextTop, 790, lineSeparatorFileTextTop);
                     e.DrawString(companyInfo.Navn,
                         fonnt, XBrushes.Black, companyCol, firstColDown + firstColDownLineInc);
                     e.DrawString(companyInfo.CombinationAdresse,
@@ -2050,9 +2050,9 @@ namespace Ixbenix.Helper
                 UpdateData _updateData = new UpdateData();
                 AddData _addData = new AddData();
                 PosPlusApi _posPlusApi = new PosPlusApi();
-                PosPlusSaleHeader saleLinesPosPlus = await _getData.PosPlusSaleHeaderByHeaderIdAsync(saleHeader.Id);
+                PosPlusSaleHeader posPlusSaleHeader = await _getData.PosPlusSaleHeaderByHeaderIdAsync(saleHeader.Id);
                 // The receipt number comes from the stored PosPlus header for this sale.
-                HttpResponseModel httpResponseModel = await _posPlusApi.PostTransactionAsync(saleLinesPosPlus.ReceiptNumber, SalesLinesList, saleHeader.Date, false, saleHeader.IsPrinted, null);
+                HttpResponseModel httpResponseModel = await _posPlusApi.PostTransactionAsync(posPlusSaleHeader.ReceiptNumber, SalesLinesList, saleHeader.Date, false, saleHeader.IsPrinted, null);
                 string content = httpResponseModel.Content;
                 if (!httpResponseModel.IsSuccessStatusCode)
                 {
