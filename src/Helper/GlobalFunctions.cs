@@ -1584,7 +1584,7 @@ namespace Ixbenix.Helper
                 }
                 else
                 {
-                    datatable = await _getData.AccountSalesAsIssync(start, end);
+                    datatable = await _getData.AccountSalesAsIsAsync(start, end);
                 }
                 int numLine = 1;
                 int foerCtr = datatable.Count;
@@ -1846,7 +1846,7 @@ namespace Ixbenix.Helper
             }
             else
             {
-                datatable = await _getData.AccountSalesAsIssync(start, end);
+                datatable = await _getData.AccountSalesAsIsAsync(start, end);
             }
 
             foreach (AccountCSVModel line in datatable)

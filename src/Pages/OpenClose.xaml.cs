@@ -111,7 +111,7 @@ namespace Ixbenix.Pages
                     {
                         textBoxStartBelob.IsReadOnly = true;
                         btnOpen.IsEnabled = false;
-                        await new AddData().DailyReoprtStart(user.Id, user.Name, textBoxStartBelob.Text.ReturnDecimalFromText());
+                        await new AddData().DailyReportStart(user.Id, user.Name, textBoxStartBelob.Text.ReturnDecimalFromText());
                         await new AddData().PengOptalingAsync();
                         Close();
                     }

@@ -543,7 +543,7 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<int> LoginInfosync(UserModel model)
+        public async Task<int> LoginInfoAsync(UserModel model)
         {
             try
             {
@@ -838,7 +838,7 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<int> DailyReoprtStart(int userId, string userName, decimal startAmount)
+        public async Task<int> DailyReportStart(int userId, string userName, decimal startAmount)
         {
             try
             {

@@ -26,7 +26,7 @@ namespace Ixbenix.Repository
         /// <summary>
         /// Accounting lines of the sales between start and end, one voucher per day.
         /// </summary>
-        public async Task<List<AccountCSVModel>> AccountSalesAsIssync(DateTime start, DateTime end)
+        public async Task<List<AccountCSVModel>> AccountSalesAsIsAsync(DateTime start, DateTime end)
         {
             try
             {
