@@ -42,7 +42,7 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<int> EventAsync1(EventModel eventModel)
+        public async Task<int> EventWithSqlCommandAsync(EventModel eventModel)
         {
             int eventId = -1;
 

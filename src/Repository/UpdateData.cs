@@ -983,19 +983,19 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<int> FiskalySaleHeaderFinishTransactionAsync(int PcId, int txRevision, string transactionId, DateTime endDate,
-            string state, int headerId, string qR, string receiptType)
+        public async Task<int> FiskalySaleHeaderFinishTransactionAsync(int pcId, int txRevision, string transactionId, DateTime endDate,
+            string state, int headerId, string qr, string receiptType)
         {
             try
             {
                 string query = $@"EXEC Fiskaly_SaleHeader_FinishTransaction  
-                                    @PcId          ={PcId}, 
+                                    @PcId          ={pcId}, 
                                     @TxRevision     ={txRevision},
 	                                @TransactionId  ='{EscapeSql(transactionId)}',
 	                                @EndDate        ={_context.GetDatabaseDateFormat(endDate)},
 	                                @State          ='{EscapeSql(state)}',
 	                                @HeaderId       ={headerId},
-	                                @QR             ='{EscapeSql(qR)}',
+	                                @QR             ='{EscapeSql(qr)}',
 	                                @ReceiptType    ='{EscapeSql(receiptType)}' ";
                 return (await _context.ExecuteQueryAsync<int>(query).ConfigureAwait(false)).FirstOrDefault();
             }
@@ -1005,20 +1005,20 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<int> FiskalySettingAsync(string aPI_KEY = null, string aPI_SECRET = null,
-            string token = null, string tss_Id = null, string adminPuk = null, string admin_Pin = null)
+        public async Task<int> FiskalySettingAsync(string apiKey = null, string apiSecret = null,
+            string token = null, string tssId = null, string adminPuk = null, string adminPin = null)
         {
             try
             {
                 string procName = "FiskalySetting_Update";
                 // This call has no Id parameter. Only the values supplied are passed.
                 Dictionary<string, object> myParams = new Dictionary<string, object>();
-                if (aPI_KEY != null) myParams.Add("@API_KEY", aPI_KEY);
-                if (aPI_SECRET != null) myParams.Add("@API_SECRET", aPI_SECRET);
+                if (apiKey != null) myParams.Add("@API_KEY", apiKey);
+                if (apiSecret != null) myParams.Add("@API_SECRET", apiSecret);
                 if (token != null) myParams.Add("@Token", token);
-                if (tss_Id != null) myParams.Add("@Tss_Id", tss_Id);
+                if (tssId != null) myParams.Add("@Tss_Id", tssId);
                 if (adminPuk != null) myParams.Add("@AdminPuk", adminPuk);
-                if (admin_Pin != null) myParams.Add("@Admin_Pin", admin_Pin);
+                if (adminPin != null) myParams.Add("@Admin_Pin", adminPin);
 
                 await _context.ExecuteStoredProcedureAsync<int>(procName, myParams).ConfigureAwait(false);
                 // Returns 1 whenever the call does not throw, whatever the procedure returns.
@@ -1030,12 +1030,12 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<int> FiskalySaleHeaderIdAsync(int PcId, int headerId, string transactionId)
+        public async Task<int> FiskalySaleHeaderIdAsync(int pcId, int headerId, string transactionId)
         {
             try
             {
                 string query = $@"EXEC Fiskaly_SaleHeader_UpdateHeaderId  
-                                    @PcId          ={PcId}, 
+                                    @PcId          ={pcId}, 
                                     @HeaderId       ={headerId},
 	                                @TransactionId  ='{EscapeSql(transactionId)}' ";
                 return (await _context.ExecuteQueryAsync<int>(query).ConfigureAwait(false)).FirstOrDefault();
