@@ -425,14 +425,14 @@ namespace Ixbenix.Repository
 	                            @SubscriptionKey ='{EscapeSql(mobilePay.SubscriptionKey)}', 
 	                            @MerchantSerialNumber ='{EscapeSql(mobilePay.MerchantSerialNumber)}'
                                 ";
-                var s = await _context.ExecuteQueryAsync<MobilePayBasInfo_Model>(query).ConfigureAwait(false);
+                var list = await _context.ExecuteQueryAsync<MobilePayBasInfo_Model>(query).ConfigureAwait(false);
                 // Falls back to a new model so callers never receive null, either when no row
                 // comes back or after an error.
-                var r = s?.FirstOrDefault();
-                if (r == null)
-                    r =new MobilePayBasInfo_Model();
+                var result = list?.FirstOrDefault();
+                if (result == null)
+                    result =new MobilePayBasInfo_Model();
                 
-                return r;
+                return result;
             }
             catch (Exception e)
             {
@@ -445,12 +445,12 @@ namespace Ixbenix.Repository
             try
             {
                 string query = $@"EXEC ImmediateBilagHeader_UpdateIsOrderCompleted  @InvoiceNo={invoiceNo}";
-                var s = await _context.ExecuteQueryAsync<MobilePayBasInfo_Model>(query).ConfigureAwait(false);
+                var list = await _context.ExecuteQueryAsync<MobilePayBasInfo_Model>(query).ConfigureAwait(false);
                 // Falls back to an empty model when the procedure returns no row.
-                var r = s?.FirstOrDefault();
-                if (r == null)
-                    r = new MobilePayBasInfo_Model();
-                return r;
+                var result = list?.FirstOrDefault();
+                if (result == null)
+                    result = new MobilePayBasInfo_Model();
+                return result;
             }
             catch (Exception e)
             {
@@ -463,11 +463,11 @@ namespace Ixbenix.Repository
             try
             {
                 string query = $@"EXEC WP_WebService_Update  @Id={id}, @Link='{EscapeSql(link)}'";
-                var s = await _context.ExecuteQueryAsync<WebServiceDBModel>(query).ConfigureAwait(false);
-                var r = s?.FirstOrDefault();
-                if (r == null)
-                    r = new WebServiceDBModel();
-                return r;
+                var list = await _context.ExecuteQueryAsync<WebServiceDBModel>(query).ConfigureAwait(false);
+                var result = list?.FirstOrDefault();
+                if (result == null)
+                    result = new WebServiceDBModel();
+                return result;
             }
             catch (Exception e)
             {
@@ -486,11 +486,11 @@ namespace Ixbenix.Repository
                                                     @ComputerId={GlobalInfo.ComputerId}, 
                                                     @Mac='{EscapeSql(vexelPayModel.Mac)}'
             ";
-                var s = await _context.ExecuteQueryAsync<VexelPayModel>(query).ConfigureAwait(false);
-                var r = s?.FirstOrDefault();
-                if (r == null)
-                    r = new VexelPayModel();
-                return r;
+                var list = await _context.ExecuteQueryAsync<VexelPayModel>(query).ConfigureAwait(false);
+                var result = list?.FirstOrDefault();
+                if (result == null)
+                    result = new VexelPayModel();
+                return result;
             }
             catch (Exception e)
             {
