@@ -127,7 +127,7 @@ namespace Ixbenix.Repository
                     {
                         EventCashtransactionId = eventCashtransactionId,
                         LineID = item.Id,
-                        LineType = eventTypeId.ToString() ?? "",
+                        LineType = eventTypeId.ToString(),
                         AmntTp = item.TotalPriceAsIs >= 0 ? char.Parse(Enums.SupportedSAFTAmntTps.C.ToString()) : char.Parse(Enums.SupportedSAFTAmntTps.D.ToString()),
                     });
                 }
@@ -187,7 +187,7 @@ namespace Ixbenix.Repository
             {
                 var query = "EXEC Computer_Add @ComputerName=N'" + Environment.MachineName + "' ";
                 var list = await this._context.ExecuteQueryAsync<ComputerModel>(query).ConfigureAwait(false);
-                return list.FirstOrDefault() ?? null;
+                return list.FirstOrDefault();
             }
             catch (Exception)
             {
@@ -712,10 +712,10 @@ namespace Ixbenix.Repository
                 var proc = "Item_Add";
                 var keyValuePairs = new Dictionary<string, object>
                 {
-                    { "@OfferId", model.OfferId ?? null },
+                    { "@OfferId", model.OfferId },
                     { "@VaegtIGram", model.Weight ?? 0},
                     { "@TaxId", model.SelectedTax?.Id},
-                    { "@CategoryId", model.SelectedCategory?.Id ?? null },
+                    { "@CategoryId", model.SelectedCategory?.Id },
                     { "@Row", model.Row },
                     { "@Columnno", model.Column },
                     { "@UnitId", model.SelectedUnit?.Id },
@@ -997,7 +997,7 @@ namespace Ixbenix.Repository
                 var query = $@"EXEC ItemParentChild_Add @ParentId={parentId}, 
                                                        @ChildId={childId},
                                                        @Quantity={quantity},
-                                                       @Price={_context.GetNumberValue(price.ToString() ?? "")} ";
+                                                       @Price={_context.GetNumberValue(price.ToString())} ";
                 return (await _context.ExecuteQueryAsync<ItemParentChildModel>(query).ConfigureAwait(false)).FirstOrDefault();
             }
             catch (Exception)

@@ -66,7 +66,7 @@ namespace Ixbenix.Repository
                     await connection.OpenAsync().ConfigureAwait(false);
                     var result = await connection.QueryAsync<T>(query, param: parameters,
                         commandType: CommandType.StoredProcedure);
-                    return result.ToList().ToList();
+                    return result.ToList();
                 }
             }
             catch (Exception ex)

@@ -972,7 +972,7 @@ namespace Ixbenix.Repository
                 if (cardNumber != null) myParams.Add("@CardNumber", cardNumber);
                 // The nullable decimal is passed as text through GetNumberValue, in the same way
                 // as the string-built queries.
-                if (amount != null) myParams.Add("@Amount", _context.GetNumberValue(amount.ToString()??""));
+                if (amount != null) myParams.Add("@Amount", _context.GetNumberValue(amount.ToString()));
                 if (date != null) myParams.Add("@Date", _context.GetDatabaseDateFormat(date));
                 await _context.ExecuteStoredProcedureAsync<int>(procName, myParams).ConfigureAwait(false);
                 return true;
