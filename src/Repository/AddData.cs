@@ -708,7 +708,7 @@ namespace Ixbenix.Repository
         {
             try
             {
-                string enhed = model.SelectedUnit.Id == 2 ? "G" : model.SelectedUnit.DanishName;
+                string enhed = model.SelectedUnit.Id == (int)Enums.UnitMainModel.Weight ? "G" : model.SelectedUnit.DanishName;
                 var proc = "Item_Add";
                 var keyValuePairs = new Dictionary<string, object>
                 {

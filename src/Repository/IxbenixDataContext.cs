@@ -103,13 +103,13 @@ namespace Ixbenix.Repository
         public string GetPrice(int unitId,string price)
         {
             var priceCal = TryParse.ReturnDecimalFromText(price);
-            var unitFactor = unitId == 2 ? 1000 : 1;
+            var unitFactor = unitId == (int)Enums.UnitMainModel.Weight ? 1000 : 1;
              return (priceCal/unitFactor).ToString().Replace(',','.');
         }
         public decimal GetDecimalPrice(int unitId, string price)
         {
             var priceCal  = TryParse.ReturnDecimalFromText(price);
-            var unitFactor = unitId == 2 ? 1000 : 1;
+            var unitFactor = unitId == (int)Enums.UnitMainModel.Weight ? 1000 : 1;
             return  priceCal/unitFactor;
         }
         public string GetNullIfStringIsEmpty(string input)

@@ -847,7 +847,7 @@ namespace Ixbenix.Repository
                 // Unit Id 2 is always stored with the unit text "G"; every other unit uses its
                 // DanishName. SelectedUnit is read without a null check, so a null unit throws
                 // here and the method returns 0.
-                string unitDanishName = model.SelectedUnit.Id == 2 ? "G" : model.SelectedUnit.DanishName;
+                string unitDanishName = model.SelectedUnit.Id == (int)Enums.UnitMainModel.Weight ? "G" : model.SelectedUnit.DanishName;
                 string procName = "Item_Update";
                 Dictionary<string, object> myParams = new Dictionary<string, object>();
                 myParams.Add("@Id", model.Id);
