@@ -813,9 +813,9 @@ namespace Ixbenix.Repository
             try
             {
                 dt.TableName = "SaleLineToDBModel";
-                TableValuedParameter<DataTable> pm = new(dt);
+                TableValuedParameter<DataTable> parameters = new(dt);
                 var proc = "SaleLines_Add";
-                return (await _context.ExecuteStoredProcedureAsync<int>(proc, pm).ConfigureAwait(false)).FirstOrDefault();
+                return (await _context.ExecuteStoredProcedureAsync<int>(proc, parameters).ConfigureAwait(false)).FirstOrDefault();
             }
             catch (Exception)
             {
@@ -828,9 +828,9 @@ namespace Ixbenix.Repository
             try
             {
                 dt.TableName = "SaleLineToDBModel";
-                TableValuedParameter<DataTable> pm = new(dt);
+                TableValuedParameter<DataTable> parameters = new(dt);
                 var proc = "ImmediateBilagLines_Add";
-                return (await _context.ExecuteStoredProcedureAsync<int>(proc, pm).ConfigureAwait(false)).FirstOrDefault();
+                return (await _context.ExecuteStoredProcedureAsync<int>(proc, parameters).ConfigureAwait(false)).FirstOrDefault();
             }
             catch (Exception)
             {
