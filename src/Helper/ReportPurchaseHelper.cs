@@ -1,4 +1,4 @@
-using App.BLL.Model;
+using Ixbenix.Models;
 using Ixbenix.Helper;
 using Caliburn.Micro;
 using System;

@@ -1,7 +1,7 @@
 using System;
 using Caliburn.Micro;
 
-namespace App.BLL.Model
+namespace Ixbenix.Models
 {
     /// <summary>
     /// A row of the purchase report; its changes reach the report's collection.

@@ -1161,20 +1161,20 @@ namespace Ixbenix.Repository
         /// <summary>
         /// The purchase vouchers dated from one day to the end of another.
         /// </summary>
-        public async Task<List<global::App.BLL.Model.InvoiceHeader>> PurchasesAsync(DateTime fromDate, DateTime toDate)
+        public async Task<List<InvoiceHeader>> PurchasesAsync(DateTime fromDate, DateTime toDate)
         {
             try
             {
-                var list = await _context.ExecuteStoredProcedureAsync<global::App.BLL.Model.InvoiceHeader>("PurchaseHeader_GetByDate", new Dictionary<string, object>
+                var list = await _context.ExecuteStoredProcedureAsync<InvoiceHeader>("PurchaseHeader_GetByDate", new Dictionary<string, object>
                 {
                     { "@FromDate", fromDate },
                     { "@ToDate", toDate }
                 }).ConfigureAwait(false);
-                return list ?? new List<global::App.BLL.Model.InvoiceHeader>();
+                return list ?? new List<InvoiceHeader>();
             }
             catch (Exception)
             {
-                return new List<global::App.BLL.Model.InvoiceHeader>();
+                return new List<InvoiceHeader>();
             }
         }
     }

@@ -1,4 +1,3 @@
-using App.BLL.Model;
 using Ixbenix.Helper;
 using Ixbenix.Models;
 using Ixbenix.Repository;
