@@ -1,7 +1,7 @@
 using System;
 
 namespace Ixbenix.Models {
-    public class varelagerClass {
+    public class VarelagerClass {
         public int Vareid { get; set; }
         public int Varenr { get; set; }
         public string Stregkode { get; set; }
