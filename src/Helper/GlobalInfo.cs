@@ -448,7 +448,7 @@ namespace Ixbenix.Helper
         public static string CashDrowwerConnectedColor { get => _CashDrowwerConnectedColor; set { _CashDrowwerConnectedColor = value; StaticPropertyChanged?.Invoke(null, new PropertyChangedEventArgs(nameof(CashDrowwerConnectedColor))); } }
 
         public static WordPress_Info WordPressInfo { get; set; }
-        public static MobilePayBasInfo_Model MobilePayInfo { get; set; }
+        public static MobilePayBaseInfoModel MobilePayInfo { get; set; }
         public static List<WebServiceDBModel> WordPressWebService { get; set; }
         public static VexelPayModel VexelPayInfo { get; set; }
         public static PosPlusBaseModel PosPlusBaseInfo { get; set; }

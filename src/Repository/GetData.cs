@@ -569,16 +569,16 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<MobilePayBasInfo_Model> MobilePayAsync()
+        public async Task<MobilePayBaseInfoModel> MobilePayAsync()
         {
             try
             {
-                var list = await _context.ExecuteStoredProcedureAsync<MobilePayBasInfo_Model>("MobilePay_Get").ConfigureAwait(false);
-                return list?.FirstOrDefault() ?? new MobilePayBasInfo_Model();
+                var list = await _context.ExecuteStoredProcedureAsync<MobilePayBaseInfoModel>("MobilePay_Get").ConfigureAwait(false);
+                return list?.FirstOrDefault() ?? new MobilePayBaseInfoModel();
             }
             catch (Exception)
             {
-                return new MobilePayBasInfo_Model();
+                return new MobilePayBaseInfoModel();
             }
         }
 

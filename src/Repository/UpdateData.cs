@@ -414,7 +414,7 @@ namespace Ixbenix.Repository
             }
         }
 
-        public async Task<MobilePayBasInfo_Model> MobilePayAsync(MobilePayBasInfo_Model mobilePay)
+        public async Task<MobilePayBaseInfoModel> MobilePayAsync(MobilePayBaseInfoModel mobilePay)
         {
             try
             {
@@ -425,36 +425,36 @@ namespace Ixbenix.Repository
 	                            @SubscriptionKey ='{EscapeSql(mobilePay.SubscriptionKey)}', 
 	                            @MerchantSerialNumber ='{EscapeSql(mobilePay.MerchantSerialNumber)}'
                                 ";
-                var list = await _context.ExecuteQueryAsync<MobilePayBasInfo_Model>(query).ConfigureAwait(false);
+                var list = await _context.ExecuteQueryAsync<MobilePayBaseInfoModel>(query).ConfigureAwait(false);
                 // Falls back to a new model so callers never receive null, either when no row
                 // comes back or after an error.
                 var result = list?.FirstOrDefault();
                 if (result == null)
-                    result =new MobilePayBasInfo_Model();
+                    result =new MobilePayBaseInfoModel();
                 
                 return result;
             }
             catch (Exception e)
             {
-                return new MobilePayBasInfo_Model();
+                return new MobilePayBaseInfoModel();
             }
         }
 
-        public async Task<MobilePayBasInfo_Model> ImmediateBilagHeader_IsOrderCompletedAsync(int invoiceNo )
+        public async Task<MobilePayBaseInfoModel> ImmediateBilagHeader_IsOrderCompletedAsync(int invoiceNo )
         {
             try
             {
                 string query = $@"EXEC ImmediateBilagHeader_UpdateIsOrderCompleted  @InvoiceNo={invoiceNo}";
-                var list = await _context.ExecuteQueryAsync<MobilePayBasInfo_Model>(query).ConfigureAwait(false);
+                var list = await _context.ExecuteQueryAsync<MobilePayBaseInfoModel>(query).ConfigureAwait(false);
                 // Falls back to an empty model when the procedure returns no row.
                 var result = list?.FirstOrDefault();
                 if (result == null)
-                    result = new MobilePayBasInfo_Model();
+                    result = new MobilePayBaseInfoModel();
                 return result;
             }
             catch (Exception e)
             {
-                return new MobilePayBasInfo_Model();
+                return new MobilePayBaseInfoModel();
             }
         }
 

@@ -10,7 +10,7 @@ namespace Ixbenix.Tests
 {
     public class MobilePayApiTests
     {
-        private static MobilePayBasInfo_Model Merchant(string url) => new MobilePayBasInfo_Model
+        private static MobilePayBaseInfoModel Merchant(string url) => new MobilePayBaseInfoModel
         {
             BaseUrl = url, ClientId = "client", ClientSecret = "secret", SubscriptionKey = "sub", MerchantSerialNumber = "123456"
         };

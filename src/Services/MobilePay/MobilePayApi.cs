@@ -27,13 +27,13 @@ namespace Ixbenix.Services.MobilePay
         private static readonly TimeSpan ApprovalTimeout = TimeSpan.FromMinutes(5);
         private static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(1);
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        private readonly MobilePayBasInfo_Model _info;
+        private readonly MobilePayBaseInfoModel _info;
 
         public MobilePayApi() : this(GlobalInfo.MobilePayInfo)
         {
         }
 
-        public MobilePayApi(MobilePayBasInfo_Model info)
+        public MobilePayApi(MobilePayBaseInfoModel info)
         {
             _info = info;
         }

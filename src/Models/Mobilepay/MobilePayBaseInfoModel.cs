@@ -6,7 +6,7 @@ using System.Net.Http.Headers;
 
 namespace Ixbenix.Models.Mobilepay
 {
-    public class MobilePayBasInfo_Model : INotifyPropertyChanged
+    public class MobilePayBaseInfoModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -17,7 +17,7 @@ namespace Ixbenix.Models.Mobilepay
         string subscriptionKey;
         string merchantSerialNumber;
 
-        public MobilePayBasInfo_Model()
+        public MobilePayBaseInfoModel()
         {
             // Starts with a sign-in model, so MobilePayAuth is not null unless it is replaced.
             MobilePayAuth = new MP_AuthModel();
