@@ -186,7 +186,7 @@ namespace Ixbenix.View
                 // transaction.
                 var reference = Guid.NewGuid().ToString();
 
-                VexelPayTransactionResponsModel startResult = null;
+                VexelPayTransactionResponseModel startResult = null;
                 var saleRequest = new VexelPayTransactionRequestModel();
                 // The amount is sent in minor units, so 125.50 becomes 12550 and 100 becomes 10000.
                 saleRequest.amountTrans = (int)(amount * 100);

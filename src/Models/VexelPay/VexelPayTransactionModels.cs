@@ -16,7 +16,7 @@ namespace Ixbenix.Models.VexelPay
     /// <summary>
     /// The started transaction: its id at VexelPay.
     /// </summary>
-    public class VexelPayTransactionResponsModel
+    public class VexelPayTransactionResponseModel
     {
         public string uti { get; set; }
     }

@@ -28,17 +28,17 @@ namespace Ixbenix.Services.VexelPay
             _info = info;
         }
 
-        public async Task<VexelPayTransactionResponsModel> PostTransactionAsync(VexelPayTransactionRequestModel request)
+        public async Task<VexelPayTransactionResponseModel> PostTransactionAsync(VexelPayTransactionRequestModel request)
         {
             try
             {
                 var body = new { tid = _info.Tid, request.amountTrans, request.transType, request.reference };
-                return JsonConvert.DeserializeObject<VexelPayTransactionResponsModel>(await SendAsync(HttpMethod.Post, "transactions", body).ConfigureAwait(false));
+                return JsonConvert.DeserializeObject<VexelPayTransactionResponseModel>(await SendAsync(HttpMethod.Post, "transactions", body).ConfigureAwait(false));
             }
             catch (Exception ex)
             {
                 LogFile.Write("VexelPay start " + request.reference, ex);
-                return new VexelPayTransactionResponsModel();
+                return new VexelPayTransactionResponseModel();
             }
         }
 
