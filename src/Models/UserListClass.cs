@@ -5,7 +5,7 @@ namespace Ixbenix.Models
     /// </summary>
     public class UserListClass
     {
-        public bool menu3_1 { get; set; }
-        public bool menu3_2 { get; set; }
+        public bool DailyReportTab1 { get; set; }
+        public bool DailyReportTab2 { get; set; }
     }
 }

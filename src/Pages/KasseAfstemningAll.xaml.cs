@@ -41,15 +41,15 @@ namespace Ixbenix.Pages
             menuThread.Start();
             textBoxDateFrom3.Text = DateTime.Today.ToString() ?? "";
 
-            // If either menu3_1 or menu3_2 is false, the whole control is disabled. Both rights
+            // If either DailyReportTab1 or DailyReportTab2 is false, the whole control is disabled. Both rights
             // are needed to use it.
-            if (GlobalInfo.UsersRights.menu3_1 == false)
+            if (GlobalInfo.UsersRights.DailyReportTab1 == false)
             {
                 IsEnabled = false;
             }
 
 
-            if (GlobalInfo.UsersRights.menu3_2 == false)
+            if (GlobalInfo.UsersRights.DailyReportTab2 == false)
             {
                 IsEnabled = false;
             }

@@ -79,7 +79,7 @@ namespace Ixbenix.Pages
             GlobalInfo.Userlanguage = user.Language;
             GlobalInfo.UserRights = new GlobalFunctions().CreateUserRights(user.Id, await getData.UserRightsAsync(user.Id));
             var dailyReport = GlobalInfo.UserRights.FirstOrDefault(x => x.MenuName == nameof(SupportedMenus.DailyReport));
-            GlobalInfo.UsersRights = new UserListClass { menu3_1 = dailyReport?.Tab1 == true, menu3_2 = dailyReport?.Tab2 == true };
+            GlobalInfo.UsersRights = new UserListClass { DailyReportTab1 = dailyReport?.Tab1 == true, DailyReportTab2 = dailyReport?.Tab2 == true };
             Switcher.pageSwitcher.ShowMenu();
         }
     }
