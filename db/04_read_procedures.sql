@@ -779,7 +779,7 @@ BEGIN
 END
 GO
 
--- Web shop (Services/WordPress_3_0) -----------------------------------------------------------
+-- Web shop (Services/WooCommerce) -------------------------------------------------------------
 
 -- Groups shown in the shop and changed since they were last sent.
 CREATE PROCEDURE dbo.WordPress_VareGruppe_GetNotSent

@@ -4,7 +4,7 @@ using Ixbenix.Models.SAFT;
 using Ixbenix.Models.WordPress;
 using Ixbenix.Repository;
 using Ixbenix.Services;
-using Ixbenix.Services.WordPress_3_0;
+using Ixbenix.Services.WooCommerce;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Ixbenix.Models;
 using Ixbenix.Models.WordPress;
-using Ixbenix.Services.WordPress_3_0;
+using Ixbenix.Services.WooCommerce;
 using Newtonsoft.Json;
 using Xunit;
 

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-namespace Ixbenix.Services.WordPress_3_0
+namespace Ixbenix.Services.WooCommerce
 {
     /// <summary>
     /// Sends the till's items to the shop as products, with their pictures; the item number is

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-namespace Ixbenix.Services.WordPress_3_0
+namespace Ixbenix.Services.WooCommerce
 {
     /// <summary>
     /// Sends the till's item groups to the shop as product categories.

@@ -10,7 +10,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
 
-namespace Ixbenix.Services.WordPress_3_0
+namespace Ixbenix.Services.WooCommerce
 {
     /// <summary>
     /// Takes the shop's paid orders into the till as open orders, marked paid online, and prints

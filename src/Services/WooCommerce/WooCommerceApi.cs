@@ -11,7 +11,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Timers;
 
-namespace Ixbenix.Services.WordPress_3_0
+namespace Ixbenix.Services.WooCommerce
 {
     /// <summary>
     /// What the web-shop workers share: the WooCommerce REST calls (version 3) with the shop's key
