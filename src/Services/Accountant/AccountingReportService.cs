@@ -11,12 +11,12 @@ namespace Ixbenix.Services.Accountant
     {
         private AddData _addData; 
         private GetData _getData;
-        private readonly GlobalFunctions gf;
+        private readonly GlobalFunctions _globalFunctions;
         public AccountingReportService()
         {
             _addData = new AddData();
             _getData = new GetData();
-            gf = new GlobalFunctions();
+            _globalFunctions = new GlobalFunctions();
         }
 
         public async Task SendEmailToAccountent()
@@ -67,7 +67,7 @@ namespace Ixbenix.Services.Accountant
 
         private async Task SendEmail(DateTime start, DateTime end)
         {
-            if (string.IsNullOrEmpty(GlobalInfo.CompanyInfo.AccountantEmail) || !gf.IsValidEmail(GlobalInfo.CompanyInfo.AccountantEmail))
+            if (string.IsNullOrEmpty(GlobalInfo.CompanyInfo.AccountantEmail) || !_globalFunctions.IsValidEmail(GlobalInfo.CompanyInfo.AccountantEmail))
             {
                 return;
             }
@@ -78,7 +78,7 @@ namespace Ixbenix.Services.Accountant
             }
 
             // filter B2G
-            var salesInvoices = await gf.GetSalesForAccounting(start, end, false);
+            var salesInvoices = await _globalFunctions.GetSalesForAccounting(start, end, false);
             if (salesInvoices.Count == 0)
             {
                 return;
@@ -86,7 +86,7 @@ namespace Ixbenix.Services.Accountant
             var files = await CreateFiles(start, end, salesInvoices);
 
             #region Send Email
-            if (await gf.Email_send(GlobalInfo.CompanyInfo.AccountantEmail, files))
+            if (await _globalFunctions.Email_send(GlobalInfo.CompanyInfo.AccountantEmail, files))
             {
                 await _addData.AccountantSentEmailAsync(start, end);
 
@@ -111,9 +111,9 @@ namespace Ixbenix.Services.Accountant
             var csvFileNameWithSaleReconciliation = GlobalInfo.EvmeBexPdfPath + "Med-kasseafstemning-" + start.ToShortDateString() + " " + end.ToShortDateString() + ".csv";
             var csvFileNameAsIs = GlobalInfo.EvmeBexPdfPath + start.ToShortDateString() + " " + end.ToShortDateString() + ".csv";
 
-            gf.CreateAccountingPDF(pdfFileName, salesInvoices, start, end);
-            await gf.CreateAccountantCsv(csvFileNameWithSaleReconciliation, start, end, true);
-            await gf.CreateAccountantCsv(csvFileNameAsIs, start, end, false);
+            _globalFunctions.CreateAccountingPDF(pdfFileName, salesInvoices, start, end);
+            await _globalFunctions.CreateAccountantCsv(csvFileNameWithSaleReconciliation, start, end, true);
+            await _globalFunctions.CreateAccountantCsv(csvFileNameAsIs, start, end, false);
 
             return new System.Collections.Generic.List<string> { pdfFileName, csvFileNameWithSaleReconciliation, csvFileNameAsIs };
         }
