@@ -359,7 +359,7 @@ namespace Ixbenix.Helper
          try
          {
             var service = new Services.Accountant.AccountingReportService();
-            await service.SendEmailToAccountent();
+            await service.SendEmailToAccountant();
          }
          catch (Exception ex)
          {

@@ -19,7 +19,7 @@ namespace Ixbenix.Services.Accountant
             _globalFunctions = new GlobalFunctions();
         }
 
-        public async Task SendEmailToAccountent()
+        public async Task SendEmailToAccountant()
         {
             var today = DateTime.Today;
             var thisYear = today.Year;

@@ -12,7 +12,7 @@ namespace Ixbenix.Services.BrotherLabelPrinter
 {
     public class LabelPrinter
     {
-        public void PrintLabelUsingTemplet62x100(string name, string ingredients, string allergyProducts, string templatePath, int qty)
+        public void PrintLabelUsingTemplate62x100(string name, string ingredients, string allergyProducts, string templatePath, int qty)
         {
             bpac.Document brotherLabel = null;
 
@@ -49,7 +49,7 @@ namespace Ixbenix.Services.BrotherLabelPrinter
                 brotherLabel?.Close();
             }
         }
-        public void PrintTableUsingTemplet62x100(string name, List<NutritionalFactModel> items, string templatePath, int qty)
+        public void PrintTableUsingTemplate62x100(string name, List<NutritionalFactModel> items, string templatePath, int qty)
         {
             bpac.Document brotherLabel = null;
             try
