@@ -110,7 +110,7 @@ namespace Ixbenix
         /// <summary>
         /// Signs the user out and returns to the log-in.
         /// </summary>
-        public void SigOut()
+        public void SignOut()
         {
             GlobalInfo.UserId = 0;
             GlobalInfo.Username = null;

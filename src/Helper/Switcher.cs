@@ -22,7 +22,7 @@ namespace Ixbenix.Helper
     }
     public static void SigOut()
     {
-        pageSwitcher.SigOut();
+        pageSwitcher.SignOut();
     }
 }
 }
