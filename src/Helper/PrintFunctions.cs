@@ -57,7 +57,7 @@ namespace Ixbenix.Helper
             PrintDocument pd = new PrintDocument();
             List<SaleLineModel> SalesLinesList = new List<SaleLineModel>();
             CustomerModel CustomerLine = new CustomerModel();
-            GlobalFunctions gf = new GlobalFunctions();
+            GlobalFunctions globalFunctions = new GlobalFunctions();
             Dictionary<int, decimal> Taxs = new Dictionary<int, decimal>();
             CompanyModel companyInfo = new CompanyModel();
 
@@ -196,8 +196,8 @@ namespace Ixbenix.Helper
             // one page to the next.
             pd.PrintPage += delegate(object sender, PrintPageEventArgs e)
             {
-                if (gf == null)
-                    gf = new GlobalFunctions();
+                if (globalFunctions == null)
+                    globalFunctions = new GlobalFunctions();
 
                 int firstCol = 30;
                 int secondCol = 210;
@@ -803,7 +803,7 @@ namespace Ixbenix.Helper
             SaleHeaderModel SalesHeader = null;
             List<SaleLineModel> SalesLinesList = new List<SaleLineModel>();
             CustomerModel CustomerLine = new CustomerModel();
-            GlobalFunctions gf = new GlobalFunctions();
+            GlobalFunctions globalFunctions = new GlobalFunctions();
             int pageAntal = 0;
             int pageNumber = 0;
             int totalPages = 0;
@@ -1494,7 +1494,7 @@ namespace Ixbenix.Helper
             SaleHeaderModel salesHeader = null;
             List<SaleLineModel> SalesLinesList = new List<SaleLineModel>();
             CustomerModel customerModel = new CustomerModel();
-            GlobalFunctions gf = new GlobalFunctions();
+            GlobalFunctions globalFunctions = new GlobalFunctions();
             Dictionary<int, decimal> Taxs = new Dictionary<int, decimal>();
 
             if (supportedPrint == SupportedPrint.Invoice)
@@ -1959,12 +1959,12 @@ namespace Ixbenix.Helper
 
                     // The refund row appears when cash plus card, rounded by Afrunding, is more
                     // than the sale amount. It prints the stored Refund, rounded the same way.
-                    if (salesHeader.Amount > 0 && gf.Afrunding((decimal)(grandTotal - salesHeader.Amount)) > 0)
+                    if (salesHeader.Amount > 0 && globalFunctions.Afrunding((decimal)(grandTotal - salesHeader.Amount)) > 0)
                     {
                         e.Graphics.DrawString(GlobalInfo.CountryLanguage["Refund"] + " " + GlobalInfo.CountryLanguage["Currency"],
                             fonnt, Brushes.Black, customHeaderPoint);
                         customHeaderPoint.X = 272;
-                        e.Graphics.DrawString(gf.Afrunding((decimal)salesHeader.Refund).NumberFormat(),
+                        e.Graphics.DrawString(globalFunctions.Afrunding((decimal)salesHeader.Refund).NumberFormat(),
                             fonnt, Brushes.Black, customHeaderPoint, priceFormat);
                         customHeaderPoint.Y += firstColDownLineInc;
                         linesToSubtract--;
@@ -2182,7 +2182,7 @@ namespace Ixbenix.Helper
             pd.PrinterSettings.PrinterName = GlobalInfo.CompanyInfo.PrintKitchen;
             List<SaleLineModel> SalesLinesList = new List<SaleLineModel>();
             CustomerModel CustomerLine = new CustomerModel();
-            GlobalFunctions gf = new GlobalFunctions();
+            GlobalFunctions globalFunctions = new GlobalFunctions();
             Dictionary<int, decimal> Taxs = new Dictionary<int, decimal>();
             SaleHeaderModel SalesHeader = null;
             if (supportedPrint == SupportedPrint.Invoice)
