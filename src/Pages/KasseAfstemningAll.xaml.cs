@@ -20,7 +20,7 @@ namespace Ixbenix.Pages
 
         GlobalFunctions globalFunctions = new GlobalFunctions();
 
-        private int globalKasseAfstemninId;
+        private int globalKasseAfstemningId;
 
         Dictionary<string, string> messageName = new Dictionary<string, string>();
 
