@@ -124,7 +124,7 @@ namespace Ixbenix
 
         private void btnSignOut_Click(object sender, RoutedEventArgs e)
         {
-            Switcher.SigOut();
+            Switcher.SignOut();
         }
     }
 }

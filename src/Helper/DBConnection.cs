@@ -28,7 +28,7 @@ namespace Ixbenix.Helper
             _deleteData = new DeleteData();
         }
 
-        public async Task<int> SaveRecept(decimal kontant, decimal dankort, CustomerModel customer,
+        public async Task<int> SaveReceipt(decimal kontant, decimal dankort, CustomerModel customer,
                                      List<SaleLineModel> dataTable, decimal tilbageBetaling, bool isExportInvoice,
                                      string paymentInfo, int paymentId, string cardScheme, string paymentGuId, DateTime invoiceDate)
         {
@@ -277,7 +277,7 @@ namespace Ixbenix.Helper
                     VatAmount = (double)vatAmount
                 };
 
-                // As in SaveRecept, a header id below 1 means no credit note was issued, so the
+                // As in SaveReceipt, a header id below 1 means no credit note was issued, so the
                 // original receipt is left unlinked and nothing else is written.
                 localBilagnrId = await _addData.SaleHeaderAsync(saleHeaderModel);
                 if (localBilagnrId < 1)
@@ -354,7 +354,7 @@ namespace Ixbenix.Helper
 
 
 
-                // As in SaveRecept, the previous signature is read immediately before signing so
+                // As in SaveReceipt, the previous signature is read immediately before signing so
                 // the credit note's event links onto the latest stored one; nothing else may write
                 // a cash event in between.
                 var ReceiptData = await _getData.EventCashTransactionLastSignatureAsync();

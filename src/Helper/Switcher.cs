@@ -8,7 +8,7 @@ namespace Ixbenix.Helper
     public static class Switcher
 {
     /// <summary>
-    /// Must be assigned before Switch or SigOut is called; both dereference it without a null
+    /// Must be assigned before Switch or SignOut is called; both dereference it without a null
     /// check.
     /// </summary>
     public static MainWindow pageSwitcher;
@@ -20,7 +20,7 @@ namespace Ixbenix.Helper
     {
         pageSwitcher.Navigate(pageUri);
     }
-    public static void SigOut()
+    public static void SignOut()
     {
         pageSwitcher.SignOut();
     }

@@ -371,7 +371,7 @@ namespace Ixbenix.View
 
                 await FiskalyEndTransactionAsync(TxState.FINISHED, FiskalyTransaction.Receipt_type, FiskalyTransaction.TransactionId);
 
-                var invoiceNo = await dbconnection.SaveRecept(kontant, dankort, Customer, lines, tilbage, IsExportInvoice, paymentInfo, PaymentId, cardScheme, paymentGuId, invoiceDate);
+                var invoiceNo = await dbconnection.SaveReceipt(kontant, dankort, Customer, lines, tilbage, IsExportInvoice, paymentInfo, PaymentId, cardScheme, paymentGuId, invoiceDate);
                 if (invoiceNo < 1)
                 {
                     StopSale();
