@@ -1060,7 +1060,7 @@ namespace Ixbenix.View
             }
         }
 
-        private void BtnPreviews_Click(object sender, RoutedEventArgs e)
+        private void BtnPrevious_Click(object sender, RoutedEventArgs e)
         {
             // The date is read in the current culture; text it cannot read leaves the box as it is.
             if (!DateTime.TryParse(textBoxDateFrom.Text, out var date))
